@@ -1,0 +1,14 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds no state or behaviour.
+/// </summary>
+public class LANBEVIANotificationServices {
+
+	public LANBEVIANotificationServices () {
+	
+	}
+	
+	
+	
+}
