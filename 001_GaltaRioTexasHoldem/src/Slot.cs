@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using GaltaRio.ToolBox.PokerUtils.Poker;
+using static GaltaRio.ToolBox.PokerUtils.Poker;
 
 namespace GaltaRio.TexasHoldem
 {
@@ -116,6 +116,7 @@ namespace GaltaRio.TexasHoldem
         internal void Reset()
         {
             m_iPlayerFlags = ePlayerFlags.None;
+            m_lAmountSpentOnGame = 0L;
             // Unlinking through the setters also clears the neighbours' links back to this slot.
             SetNextSlot( null );
             SetPrevSlot( null );

@@ -961,11 +961,10 @@ namespace GaltaRio.TexasHoldem
             int lowerBound = 0;
             // Walk the sorted hands and pay each run of equal strength as one group, strongest run
             // first. With strengths [0.9, 0.9, 0.5], index 2 differs, so slots 0..1 share first;
-            // the last element alone is never handed out because only a difference or the final
-            // tie closes a run.
-            for (int index = 1; index < participants.Count; index++)
+            // the end of the list closes the last run, so the last element is handed out too.
+            for (int index = 1; index <= participants.Count; index++)
             {
-                if (participants[ index ].Hand.GetNormalizedStrength() != participants[ index-1 ].Hand.GetNormalizedStrength())
+                if (index == participants.Count || participants[ index ].Hand.GetNormalizedStrength() != participants[ index-1 ].Hand.GetNormalizedStrength())
                 {                    
                     int upperBound = index;
                     List<Slot> winners = participants.GetRange(lowerBound, upperBound - lowerBound);
@@ -975,21 +974,6 @@ namespace GaltaRio.TexasHoldem
                         resultList.AddRange(pokerPotWonList);
                     }
                     lowerBound = upperBound;
-                }
-                else
-                {
-                    // A tie reaching the last participant would otherwise never be paid, since no
-                    // later strength differs to close the run.
-                    if (index == participants.Count - 1)
-                    {
-                        int upperBound = index + 1;
-                        List<Slot> winners = participants.GetRange(lowerBound, upperBound - lowerBound);
-                        List<PokerPotWon <PLAYER>> pokerPotWonList = GiveOutChipsToSlotPlayers(winners.ToArray());
-                        if (pokerPotWonList != null)
-                        {
-                            resultList.AddRange(pokerPotWonList);
-                        }
-                    }
                 }
             }
 

@@ -14,6 +14,21 @@ namespace Photon.PokerParty.Data
         NamedTable = 255,
     }
 
+    public enum HandType : byte
+    {
+        Unknown = 0,
+        HighCard = 1,
+        OnePair = 2,
+        TwoPair = 3,
+        ThreeOfAKind = 4,
+        Straight = 5,
+        Flush = 6,
+        FullHouse = 7,
+        FourOfAKind = 8,
+        StraightFlush = 9,
+        RoyalFlush = 10,
+    }
+
     public enum KickReason : byte
     {
         Unknown = 0,

@@ -1,0 +1,9 @@
+namespace GaltaRio.TexasHoldem
+{
+	/// <summary>
+	/// A player seated at a table.
+	/// </summary>
+	public interface ITHPlayer
+	{
+	}
+}
