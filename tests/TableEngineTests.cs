@@ -144,19 +144,24 @@ namespace GaltaRio.Tests
 		}
 
 		[Fact]
-		public void SidePotsPayTheAllInWinnerOnlyWhatItCoveredAndReturnTheRest()
+		public void SidePotsPayTheAllInWinnerWhatItCoveredAndReturnChipsOnlyOnePlayerPutIn()
 		{
-			// Short stack S goes all in with the best hand; the big stacks call, and the bigger
-			// one's extra chips return to it alone.
-			var t = new TableDriver(5, 10, ("S", 100), ("M", 300), ("L", 1000)).RigDeck("AS AH 2C 7D 3S 8H KD JC 4S 9H 5D");
-			t.Strategy = (p, call, max) => p == "S" ? 100 : p == "L" ? Math.Min(max, t.Balance[p]) : Math.Min(call, t.Balance[p]);
+			// S goes all in preflop with aces; on the flop L bets 200 that M folds to, so those 200
+			// are chips only L put in. L loses the showdown to S but gets them back.
+			var t = new TableDriver(5, 10, ("S", 100), ("M", 300), ("L", 1000)).RigDeck("AS AH 3S 8H 2C 7D KD JC 4S 9H 5D");
+			t.Strategy = (p, call, max) =>
+			{
+				bool preflop = t.Table.GetTableCards().Length == 0;
+				if (p == "S") return 100;
+				if (p == "M") return preflop ? call : call > 0 ? -1 : 0;
+				return preflop || call > 0 ? call : 200;
+			};
 			t.PlayHands(1);
-			string aces = t.Log.First(l => l.StartsWith("pocket") && l.EndsWith("AS AH")).Split(' ')[1];
-			Assert.Equal(1400, t.Total);
-			Assert.Equal(t.Results[0].Sum(p => p.AmountWon * p.Winners.Length), 1400 - (t.Balance.Sum(b => b.Value) - t.Results[0].Sum(p => p.AmountWon * p.Winners.Length)));
-			Assert.True(t.Balance[aces] <= 300);
-			Assert.Contains(t.Results[0], pot => pot.Winners.Contains("L")); // chips only L put in
-			Assert.DoesNotContain(t.Results[0], pot => pot.Winners.Contains(aces) && pot.Winners.Contains("L") == false && pot.AmountWon > 3 * 100 && aces == "S");
+			Assert.Contains(t.Results[0], pot => pot.Winners.SequenceEqual(new[] { "S" }) && pot.AmountWon == 300);
+			Assert.Contains(t.Results[0], pot => pot.Winners.SequenceEqual(new[] { "L" }) && pot.AmountWon == 200);
+			Assert.Equal(300, t.Balance["S"]);
+			Assert.Equal(200, t.Balance["M"]);
+			Assert.Equal(900, t.Balance["L"]);
 		}
 
 		[Fact]
@@ -165,7 +170,6 @@ namespace GaltaRio.Tests
 			var t = new TableDriver(5, 10, ("A", 1000), ("B", 1000), ("C", 1000));
 			t.Strategy = (p, call, max) => call > 0 ? -1 : 0; // fold to any bet: the big blind wins
 			t.PlayHands(3);
-			var firstTurns = new List<string>();
 			var winners = t.Results.Select(r => r[0].Winners[0]).ToList();
 			Assert.Equal(3, winners.Distinct().Count()); // the big blind moved round the table
 			Assert.All(t.Results, r => Assert.Equal(15, r[0].AmountWon));

@@ -231,9 +231,10 @@ namespace GaltaRio.TexasHoldem
             DeckHandler.OnNewGameStarted();
             ResetSlots();
             TrimLowPlayers();
-            PotValue = 0;
             TableCards.Clear();
             TransitionTo(WaitingState);
+            // Cleared after leaving the round, whose exit adds its bets to the pot.
+            PotValue = 0;
         }
         void TrimLowPlayers()
         {            
