@@ -126,7 +126,7 @@ public class PandoraLoginRequest
 
         if (!string.IsNullOrEmpty(a_data))
         {
-            var j = (IDictionary<string, object>)Utilities.Json.Deserialize(a_data);
+            var j = (IDictionary<string, object>)GaltaRio.ToolBox.Utilities.Json.Deserialize(a_data);
             if (j != null)
             {
                 // From here the result stays error unless the "status" value is exactly the string

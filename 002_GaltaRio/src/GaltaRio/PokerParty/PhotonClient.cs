@@ -12,7 +12,7 @@ namespace GaltaRio.PokerParty
 		// CACHE:
 		private float _lastCacheUpdateTimestamp = 0f;
 		private float _cacheExpiryDuration = GaltaRio.PokerParty.PhotonConstants.kDefaultCacheTimeoutDuration;
-		private System.Collections.Generic.Dictionary<GaltaRio.Photon.PokerParty.Data.GameType, System.Collections.Generic.List<GaltaRio.PokerParty.TableInfo>> _cachedGameList = new System.Collections.Generic.Dictionary<GaltaRio.Photon.PokerParty.Data.GameType, System.Collections.Generic.List<TableInfo>>();
+		private System.Collections.Generic.Dictionary<Photon.PokerParty.Data.GameType, System.Collections.Generic.List<GaltaRio.PokerParty.TableInfo>> _cachedGameList = new System.Collections.Generic.Dictionary<Photon.PokerParty.Data.GameType, System.Collections.Generic.List<TableInfo>>();
 		private bool _retrievingGameList = false;
 
 		public float CacheExpiryDuration
@@ -26,7 +26,7 @@ namespace GaltaRio.PokerParty
 				_cacheExpiryDuration = value;
 			}
 		}
-		public System.Collections.Generic.Dictionary<GaltaRio.Photon.PokerParty.Data.GameType, System.Collections.Generic.List<TableInfo>> CachedGameList
+		public System.Collections.Generic.Dictionary<Photon.PokerParty.Data.GameType, System.Collections.Generic.List<TableInfo>> CachedGameList
 		{
 			get
 			{
@@ -49,7 +49,7 @@ namespace GaltaRio.PokerParty
 		private int _gameMaxSpectators = 0;
 		private float _gameBookendDelay = 0f;
         private float _gameRoundDelay = 0f;
-        private Photon.PokerParty.Data.TableState _state = Photon.PokerParty.Data.TableState.INACTIVE;
+        private Photon.PokerParty.Data.TableState _state = Photon.PokerParty.Data.TableState.Unknown;
         private long _gamePot = 0;
         private long _gameCallAmount = 0;
         private long _gameMinRaiseAmount = 0;
@@ -59,7 +59,7 @@ namespace GaltaRio.PokerParty
         private int _gameSlotSmallBlind = 0;
         private int _gameSlotBigBlind = 0;
         private System.Collections.Generic.List<GaltaRio.ToolBox.CardUtils.Card> _tableCards = new System.Collections.Generic.List<ToolBox.CardUtils.Card>();
-        private Photon.PokerParty.Data.TableState _lastKnownState = Photon.PokerParty.Data.TableState.INACTIVE;
+        private Photon.PokerParty.Data.TableState _lastKnownState = Photon.PokerParty.Data.TableState.Unknown;
 		private bool _wasPlayerKicked = false;
 		private ExitGames.Client.Photon.Hashtable _roomProperties = new ExitGames.Client.Photon.Hashtable();
 
@@ -321,12 +321,12 @@ namespace GaltaRio.PokerParty
 			var _lobby = this._mapGameTypeToLobby(this._gameType);
 			switch (this._gameType)
 			{
-				case GaltaRio.Photon.PokerParty.Data.GameType.HoldEm:
+				case Photon.PokerParty.Data.GameType.HoldEm:
 					{
 						_lobbyProperties.Add(GaltaRio.PokerParty.PhotonConstants.kKeyHostCity);
 					}
 					break;
-				case GaltaRio.Photon.PokerParty.Data.GameType.VIP:
+				case Photon.PokerParty.Data.GameType.VIP:
 					{
 						_lobbyProperties.Add(GaltaRio.PokerParty.PhotonConstants.kKeyTableCreatorID);
 						_name = (string)this._roomProperties[GaltaRio.PokerParty.PhotonConstants.kKeyTableName];
@@ -342,7 +342,7 @@ namespace GaltaRio.PokerParty
 			_opts.CustomRoomProperties = this._roomProperties;
             // Only VIP tables are created with a fixed name. Other tables get a name from the
             // server.
-            if (this._gameType == GaltaRio.Photon.PokerParty.Data.GameType.VIP)
+            if (this._gameType == Photon.PokerParty.Data.GameType.VIP)
 			{
 				this.OpCreateRoom(_name, _opts, _lobby, null);
 			}
@@ -725,7 +725,7 @@ namespace GaltaRio.PokerParty
                                 this.m_listener.onGameConnectionAttempt(GaltaRio.PokerParty.PhotonClientStatusCode.AUTHENTICATION_FAILED);
                             }
                             // The game type is reset so a new connect call is accepted.
-                            this._gameType = GaltaRio.Photon.PokerParty.Data.GameType.Unknown;
+                            this._gameType = Photon.PokerParty.Data.GameType.Unknown;
 						}
 					}
 					break;
@@ -1147,7 +1147,7 @@ namespace GaltaRio.PokerParty
 							var _levelsGained = _designatedPlayer.Level - _preLevel;
 							if (_levelsGained > 0 && _isKnown)
 							{
-								this.m_listener.onPlayerLevelIncreased(_designatedPlayer, _levelsGained);
+								this.m_listener.onPlayerLevelIncreased(_designatedPlayer, _designatedPlayer.Level);
 							}
 							var _preTitle = _designatedPlayer.Title;
 							_designatedPlayer.Title = _player.Title;
@@ -1323,9 +1323,9 @@ namespace GaltaRio.PokerParty
 								_victory.m_cards.Add(GaltaRio.ToolBox.CardUtils.Card.fromByte(_victoryInfo.GetCards(_deckIndex)));
 							}
 							var _designatedPlayer = this.getPlayerFromSlot(_victoryInfo.Slot);
-							// getPlayerFromSlot returns the Dummy player rather than null when no
-							// slot matches.
-							if (_designatedPlayer != null)
+							// getPlayerFromSlot returns the Dummy player when no slot matches; such
+							// entries are skipped.
+							if (!_designatedPlayer.IsDummy)
                             {
 								_victory.m_winner = _designatedPlayer;
 								_victors.Add(_victory);
@@ -1375,7 +1375,7 @@ namespace GaltaRio.PokerParty
 			if (this._retrievingGameList && this.State == ExitGames.Client.Photon.LoadBalancing.ClientState.Disconnected)
 			{
 				var _abortType = this._gameType;
-				this._gameType = GaltaRio.Photon.PokerParty.Data.GameType.Unknown;
+				this._gameType = Photon.PokerParty.Data.GameType.Unknown;
 				this._retrievingGameList = false;
 				this.m_listener.onGameListRetrievalAttempt(GaltaRio.PokerParty.PhotonClientStatusCode.FAILED, _abortType);
 				return;
@@ -1388,7 +1388,7 @@ namespace GaltaRio.PokerParty
 						// was cancelled in the meantime, so the connection is closed again.
 						if (this.Server == ExitGames.Client.Photon.LoadBalancing.LoadBalancingClient.ServerConnection.GameServer)
 						{
-							if (this._gameType == GaltaRio.Photon.PokerParty.Data.GameType.Unknown)
+							if (this._gameType == Photon.PokerParty.Data.GameType.Unknown)
 							{
                                 this.Disconnect();
 							}
@@ -1401,9 +1401,9 @@ namespace GaltaRio.PokerParty
 				case ExitGames.Client.Photon.StatusCode.Disconnect:	{
 						if (this.Server == ExitGames.Client.Photon.LoadBalancing.LoadBalancingClient.ServerConnection.GameServer)
 						{
-							if (this._gameType != GaltaRio.Photon.PokerParty.Data.GameType.Unknown)
+							if (this._gameType != Photon.PokerParty.Data.GameType.Unknown)
 							{
-								this._gameType = GaltaRio.Photon.PokerParty.Data.GameType.Unknown;
+								this._gameType = Photon.PokerParty.Data.GameType.Unknown;
 								// A cause of None means the disconnect was requested by the
 								// client, which is reported as a normal leave. Any other cause is
 								// reported as an aborted connection.
@@ -1437,44 +1437,44 @@ namespace GaltaRio.PokerParty
 					{
 						// Every error status resets the game type so a new connect call is
 						// accepted.
-						this._gameType = GaltaRio.Photon.PokerParty.Data.GameType.Unknown;
+						this._gameType = Photon.PokerParty.Data.GameType.Unknown;
 						this.m_listener.onGameConnectionAborted(GaltaRio.PokerParty.PhotonClientStatusCode.CONNECTION_ERROR);
 					}
 					break;
 				case ExitGames.Client.Photon.StatusCode.EncryptionFailedToEstablish:
 				case ExitGames.Client.Photon.StatusCode.ExceptionOnConnect: // Server most likely down
 					{
-						this._gameType = GaltaRio.Photon.PokerParty.Data.GameType.Unknown;
+						this._gameType = Photon.PokerParty.Data.GameType.Unknown;
 						this.m_listener.onGameConnectionAttempt(GaltaRio.PokerParty.PhotonClientStatusCode.CONNECTION_ERROR);
 					}
 					break;
 				case ExitGames.Client.Photon.StatusCode.TimeoutDisconnect:
 					{
-						this._gameType = GaltaRio.Photon.PokerParty.Data.GameType.Unknown;
+						this._gameType = Photon.PokerParty.Data.GameType.Unknown;
 						this.m_listener.onGameConnectionAborted(GaltaRio.PokerParty.PhotonClientStatusCode.CONNECTION_TIMEOUT);
 					}
 					break;
 				case ExitGames.Client.Photon.StatusCode.SendError:
 					{
-						this._gameType = GaltaRio.Photon.PokerParty.Data.GameType.Unknown;
+						this._gameType = Photon.PokerParty.Data.GameType.Unknown;
 						this.m_listener.onGameConnectionAborted(GaltaRio.PokerParty.PhotonClientStatusCode.CONNECTION_ERROR);
 					}
 					break;
 				case ExitGames.Client.Photon.StatusCode.ExceptionOnReceive:
 					{
-						this._gameType = GaltaRio.Photon.PokerParty.Data.GameType.Unknown;
+						this._gameType = Photon.PokerParty.Data.GameType.Unknown;
 						this.m_listener.onGameConnectionAborted(GaltaRio.PokerParty.PhotonClientStatusCode.CONNECTION_ERROR);
 					}
 					break;
 				case ExitGames.Client.Photon.StatusCode.DisconnectByServerUserLimit:
 					{
-						this._gameType = GaltaRio.Photon.PokerParty.Data.GameType.Unknown;
+						this._gameType = Photon.PokerParty.Data.GameType.Unknown;
 						this.m_listener.onGameConnectionAborted(GaltaRio.PokerParty.PhotonClientStatusCode.SERVER_BUSY);
 					}
 					break;
 				case ExitGames.Client.Photon.StatusCode.DisconnectByServerTimeout:
 					{
-						this._gameType = GaltaRio.Photon.PokerParty.Data.GameType.Unknown;
+						this._gameType = Photon.PokerParty.Data.GameType.Unknown;
 						// A server timeout on the master server is reported as a failed attempt,
 						// and on the game server as an aborted game.
 						if (this.Server == ExitGames.Client.Photon.LoadBalancing.LoadBalancingClient.ServerConnection.MasterServer)
@@ -1496,7 +1496,7 @@ namespace GaltaRio.PokerParty
 					break;
 				case ExitGames.Client.Photon.StatusCode.DisconnectByServerLogic:
 					{
-						this._gameType = GaltaRio.Photon.PokerParty.Data.GameType.Unknown;
+						this._gameType = Photon.PokerParty.Data.GameType.Unknown;
 						this.m_listener.onGameConnectionAborted(GaltaRio.PokerParty.PhotonClientStatusCode.KICKED_BY_SERVER);
 					}
 					break;

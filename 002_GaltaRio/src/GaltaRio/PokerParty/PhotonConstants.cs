@@ -1,4 +1,3 @@
-using GaltaRio.ToolBox.DataTypes;
 using ExitGames.Client.Photon;
 using ExitGames.Client.Photon.LoadBalancing;
 using UnityEngine;

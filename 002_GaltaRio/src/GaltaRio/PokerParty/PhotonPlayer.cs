@@ -1,10 +1,9 @@
 using ExitGames.Client.Photon.LoadBalancing;
 using ExitGames.Client.Photon;
 using System.Collections.Generic;
-using GaltaRio.Photon.PokerParty.Data;
+using Photon.PokerParty.Data;
 
 using GaltaRio.ToolBox;
-using GaltaRio.ToolBox.Networking;
 using GaltaRio.ToolBox.CardUtils;
 
 namespace GaltaRio.PokerParty

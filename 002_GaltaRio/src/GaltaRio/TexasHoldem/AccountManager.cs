@@ -6,13 +6,10 @@ using GaltaRio.ToolBox.Framework;
 using GaltaRio.ToolBox.PokerUtils;
 using GaltaRio.ToolBox.Services;
 using GaltaRio.TexasHoldem;
-using GaltaRio.TexasHoldem.Enums;
 using GaltaRio.TexasHoldem.Localization;
 using System;
 using System.Collections.Generic;
-using THCommon;
 using UnityEngine;
-using GaltaRio.ToolBox.Services.SODAManager.SODAData;
 
 namespace GaltaRio.TexasHoldem
 {
@@ -1133,7 +1130,7 @@ namespace GaltaRio.TexasHoldem
 
             // The social login is followed by a profile fetch. The backend login uses the access
             // token only after both succeed.
-            if (aCode == FacebookManager.ResultCode.SUCCESS)
+            if (aCode == FacebookManager.ResultCode.OK)
             {
                 FacebookManager.Instance.getProfile(this._onFacebookProfileRetrieved);
             }
@@ -1145,7 +1142,7 @@ namespace GaltaRio.TexasHoldem
 
         private void _onFacebookProfileRetrieved(FacebookManager.ResultCode aCode, string aError)
         {
-            if (aCode == FacebookManager.ResultCode.SUCCESS)
+            if (aCode == FacebookManager.ResultCode.OK)
             {
                 PlayFabManager.Instance.LoginAsFacebook(FacebookManager.Instance.m_accessToken, _onPlayfabLogin);
             }

@@ -1,4 +1,3 @@
-using com.EvmeTia.PaymentsWrappers;
 using GaltaRio.ToolBox.Framework;
 using GaltaRio.ToolBox.Services;
 using System.Collections;

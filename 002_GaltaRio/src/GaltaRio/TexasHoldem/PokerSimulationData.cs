@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TexasHoldemCore;
 using GaltaRio.ToolBox.Framework;
 
 namespace GaltaRio.TexasHoldem

@@ -9,13 +9,8 @@ using GaltaRio.ToolBox.UI;
 using System.Collections;
 using PlayFab;
 using PlayFab.ClientModels;
-using GaltaRio.TexasHoldem.UI.Gameplay;
-using GaltaRio.TexasHoldem.SceneManagement;
 using GaltaRio.TexasHoldem;
 using GaltaRio.TexasHoldem.UI;
-using GaltaRio.TexasHoldem.Core.Monetization;
-using GaltaRio.TexasHoldem.Core.Audio;
-using GaltaRio.TexasHoldem.Both.Core.Protocol;
 using GaltaRio.TexasHoldem.Localization;
 
 namespace GaltaRio.TexasHoldem

@@ -1,7 +1,6 @@
 using Photon.PokerParty.Data;
 using PlayFab.ClientModels;
 using GaltaRio.ToolBox;
-using GaltaRio.ToolBox.Data;
 using GaltaRio.ToolBox.Framework;
 using GaltaRio.ToolBox.Services;
 using System;
@@ -859,7 +858,7 @@ namespace GaltaRio.TexasHoldem
             List<PushNotificationManager.NotificationEntry> entries = PushNotificationManager.Instance.getNotificationsForUser();
             foreach(PushNotificationManager.NotificationEntry entry in entries)
             {
-                if(entry.NotificationType == PushNotificationManager.PushNotificationType.INVITE_FRIENDS || entry.NotificationType == PushNotificationManager.PushNotificationType.INVITE_TABLE)
+                if(entry.NotificationType == PushNotificationManager.PushNotificationType.AUTO_INVITE_TABLE || entry.NotificationType == PushNotificationManager.PushNotificationType.INVITE_TABLE)
                 {
                     PlayerSocialData data = GetPlayerDataByPlayfabID(entry.SenderID, true);
                     data.IsInviting = true;

@@ -41,7 +41,7 @@ namespace GaltaRio.TexasHoldem
             _Autologin = false;
 
             // Windows players never sign back in automatically and always get the login screen.
-            if (Application.platform != RuntimePlatform.WindowsPlayer && AccountManager.Instance.LastSavedLogin != PlayFabManager.AccountType.NONE)
+            if (Application.platform != RuntimePlatform.WindowsPlayer && AccountManager.Instance.LastSavedLogin != PlayFabManager.AccountType.UNKNOWN)
             {
                 AccountManager.Instance.AtemptLastSavedLogin(OnLoginComplete, LoginProgressCallback);
 

@@ -468,7 +468,7 @@ namespace GaltaRio.TexasHoldem
             // one for each match.
             SingletonBehaviour<FacebookManager>.Instance.AppRequest(LocalizationBase<string, TextData>.Get("fb_apprequest_text", string.Empty), toIDs.ToArray(), null, null, 0, string.Empty, LocalizationBase<string, TextData>.Get("game_title", string.Empty), (FacebookManager.ResultCode result, string aError) =>
             {
-                if (result == FacebookManager.ResultCode.SUCCESS)
+                if (result == FacebookManager.ResultCode.OK)
                 {
                     _InviteScreenUI.Hide();
 
@@ -731,10 +731,10 @@ namespace GaltaRio.TexasHoldem
             else if (string.Equals(strBiggestLoss, a_strCriteria)) { m_lbdrCurrentCriteria = LeaderboardHandler.LeaderboardCriteria.BiggestLoss; }
             else if (string.Equals(strMaxLevel, a_strCriteria)) { m_lbdrCurrentCriteria = LeaderboardHandler.LeaderboardCriteria.MaxLevel; }
 
-            // Around the user: AMBF with the friends toggle on, AMAF with it off. Otherwise AMWF.
+            // Around the user: Friends with the friends toggle on, Me with it off. Otherwise World.
             // Around-user requests ask for 11 entries, other requests for 10.
             LeaderboardHandler.LeaderboardDataByCriteria.AroundMeEnum aroundMeEnum =
-                m_bAroundUser ? (m_bFriendsToggleOnLeaderBoard ? LeaderboardHandler.LeaderboardDataByCriteria.AroundMeEnum.AMBF : LeaderboardHandler.LeaderboardDataByCriteria.AroundMeEnum.AMAF) : LeaderboardHandler.LeaderboardDataByCriteria.AroundMeEnum.AMWF;
+                m_bAroundUser ? (m_bFriendsToggleOnLeaderBoard ? LeaderboardHandler.LeaderboardDataByCriteria.AroundMeEnum.Friends : LeaderboardHandler.LeaderboardDataByCriteria.AroundMeEnum.Me) : LeaderboardHandler.LeaderboardDataByCriteria.AroundMeEnum.World;
 
             LeaderboardHandler.GetLeaderBoardData(m_lbdrCurrentCriteria, m_bAroundUser ? 11 : 10, aroundMeEnum, onLeaderboardDataRetrive);
         }

@@ -818,7 +818,7 @@ namespace GaltaRio.TexasHoldem
                 string l_strGameMode = string.Empty;
                 if (THGame.Instance.GameMode == THGame.GameModes.VIP)
                 {
-                    if (THGame.Instance.InvitedTableGameMode == THGame.GameModes.Undefined)
+                    if (THGame.Instance.InvitedTableGameMode == THGame.GameModes.None)
                     {
                         l_strGameMode = getGameModeString(THGame.GameModes.QuickPlay);
                     }

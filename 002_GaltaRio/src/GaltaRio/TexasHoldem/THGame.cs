@@ -8,7 +8,7 @@ using GaltaRio.ToolBox;
 using GaltaRio.ToolBox.Framework;
 using GaltaRio.TexasHoldem.UI;
 using GaltaRio.ToolBox.CardUtils;
-using GaltaRio.ToolBox.PokerUtils.Poker;
+using static GaltaRio.ToolBox.PokerUtils.Poker;
 using GaltaRio.ToolBox.Services;
 using GaltaRio.ToolBox.Utilities;
 using GaltaRio.TexasHoldem.Localization;
@@ -1282,8 +1282,8 @@ namespace GaltaRio.TexasHoldem
 
         private void ShowNotificationDialog(PushNotificationManager.NotificationEntry a_Entry, Sprite a_Sprite = null)
         {
-            // Default-typed notifications are treated as table invites.
-            if (a_Entry.NotificationType == PushNotificationManager.PushNotificationType.INVITE_TABLE || a_Entry.NotificationType == PushNotificationManager.PushNotificationType.Default)
+            // Automatic invites are treated as table invites too.
+            if (a_Entry.NotificationType == PushNotificationManager.PushNotificationType.INVITE_TABLE || a_Entry.NotificationType == PushNotificationManager.PushNotificationType.AUTO_INVITE_TABLE)
             {
                 string lstrOK = "Join";
                 string lstrCancel = "Cancel";
@@ -1449,7 +1449,7 @@ namespace GaltaRio.TexasHoldem
             // Bonuses are shown at most once. The pending result is cleared even when its status
             // is not success.
             if (m_PendingBonusData == null) return;
-            if (m_PendingBonusData.Status == global::PandoraLoginRequest.Status.success)
+            if (m_PendingBonusData.Status == global::PandoraLoginRequest.PandoraResult.ResultStatus.ok)
             {
                 BonusScreen.ShowBonuses(m_PendingBonusData);
             }

@@ -1,4 +1,3 @@
-using brepwinServices;
 using GaltaRio.TexasHoldem.UI;
 using static GaltaRio.TexasHoldem.UI.SocialUIConnector;
 using GaltaRio.ToolBox;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using GaltaRio.ToolBox.CardUtils;
-using GaltaRio.ToolBox.PokerUtils.Poker;
+using static GaltaRio.ToolBox.PokerUtils.Poker;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

@@ -3,13 +3,10 @@ using UnityEngine.UI;
 using System;
 using System.Collections.Generic;
 
-using SimpleJSON;
 
-using GaltaRio.ToolBox.Audio;
-using GaltaRio.ToolBox.Graphics;
+using static GaltaRio.ToolBox.Graphics;
 using GaltaRio.ToolBox.Services;
 using GaltaRio.ToolBox.UI;
-using GaltaRio.Utilities;
 
 using BestHTTP;
 

@@ -2,13 +2,11 @@ using DG.Tweening;
 using GaltaRio.TexasHoldem.UI;
 using GaltaRio.ToolBox;
 using GaltaRio.ToolBox.Framework;
-using GaltaRio.ToolBox.LocalNotifications;
-using GaltaRio.ToolBox.Profiling;
 using GaltaRio.ToolBox.UI;
 using GaltaRio.ToolBox.Utilities;
 using System;
 using System.Linq;
-using THGame;
+using static GaltaRio.TexasHoldem.THGame;
 using UnityEngine;
 using UnityEngine.UI;
 

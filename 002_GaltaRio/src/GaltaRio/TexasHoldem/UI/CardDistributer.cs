@@ -1,6 +1,5 @@
 using DG.Tweening;
 using GaltaRio.ToolBox;
-using GaltaRio.ToolBox.Profiling;
 using GaltaRio.ToolBox.Utilities;
 using System;
 using UnityEngine;

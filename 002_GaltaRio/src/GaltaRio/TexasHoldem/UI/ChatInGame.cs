@@ -1,4 +1,3 @@
-using GaltaRio.ToolBox.Profiling;
 using GaltaRio.ToolBox;
 using GaltaRio.ToolBox.UI;
 using GaltaRio.ToolBox.Utilities;

@@ -1,13 +1,10 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-using SimpleJSON;
 
-using GaltaRio.ToolBox.Audio;
-using GaltaRio.ToolBox.Graphics;
+using static GaltaRio.ToolBox.Graphics;
 using GaltaRio.ToolBox.Services;
 using GaltaRio.ToolBox.UI;
-using GaltaRio.Utilities;
 
 using BestHTTP;
 

@@ -2,13 +2,9 @@ using UnityEngine;
 using UnityEngine.UI;
 using System;
 
-using SimpleJSON;
 
-using GaltaRio.ToolBox.Audio;
-using GaltaRio.ToolBox.Graphics;
 using GaltaRio.ToolBox.Services;
 using GaltaRio.ToolBox.UI;
-using GaltaRio.Utilities;
 
 using BestHTTP;
 

@@ -2,8 +2,6 @@ namespace GaltaRio.TexasHoldem.UI
 {
     using UnityEngine;
 
-    using Framework;
-
 	/// <summary>
 	/// Contains the Unity communication between a HoldemCitySelector and the <see cref="HoldemUIConnector">HoldemUIConnector</see>. <br/>
 	/// </summary>

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using GaltaRio.Template.Utilities;
 using GaltaRio.TexasHoldem.Localization;
 using GaltaRio.ToolBox.UI;
-using GaltaRio.TexasHoldem.Firebase;
 
 namespace GaltaRio.TexasHoldem.UI
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DG.Tweening;
-using GaltaRio.Template.Database;
-using GaltaRio.Template.Utilities;
 using GaltaRio.ToolBox.UI;
 using GaltaRio.ToolBox.Utilities;
 using UnityEngine;

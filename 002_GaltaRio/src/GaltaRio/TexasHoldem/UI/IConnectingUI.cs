@@ -1,4 +1,3 @@
-using Galtario.IAP;
 namespace GaltaRio.TexasHoldem.UI
 {
 	/// <summary>

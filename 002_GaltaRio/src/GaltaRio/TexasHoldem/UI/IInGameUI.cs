@@ -1,8 +1,6 @@
 using System;
 using UnityEngine.UI;
 using GaltaRio.ToolBox.Utilities;
-using GaltaRio.TexasHoldem.Net.Photon;
-using GaltaRio.TexasHoldem.Messages;
 
 namespace GaltaRio.TexasHoldem.UI
 {

@@ -1,5 +1,4 @@
 using System;
-using GaltaRio.TexasHoldem.Messages;
 using System.Collections.Generic;
 namespace GaltaRio.TexasHoldem.UI
 {

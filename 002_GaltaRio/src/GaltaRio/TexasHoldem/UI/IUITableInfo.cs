@@ -1,4 +1,3 @@
-using GaltaRio.TexasHoldem.Messages;
 
 namespace GaltaRio.TexasHoldem.UI
 {

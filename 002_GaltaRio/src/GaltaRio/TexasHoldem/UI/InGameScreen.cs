@@ -2,10 +2,8 @@ namespace GaltaRio.TexasHoldem.UI
 {
 	using UnityEngine;
 	using UnityEngine.UI;
-	using UnityEngine.SceneManagement;
 	using System;
 
-	using GaltaRio.ToolBox.Core.Misc;
 
     /// <summary>
     /// Handles all UI related to the main game such as converted buttons and sound.

@@ -1,16 +1,12 @@
 using UnityEngine;
 using GaltaRio.ToolBox;
 using GaltaRio.ToolBox.UI;
-using GaltaRio.ToolBox.Json;
+using CardUtils = GaltaRio.ToolBox.CardUtils;
 using DG.Tweening;
 using System;
 using System.Collections.Generic;
-using GaltaRio.TexasHoldem.GameData;
-using GaltaRio.TexasHoldem.DealerLogic;
 using FlatBuffers;
 using BestHTTP;
-using GaltaRio.TexasHoldem.Backend;
-using GaltaRio.TexasHoldem.Utils;
 using UnityEngine.UI;
 using System.Collections;
 

@@ -1,6 +1,5 @@
 namespace GaltaRio.TexasHoldem.UI
 {
-    using Overlay;
     using ToolBox.UI;
     using UnityEngine;
     using UnityEngine.UI;

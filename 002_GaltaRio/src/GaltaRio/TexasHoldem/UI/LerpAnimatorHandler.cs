@@ -1,4 +1,3 @@
-using GaltaRio.TexasHoldem.Scripts.UI.Lobby;
 using UnityEngine;
 
 namespace GaltaRio.TexasHoldem.UI

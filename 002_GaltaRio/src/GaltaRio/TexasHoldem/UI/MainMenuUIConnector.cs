@@ -1,7 +1,6 @@
 using UnityEngine;
 using UILabel = GaltaRio.ToolBox.UI.UILabel;
-using GaltaRio.ToolBox.Graphics;
-using GaltaRio.TexasHoldem.Platforms;
+using static GaltaRio.ToolBox.Graphics;
 using GaltaRio.TexasHoldem.Localization;
 using UnityEngine.UI;
 

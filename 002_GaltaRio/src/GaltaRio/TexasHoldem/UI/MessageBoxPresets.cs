@@ -6,12 +6,10 @@ using LocalizationBase = GaltaRio.TexasHoldem.Localization.LocalizationBase<stri
 using TextData = GaltaRio.TexasHoldem.Localization.TextData;
 
 using GaltaRio.ToolBox;
-using GaltaRio.ToolBox.Graphics;
 using GaltaRio.ToolBox.UI;
 using GaltaRio.TexasHoldem.UI;
 using GaltaRio.ToolBox.Services;
 
-using GaltaRio.TexasHoldem.Platforms;
 
 
 namespace GaltaRio.TexasHoldem.UI

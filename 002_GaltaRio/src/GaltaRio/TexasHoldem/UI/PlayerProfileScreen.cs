@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using GaltaRio.ToolBox.CardUtils;
-using GaltaRio.ToolBox.Graphics;
 using GaltaRio.ToolBox.UI;
-using GaltaRio.ToolBox.DesignPatterns;
 
 namespace GaltaRio.TexasHoldem.UI
 {

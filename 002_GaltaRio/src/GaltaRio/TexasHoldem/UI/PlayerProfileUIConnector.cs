@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GaltaRio.ToolBox.Graphics;
 
 namespace GaltaRio.TexasHoldem.UI
 {

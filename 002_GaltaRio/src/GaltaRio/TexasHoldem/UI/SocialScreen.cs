@@ -1,5 +1,3 @@
-using BaseUI;
-using GaltaRio.ToolBoxLibraryUnity;
 using UnityEngine;
 using UnityEngine.UI;
 using GaltaRio.TexasHoldem;

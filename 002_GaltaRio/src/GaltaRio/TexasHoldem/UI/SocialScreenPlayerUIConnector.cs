@@ -3,8 +3,6 @@ using UnityEngine;
 
 using UI = UnityEngine.UI;
 
-using Rebel.Common;
-using GaltaRio.TexasHoldem.Chat;
 using GaltaRio.TexasHoldem.Localization;
 using GaltaRio.ToolBox.Framework;
 using System.Linq;
@@ -25,16 +23,16 @@ namespace GaltaRio.TexasHoldem.UI
     private AvatarLabel AvatarImageBinder = null;
     //! Name Text
     [SerializeField, Tooltip("Name Text")]
-    private UI.Text TextDisplayName = null;
+    private UnityEngine.UI.Text TextDisplayName = null;
     //! ID Text
     [SerializeField, Tooltip("ID Text")]
-    private UI.Text TextID = null;
+    private UnityEngine.UI.Text TextID = null;
     //! Status line 1 Text (Table detail etc.)
     [SerializeField, Tooltip("Status line 1 Text (Table detail etc)")]
-    private UI.Text StatusLine1 = null;
+    private UnityEngine.UI.Text StatusLine1 = null;
     //! Status line 2 Text (Lbdr stats detail etc.)
     [SerializeField, Tooltip("Status line 2 Text (Lbdr stats detail etc)")]
-    private UI.Text StatusLine2 = null;
+    private UnityEngine.UI.Text StatusLine2 = null;
     //! Panel status line 2
     [SerializeField, Tooltip("Table detail Panel StatusLine 2")]
     private GameObject PanelStatusLine2 = null;
@@ -61,7 +59,7 @@ namespace GaltaRio.TexasHoldem.UI
     private GameObject ButtonCommonJoinInviteButtons = null;   
     //! Online Offline Image
     [SerializeField, Tooltip("Online/Offline Image")]
-    private UI.Image OnlineOfflineImage = null;
+    private UnityEngine.UI.Image OnlineOfflineImage = null;
 
     //!  Player Details
     private SocialUIConnector.PlayerDetails Details = null;

@@ -4,7 +4,6 @@ using GaltaRio.ToolBox.Utilities;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using UI;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -1,5 +1,6 @@
 using GaltaRio.ToolBox;
 using GaltaRio.ToolBox.CardUtils;
+using CardUtils = GaltaRio.ToolBox.CardUtils;
 using GaltaRio.ToolBox.UI;
 using GaltaRio.ToolBox.Utilities;
 using System;
@@ -89,7 +90,7 @@ namespace GaltaRio.TexasHoldem.UI
         /// Setting the value also refreshes the suit sprite, because the sprite chosen depends on
         /// the value as well as the suit.
         /// </summary>
-        private eCardValue CardValue { get { return m_cardValue; } set { m_cardValue = value; m_cardValueText.Text = GetCardValueString(value); m_cardSuitLabel.Sprite = GetCardSuitSprite(this.CardSuit); } }
+        internal eCardValue CardValue { get { return m_cardValue; } set { m_cardValue = value; m_cardValueText.Text = GetCardValueString(value); m_cardSuitLabel.Sprite = GetCardSuitSprite(this.CardSuit); } }
 
         /// <summary>
         /// Returns an empty string for any value without a case, including the initial -1.
@@ -175,7 +176,7 @@ namespace GaltaRio.TexasHoldem.UI
         /// <summary>
         /// Clubs and spades get black value text, every other suit red.
         /// </summary>
-        private eCardSuit CardSuit { get { return this.m_cardSuit; } set { this.m_cardSuit = value; m_cardSuitLabel.Sprite = GetCardSuitSprite(value); m_cardValueText.GetComponent<Text>().color = ((value == eCardSuit.CLUB) || (value == eCardSuit.SPADE)) ? Color.black : Color.red; } }
+        internal eCardSuit CardSuit { get { return this.m_cardSuit; } set { this.m_cardSuit = value; m_cardSuitLabel.Sprite = GetCardSuitSprite(value); m_cardValueText.GetComponent<Text>().color = ((value == eCardSuit.CLUB) || (value == eCardSuit.SPADE)) ? Color.black : Color.red; } }
 
         /// <summary>
         /// Without an animator, on an inactive object or outside play mode the face and back are

@@ -3,7 +3,6 @@ namespace GaltaRio.TexasHoldem.UI
     using GaltaRio.ToolBox;
     using GaltaRio.ToolBox.UI;
     using GaltaRio.ToolBox.CardUtils;
-    using GaltaRio.ToolBox.Animation;
     using GaltaRio.ToolBox.Utilities;
 
     using GaltaRio.TexasHoldem;

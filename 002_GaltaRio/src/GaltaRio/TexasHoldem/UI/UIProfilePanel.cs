@@ -9,14 +9,8 @@ namespace GaltaRio.TexasHoldem.UI
     using GaltaRio.ToolBox.Utilities;
     using GaltaRio.ToolBox.CardUtils;
 
-    using TexasHoldemCore.Client;
-    using TexasHoldemCore.Client.GroupedExpHandling;
 
-    using GaltaRio.TexasHoldem.Exp;
-    using GaltaRio.TexasHoldem.Profile;
     using GaltaRio.TexasHoldem.Localization;
-    using GaltaRio.TexasHoldem.Managers;
-    using GaltaRio.TexasHoldem.Utilities;
 
     using UnityEngine;
     using UnityEngine.UI;

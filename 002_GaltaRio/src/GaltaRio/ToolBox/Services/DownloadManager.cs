@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
 using BestHTTP;
-using Org.BouncyCastle.Crypto.Macs;
-using Org.BouncyCastle.Crypto.Paddings;
-using Org.BouncyCastle.Crypto.Parameters;
 
 namespace GaltaRio.ToolBox.Services
 {

@@ -15,7 +15,7 @@ namespace  GaltaRio.ToolBox.Services
     public class IAPItem
     {
         public CatalogItem CatalogItem { get; set; }
-        public Dictionary<String, Object> CustomData { get; private set; }
+        public Dictionary<String, System.Object> CustomData { get; private set; }
 
         public void LoadCustomData()
         {

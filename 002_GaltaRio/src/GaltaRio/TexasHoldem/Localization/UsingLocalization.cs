@@ -1,0 +1,13 @@
+namespace GaltaRio.TexasHoldem.Localization
+{
+	/// <summary>
+	/// The localized text of a key.
+	/// </summary>
+	public static class UsingLocalization
+	{
+		public static string Get(string a_key)
+		{
+			return LocalizationBase<string, TextData>.Get(a_key);
+		}
+	}
+}

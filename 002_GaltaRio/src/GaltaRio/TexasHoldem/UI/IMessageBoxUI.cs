@@ -1,0 +1,13 @@
+using System;
+using UnityEngine;
+
+namespace GaltaRio.TexasHoldem.UI
+{
+	/// <summary>
+	/// A message box on screen; Dispose closes it.
+	/// </summary>
+	public interface IMessageBoxUI : IDisposable
+	{
+		Sprite TitleImage { set; }
+	}
+}

@@ -1,0 +1,108 @@
+// Stand-in for the game's own Photon server (part: its link to the PlayFab stand-in). Session tickets
+// are checked against PlayFabBackend, profiles are read from its user data and "CH" chips, and each
+// hand's chips, progress and leaderboard statistics are written back to it.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using Newtonsoft.Json.Linq;
+using PlayFab;
+
+namespace GameServerStandIn
+{
+	public class PlayFabPokerBackend : IPokerBackend
+	{
+		public bool CheckSessionTicket(string a_userId, string a_sessionTicket)
+		{
+			return a_userId != null && PlayFabBackend.PlayFabIdOfTicket(a_sessionTicket) == a_userId;
+		}
+
+		public PokerProfile LoadProfile(string a_userId)
+		{
+			try
+			{
+				return new PokerProfile
+				{
+					Name = PlayFabBackend.GetUserData(a_userId, "nickname") ?? a_userId,
+					Avatar = PlayFabBackend.GetUserData(a_userId, "avatar") ?? string.Empty,
+					Title = PlayFabBackend.GetUserData(a_userId, "title") ?? string.Empty,
+					Chips = PlayFabBackend.GetVirtualCurrency(a_userId, PlayFabBackend.CHIPS),
+					Level = Number(a_userId, "level", 1),
+					XPCurrent = Number(a_userId, "xp_current", 0),
+					XPNextLevel = Number(a_userId, "xp_next_level", 100),
+				};
+			}
+			catch (Exception)
+			{
+				return null;
+			}
+		}
+
+		private static int Number(string a_userId, string a_key, int a_default)
+		{
+			int l_value;
+			return int.TryParse(PlayFabBackend.GetUserData(a_userId, a_key), NumberStyles.Integer, CultureInfo.InvariantCulture, out l_value) ? l_value : a_default;
+		}
+
+		private static int Stat(string a_userId, string a_name)
+		{
+			return PlayFabBackend.GetStatistic(a_userId, a_name) ?? 0;
+		}
+
+		public void ReportHand(string a_userId, PokerHandReport a_report)
+		{
+			int l_chips = PlayFabBackend.AddChips(a_userId, (int)a_report.ChipsDelta);
+			int l_played = Stat(a_userId, "ldrbrd_gamesPlayed") + 1;
+			int l_won = Stat(a_userId, "ldrbrd_gamesWon") + (a_report.Won ? 1 : 0);
+			int l_biggestWin = Math.Max(Stat(a_userId, "ldrbrd_biggestWin"), a_report.Won ? (int)a_report.AmountWon : 0);
+			int l_biggestLoss = Math.Max(Stat(a_userId, "ldrbrd_biggestLoss"), a_report.ChipsDelta < 0 ? (int)-a_report.ChipsDelta : 0);
+			PlayFabBackend.UpdateStatistics(a_userId, new Dictionary<string, int>
+			{
+				{ "ldrbrd_gamesPlayed", l_played },
+				{ "ldrbrd_gamesWon", l_won },
+				{ "ldrbrd_gamesLost", Stat(a_userId, "ldrbrd_gamesLost") + (a_report.Won ? 0 : 1) },
+				{ "ldrbrd_chips", l_chips },
+				{ "ldrbrd_biggestWin", l_biggestWin },
+				{ "ldrbrd_biggestLoss", l_biggestLoss },
+				{ "ldrbrd_maxLevel", Math.Max(Stat(a_userId, "ldrbrd_maxLevel"), a_report.Level) },
+			});
+			var l_data = new Dictionary<string, string>
+			{
+				{ "games_played", l_played.ToString(CultureInfo.InvariantCulture) },
+				{ "games_won", l_won.ToString(CultureInfo.InvariantCulture) },
+				{ "biggest_win", l_biggestWin.ToString(CultureInfo.InvariantCulture) },
+				{ "biggest_loss", l_biggestLoss.ToString(CultureInfo.InvariantCulture) },
+				{ "level", a_report.Level.ToString(CultureInfo.InvariantCulture) },
+				{ "title", a_report.Title ?? string.Empty },
+				{ "xp_current", a_report.XPCurrent.ToString(CultureInfo.InvariantCulture) },
+				{ "xp_next_level", a_report.XPNextLevel.ToString(CultureInfo.InvariantCulture) },
+				{ "xp_total", (Number(a_userId, "xp_total", 0) + a_report.XPGained).ToString(CultureInfo.InvariantCulture) },
+			};
+			if (a_report.Won && a_report.BestHandCards.Length == 5)
+			{
+				l_data["best_hand"] = string.Join(",", a_report.BestHandCards);
+			}
+			PlayFabBackend.UpdateReadOnlyData(a_userId, l_data);
+		}
+
+		/// <summary>
+		/// Starts the game server as the data describes it: its address is the title data's server_ip,
+		/// app id and version come from gameconfig.json, and the standing HOLDEM tables from
+		/// holdem_tables.csv for the cities of config_gameplay.
+		/// </summary>
+		public static GameServer StartServer(GameServerSettings a_settings = null)
+		{
+			string l_data = PlayFabBackend.DataDirectory;
+			GameServerSettings l_settings = a_settings ?? new GameServerSettings();
+			JObject l_title = JObject.Parse(File.ReadAllText(Path.Combine(l_data, "playfab", "title_data.json")));
+			l_settings.Address = (string)l_title["server_ip"];
+			JObject l_config = JObject.Parse(File.ReadAllText(Path.Combine(l_data, "content", "gameconfig.json")));
+			l_settings.AppId = (string)l_config["appID"] ?? string.Empty;
+			l_settings.MinAppVersion = (string)l_config["appVersion"] ?? string.Empty;
+			JToken l_cities = l_title["config_gameplay"];
+			List<int> l_cityIds = GameServerSettings.CityIdsFromConfigGameplay(l_cities.Type == JTokenType.String ? (string)l_cities : l_cities.ToString());
+			l_settings.HoldemTables = GameServerSettings.ReadHoldemTables(Path.Combine(l_data, "holdem_tables.csv"), l_cityIds);
+			return GameServer.Start(l_settings, new PlayFabPokerBackend());
+		}
+	}
+}

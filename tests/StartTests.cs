@@ -1,0 +1,116 @@
+// The start job (splash, gameconfig.json checks, login screen) through the host's game scene and loop.
+using System;
+using System.IO;
+using GaltaRio.Host;
+using PlayFab;
+using UnityEngine;
+using Xunit;
+
+namespace GaltaRio.Tests
+{
+	public class StartTests : IDisposable
+	{
+		private readonly StringWriter m_out = new StringWriter();
+		private readonly HostRunner m_runner;
+		private readonly string m_dir = Path.Combine(Path.GetTempPath(), "galtario-start-" + Guid.NewGuid().ToString("N"));
+		private ContentServer.Server m_server;
+
+		public StartTests()
+		{
+			if (Environment.GetEnvironmentVariable(ContentServer.Server.PortSetting) == null)
+			{
+				Environment.SetEnvironmentVariable(ContentServer.Server.PortSetting, "0");
+			}
+			EngineLoop.Reset();
+			EngineLoop.PersistentDataPath = m_dir;
+			PlayFabBackend.StateFile = Path.Combine(m_dir, "playfab_state.json");
+			m_runner = new HostRunner(m_out);
+		}
+
+		public void Dispose()
+		{
+			EngineLoop.Reset();
+			m_server?.Stop();
+			if (Directory.Exists(m_dir)) Directory.Delete(m_dir, true);
+		}
+
+		/// <summary>The game scene on that content address, then the commands; returns what the last `show` printed.</summary>
+		private string Start(string a_baseURL, params string[] a_commands)
+		{
+			GameScene.BuildGame(a_baseURL);
+			return Execute(a_commands);
+		}
+
+		private string Execute(params string[] a_commands)
+		{
+			foreach (var command in a_commands) m_runner.Execute(command);
+			string all = m_out.ToString();
+			return all.Substring(Math.Max(0, all.LastIndexOf("> show", StringComparison.Ordinal)));
+		}
+
+		/// <summary>A content server of a test-local copy of the content, with gameconfig.json changed; on a given port (0: free).</summary>
+		private string ServeContent(int a_port, string a_from = null, string a_to = null)
+		{
+			string content = Path.Combine(m_dir, "content");
+			Directory.CreateDirectory(content);
+			string config = File.ReadAllText(Path.Combine(EngineLoop.RepositoryRoot, "002_GaltaRio", "data", "content", "gameconfig.json"));
+			File.WriteAllText(Path.Combine(content, "gameconfig.json"), a_from == null ? config : config.Replace(a_from, a_to));
+			m_server = new ContentServer.Server(a_port, content, Path.Combine(m_dir, "bonus"));
+			m_server.Start();
+			return m_server.BaseURL;
+		}
+
+		[Fact]
+		public void Start_ShowsTheSplashProgressThenTheLoginScreen_AndGuestLoginGetsPastIt()
+		{
+			string shown = Start(GameScene.StartServers(), "wait 0.1", "show");
+			Assert.Contains("LoadingScreen/LoadingUIConnector/progressBar: slider", shown);
+			shown = Execute("wait 4", "show");
+			Assert.Contains("LoginScreen/LoginUIConnector: [OnFacebookLoginButtonClicked] [OnGuestLoginButtonClicked]", shown);
+			Assert.DoesNotContain("LoadingScreen", shown);
+			Assert.True(EngineLoop.Errors.Count == 0, string.Join("\n", EngineLoop.Errors));
+
+			shown = Execute("call LoginUIConnector.OnGuestLoginButtonClicked", "wait 3", "show");
+			Assert.DoesNotContain("LoginScreen", shown);
+			Assert.Contains("MainMenuScreen/MainMenuUIConnector/PlayerNameTextBox: \"Player\"", shown);
+		}
+
+		[Fact]
+		public void ContentServerDown_ShowsTheNetworkErrorWithRetryAndQuit_RetrySucceedsOnceItIsBack()
+		{
+			var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			string shown = Start("http://127.0.0.1:" + port + "/", "wait 1", "show");
+			Assert.Contains("\"Could not reach the server. Please check your connection.\"", shown);
+			Assert.Contains("/Retry: [button]", shown);
+			Assert.Contains("/Quit: [button]", shown);
+
+			ServeContent(port);
+			shown = Execute("click Retry", "wait 4", "show");
+			Assert.Contains("LoginScreen/LoginUIConnector", shown);
+			Assert.DoesNotContain("Could not reach", shown);
+		}
+
+		[Fact]
+		public void Maintenance_ShowsTheMaintenanceBox_AndOkQuits()
+		{
+			string shown = Start(ServeContent(0, "\"isMaintenance\": false", "\"isMaintenance\": true"), "wait 4", "show");
+			Assert.Contains("\"The game is under maintenance. Please come back later.\"", shown);
+			Assert.DoesNotContain("LoginScreen", shown);
+			Execute("click OK");
+			Assert.True(EngineLoop.HasQuit);
+		}
+
+		[Fact]
+		public void NewerAppVersion_ShowsTheUpdateBox_OpensTheStorePageAndQuits()
+		{
+			string shown = Start(ServeContent(0, "\"appVersion\": \"1.0\"", "\"appVersion\": \"1.1\""), "wait 4", "show");
+			Assert.Contains("\"Update Required\"", shown);
+			Execute("click OK");
+			Assert.Equal(new[] { "market://details?id=" + Application.bundleIdentifier }, EngineLoop.OpenedUrls);
+			Assert.True(EngineLoop.HasQuit);
+		}
+	}
+}
