@@ -5,23 +5,24 @@
 //                    (OnInstantiated called, as once its asset bundle has loaded), MessageBoxPresets, the Reporter;
 //                    the dialogs the scripts' fields point at start hidden, as saved
 //   BuildGame(url)   BuildShared, then the game: THBehaviour and its states (StateSplash first: the initial state)
+//   BuildHarness(url) BuildShared, then a game without states, into which the game config loads as the splash loads it
 using System;
 using System.Linq;
 using UnityEngine;
 
 namespace GaltaRio.Host
 {
-	public static class GameScene
+	public static partial class GameScene
 	{
 		private static readonly string[] kManagers = { "AccountManager", "IAPManager", "PlayFabManager", "FacebookManager", "AdColonyManager", "BranchIOManager", "PushNotificationManager", "SoundManager" };
 		private static readonly string[] kGame = { "THBehaviour", "StateSplash", "StateLogin", "StateTOC", "StateMainMenu", "StateQuickPlay" };
-		private static bool s_gameServerStarted;
+		private static GameServerStandIn.GameServer s_gameServer;
 
 		public static string StartServers()
 		{
 			var content = ContentServer.Server.EnsureStarted();
-			if (!s_gameServerStarted) GameServerStandIn.PlayFabPokerBackend.StartServer();
-			s_gameServerStarted = true;
+			// Once per process; again when another server has since taken its address and stopped.
+			if (s_gameServer == null || ExitGames.Client.Photon.InProcessServers.Find(s_gameServer.Settings.Address) != s_gameServer) s_gameServer = GameServerStandIn.PlayFabPokerBackend.StartServer();
 			return content.BaseURL;
 		}
 
@@ -45,17 +46,57 @@ namespace GaltaRio.Host
 				var child = new GameObject(connector.Name);
 				child.transform.SetParent(go.transform, false);
 				((GaltaRio.TexasHoldem.UI.UIConnectorBase)child.AddComponent(connector)).OnInstantiated();
+				// The connector prefab holds its entry/exit effect, which the connectors look up among their children.
+				if (child.GetComponentInChildren<EntryExitEffectExecuter>(true) == null) child.AddComponent<EntryExitEffectExecuter>();
 			}
+			// The social screen's search box as its prefab wires it: each change reports its text to the connector.
+			var social = Resources.FindObjectsOfTypeAll(HostRunner.FindType("SocialUIConnector")).OfType<Component>().First();
+			var search = (UnityEngine.UI.InputField)social.GetType().GetField("SearchInputField", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(social);
+			search.textComponent = search.gameObject.AddComponent<UnityEngine.UI.Text>();
+			search.onValueChanged.AddListener(_ => social.GetType().GetMethod("OnSearchFriend").Invoke(social, new object[] { search.textComponent }));
+			// The Holdem lobby's prefab holds the top bar and the city info panel its connector's Awake looks up; the game
+			// fills that top bar while the lobby is hidden, so the connector comes awake, as an instantiated prefab does.
+			var lobby = Resources.FindObjectsOfTypeAll(HostRunner.FindType("HoldemUIConnector")).OfType<Component>().First().transform;
+			new GameObject("TopBar", typeof(GaltaRio.TexasHoldem.UI.TopBarUIConnector)).transform.SetParent(lobby, false);
+			new GameObject("CityInfo", HostRunner.FindType("HoldemCityInfoUIConnector")).transform.SetParent(lobby, false);
+			var lobbyScreen = lobby.parent;
+			lobby.SetParent(null, false);
+			lobby.SetParent(lobbyScreen, false);
+			BuildTablePrefab();
 			var presets = Add(new GameObject("MessageBoxPresets"), "MessageBoxPresets");
-			// The welcome screen's avatar entry template, as its prefab holds it: entry/toggle/avatar.
-			var avatar = presets.GetComponentInChildren<GaltaRio.TexasHoldem.UI.WelcomeScreen>(true).GetComponentInChildren<GaltaRio.TexasHoldem.UI.AvatarLabel>(true);
-			var entry = new GameObject("AvatarEntry");
-			entry.transform.SetParent(avatar.transform.parent, false);
-			var toggle = new GameObject("Toggle", typeof(UnityEngine.UI.Toggle));
-			toggle.transform.SetParent(entry.transform, false);
-			avatar.transform.SetParent(toggle.transform, false);
+			// The avatar entry template of the welcome and profile screens' avatar selects, as their prefabs hold it:
+			// entry/toggle/avatar.
+			foreach (var select in Resources.FindObjectsOfTypeAll(HostRunner.FindType("UIAvatarSelect")).OfType<Component>())
+			{
+				var avatar = select.transform.Cast<Transform>().Select(t => t.GetComponent<GaltaRio.TexasHoldem.UI.AvatarLabel>()).First(a => a != null);
+				var entry = new GameObject("AvatarEntry");
+				entry.transform.SetParent(select.transform, false);
+				var toggle = new GameObject("Toggle", typeof(UnityEngine.UI.Toggle));
+				toggle.transform.SetParent(entry.transform, false);
+				avatar.transform.SetParent(toggle.transform, false);
+			}
 			HideChildren(presets);
+			// The dialogs that slide in and out hold their transitioner on themselves, as their prefabs do; the
+			// referral dialog is a message box.
+			var presetsScript = presets.GetComponent(HostRunner.FindType("MessageBoxPresets"));
+			var referral = presetsScript.GetType().GetField("m_messageBoxUI", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			var referralUI = ((Component)referral.GetValue(presetsScript)).gameObject;
+			UnityEngine.Object.DestroyImmediate(referralUI.GetComponent<GaltaRio.ToolBox.UI.UIElement>());
+			referral.SetValue(presetsScript, referralUI.AddComponent<GaltaRio.TexasHoldem.UI.MessageBoxUI>());
+			referralUI.AddComponent<EntryExitEffectExecuterAuto>();
+			foreach (var t in presets.GetComponentsInChildren<EntryExitEffectExecuterAuto>(true).Where(t => t.name == "transitioner").ToList())
+			{
+				t.transform.parent.gameObject.AddComponent<EntryExitEffectExecuterAuto>();
+				UnityEngine.Object.DestroyImmediate(t.gameObject);
+			}
 			new GameObject("Reporter").AddComponent<Reporter>();
+		}
+
+		public static void BuildHarness(string a_baseURL)
+		{
+			BuildShared(a_baseURL);
+			HideChildren(new GameObject("Game", typeof(GaltaRio.ToolBox.Framework.GameBehaviour<GaltaRio.TexasHoldem.THGame>)));
+			GaltaRio.TexasHoldem.GameConfigLoader.Load((a_progress, a_success) => { });
 		}
 
 		public static GameObject BuildGame(string a_baseURL)
@@ -64,6 +105,7 @@ namespace GaltaRio.Host
 			var game = new GameObject("Game");
 			game.SetActive(false);
 			Add(game, kGame);
+			BuildBuyInScreen();
 			game.SetActive(true);
 			HideChildren(game);
 			return game;

@@ -2,9 +2,10 @@
 // runs the typed commands, one a line:
 //   call <Type>.<Method> [args]   calls a public method of the active component of that type (what a control wired
 //                                 to that handler does when tapped); args are split on spaces, a last string
-//                                 parameter takes the rest of the line
+//                                 parameter takes the rest of the line; a component argument is named by its object
 //   click <name or path>          a Button (onClick), a Toggle (flips isOn) by GameObject name or path, else an
-//                                 OnGUI button by its label ("label#n" for the n-th button with that label)
+//                                 OnGUI button by its label ("label#n" for the n-th button with that label; "name#n"
+//                                 likewise for the n-th object of that name)
 //   type <name or path> <text>    an InputField: text, then end of edit; or an OnGUI control "slider#n" /
 //                                 "textfield#n" as listed by `show`
 //   set <Type> <json>             what the inspector holds: the component's serialized fields from JSON
@@ -146,6 +147,7 @@ namespace GaltaRio.Host
 			try
 			{
 				if (t == typeof(string)) value = word;
+				else if (typeof(Component).IsAssignableFrom(t)) return (value = FindObject(word)?.GetComponent(t)) != null;
 				else if (t.IsEnum) value = Enum.Parse(t, word, true);
 				else if (t == typeof(bool)) value = bool.Parse(word);
 				else value = Convert.ChangeType(word, t, CultureInfo.InvariantCulture);
@@ -154,10 +156,13 @@ namespace GaltaRio.Host
 			catch (Exception) { return false; }
 		}
 
-		/// <summary>An active GameObject by path ("A/B/C", from a root or any object) or by name.</summary>
+		/// <summary>An active GameObject by path ("A/B/C", from a root or any object) or by name; "name#n": the n-th of that name.</summary>
 		public static GameObject FindObject(string nameOrPath)
 		{
 			var all = EngineLoop.AllGameObjects().Where(g => g.activeInHierarchy).ToList();
+			int hash = nameOrPath.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out int n))
+				return all.Where(g => PathOf(g) == nameOrPath.Substring(0, hash) || PathOf(g).EndsWith("/" + nameOrPath.Substring(0, hash)) || g.name == nameOrPath.Substring(0, hash)).ElementAtOrDefault(n - 1);
 			return all.FirstOrDefault(g => PathOf(g) == nameOrPath)
 				?? all.FirstOrDefault(g => PathOf(g).EndsWith("/" + nameOrPath))
 				?? all.FirstOrDefault(g => g.name == nameOrPath);

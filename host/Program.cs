@@ -3,7 +3,8 @@
 // console, the game runs in real time between commands; piped in, frames run only through the commands (wait).
 //   dotnet run --project host                 the game
 //   dotnet run --project host -- <MonoBehaviour type> [more component types on the same GameObject]
-//                                             a harness beside the game's screens and managers, without THBehaviour
+//                                             a harness beside the game's screens and managers and its loaded config,
+//                                             without THBehaviour
 using System;
 using GaltaRio.Host;
 
@@ -23,7 +24,7 @@ namespace GaltaRio.Host
 				}
 				else
 				{
-					GameScene.BuildShared(baseURL);
+					GameScene.BuildHarness(baseURL);
 					runner.BuildComponentScene(a_args);
 				}
 			}

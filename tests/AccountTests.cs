@@ -23,11 +23,6 @@ namespace GaltaRio.Tests
 		private readonly string m_dataDir = Path.Combine(Path.GetTempPath(), "galtario-account-" + Guid.NewGuid().ToString("N"));
 		private readonly ContentServer.Server m_server;
 
-		/// <summary>Holds the THGame that the game config is loaded into, without the game's states.</summary>
-		public class AccountGame : GameBehaviour<THGame>
-		{
-		}
-
 		public AccountTests()
 		{
 			if (Environment.GetEnvironmentVariable(ContentServer.Server.PortSetting) == null)
@@ -75,13 +70,9 @@ namespace GaltaRio.Tests
 				}
 			}
 			typeof(GameConfigLoader).GetField("m_callback", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-			m_runner.BuildComponentScene("GameProfileHandler");
-			m_runner.Execute("set GameProfileHandler {\"m_useForcedProfile\":true,\"m_forcedGameProfile\":{\"m_baseURL\":\"" + m_server.BaseURL + "\"}}");
-			new GameObject("Game").AddComponent<AccountGame>();
-			bool loaded = false;
-			GameConfigLoader.Load((a_progress, a_success) => loaded |= a_success && a_progress >= 1f);
+			GameScene.BuildHarness(m_server.BaseURL);
 			m_runner.Execute("wait 0.5");
-			Assert.True(loaded);
+			Assert.NotNull(THGame.Instance.GameConfig);
 		}
 
 		private string Do(params string[] a_commands)

@@ -31,6 +31,10 @@ namespace GaltaRio.Tests
 			EngineLoop.PersistentDataPath = Folder;
 			PlayFabBackend.StateFile = Path.Combine(Folder, "playfab_state.json");
 			m_runner = new HostRunner(Output);
+			// The per-run statics of a new start of the app (the tests share one process).
+			var statics = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+			typeof(GaltaRio.TexasHoldem.THGame).GetField("m_bMainMenuEnterCalled", statics).SetValue(null, false);
+			typeof(GaltaRio.TexasHoldem.PokerPlayer).GetProperty("PhotonClient", statics).SetValue(null, null);
 			if (a_buildGame) GameScene.BuildGame(GameScene.StartServers());
 		}
 

@@ -1,5 +1,6 @@
 // Stands in for the BestHTTP client: a request is handed on to HttpClient, and its answer (or its failure, with a null
-// response and Exception set) comes back to the callback on the game's thread at a following frame.
+// response and Exception set) comes back to the callback on the game's thread at a following frame. Facebook's
+// profile pictures (graph.facebook.com/.../picture) are answered here, as the Facebook stand-in's, with a blank picture.
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -59,6 +60,12 @@ namespace BestHTTP
 
 		public HTTPRequest Send()
 		{
+			if (Uri.Host == "graph.facebook.com" && Uri.AbsolutePath.EndsWith("/picture"))
+			{
+				Response = new HTTPResponse(200, ContentServer.BlankImage.Png(200, 200));
+				HTTPUpdateDelegator.RunWhenDone(Task.CompletedTask, Finish);
+				return this;
+			}
 			var message = new HttpRequestMessage(new HttpMethod(MethodType.ToString().ToUpperInvariant()), Uri);
 			if (m_fields != null) message.Content = new FormUrlEncodedContent(m_fields);
 			// A body header such as Content-Type is not taken here: the form gives the body its type.

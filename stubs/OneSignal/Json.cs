@@ -1,5 +1,5 @@
 // Stands in for the MiniJSON copy shipped with the OneSignal push SDK: objects become Dictionary<string, object>,
-// arrays List<object>, whole numbers long, other numbers double.
+// arrays List<object>, whole numbers long, other numbers double; enum values are written by name.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -12,7 +12,7 @@ namespace OneSignalPush.MiniJSON
 	{
 		public static string Serialize(object obj)
 		{
-			return JsonConvert.SerializeObject(obj);
+			return JsonConvert.SerializeObject(obj, new Newtonsoft.Json.Converters.StringEnumConverter());
 		}
 
 		public static object Deserialize(string json)

@@ -294,7 +294,9 @@ namespace PlayFab
 				foreach (KeyValuePair<string, JToken> entry in JObject.Parse(File.ReadAllText(file)))
 				{
 					if (a_request.Keys == null || a_request.Keys.Contains(entry.Key))
-						data[entry.Key] = entry.Value.Type == JTokenType.String ? (string)entry.Value : entry.Value.ToString(Formatting.None);
+						data[entry.Key] = (entry.Value.Type == JTokenType.String ? (string)entry.Value : entry.Value.ToString(Formatting.None))
+							// The title's pictures are on the game's content server.
+							.Replace("{BaseURL}", entry.Value.ToString().Contains("{BaseURL}") ? ContentServer.Server.EnsureStarted().BaseURL : "{BaseURL}");
 				}
 			}
 			return new GetTitleDataResult() { Data = data };

@@ -40,6 +40,8 @@ namespace GameServerStandIn
 		/// <summary>Null when the profile cannot be read.</summary>
 		PokerProfile LoadProfile(string a_userId);
 		void ReportHand(string a_userId, PokerHandReport a_report);
+		/// <summary>The player sits down in the room (its other humans become recent opponents), or leaves it (null).</summary>
+		void ReportTable(string a_userId, PokerRoom a_room);
 	}
 
 	/// <summary>Accounts kept in memory: the default backend until one is plugged in.</summary>
@@ -65,6 +67,10 @@ namespace GameServerStandIn
 		{
 			PokerProfile l_profile;
 			return m_profiles.TryGetValue(a_userId, out l_profile) ? l_profile : null;
+		}
+
+		public void ReportTable(string a_userId, PokerRoom a_room)
+		{
 		}
 
 		public void ReportHand(string a_userId, PokerHandReport a_report)

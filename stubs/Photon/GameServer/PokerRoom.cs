@@ -52,6 +52,8 @@ namespace GameServerStandIn
 		private readonly List<KeyValuePair<double, Action>> m_timers = new List<KeyValuePair<double, Action>>();
 		private TableState m_sentState = TableState.Unknown;
 		private bool m_reveal;
+		// The hand's end (its revealed cards) stays the table's status while the clients show the result.
+		private double m_roundEndUntil;
 
 		public PokerRoom(GameServer a_server, string a_name, string a_lobby, Hashtable a_properties, string[] a_listed, byte a_maxPlayers, bool a_standing)
 		{
@@ -124,6 +126,7 @@ namespace GameServerStandIn
 				Wallet = a_profile.Chips,
 			};
 			Actors.Add(l_player);
+			m_server.Backend.ReportTable(a_userId, this);
 			return l_player;
 		}
 
@@ -161,6 +164,7 @@ namespace GameServerStandIn
 			}
 			Log("left: " + a_player);
 			Settle(a_player, false, 0, null);
+			m_server.Backend.ReportTable(a_player.UserId, null);
 			a_player.Gone = true;
 			a_player.InHand = false;
 			a_player.Balance = 0;
@@ -382,7 +386,7 @@ namespace GameServerStandIn
 
 		private void SyncState()
 		{
-			if (CurrentTableState() != m_sentState)
+			if (CurrentTableState() != m_sentState && !(m_sentState == TableState.RoundEnd && m_time < m_roundEndUntil))
 			{
 				SendStatus();
 			}
@@ -401,12 +405,13 @@ namespace GameServerStandIn
 		{
 			// The engine drops a player who can no longer cover the big blind.
 			a_player.Seated = false;
-			a_player.Seat = 0;
 			m_gone.Remove(a_player);
 			if (!a_player.Gone)
 			{
+				// The kick names the seat the player had (clients find the player by it).
 				Kick(a_player, KickReason.InsufficientFunds);
 			}
+			a_player.Seat = 0;
 		}
 
 		void ITHTableListener<TablePlayer>.DeductAmount(TablePlayer a_player, long a_amount)
@@ -554,6 +559,7 @@ namespace GameServerStandIn
 				Settle(l_player, a_won.ContainsKey(l_player), l_amount, l_hand == Poker.ePokerHand.None ? null : l_hand.ToString());
 			}
 			SendStatus(TableState.RoundEnd);
+			m_roundEndUntil = m_time + Settings.NewGameDelay;
 			Actors.ForEach(a => a.InHand = false);
 			var l_winners = a_won.Where(w => !w.Key.Gone).ToList();
 			Log("victory (" + a_type + "): " + string.Join(", ", l_winners.Select(w => w.Key + " +" + w.Value)));

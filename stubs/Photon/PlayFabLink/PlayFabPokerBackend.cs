@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using Newtonsoft.Json.Linq;
 using PlayFab;
 
@@ -83,6 +84,38 @@ namespace GameServerStandIn
 				l_data["best_hand"] = string.Join(",", a_report.BestHandCards);
 			}
 			PlayFabBackend.UpdateReadOnlyData(a_userId, l_data);
+		}
+
+		/// <summary>The player's table as the client reads it (table_name; table_props: mode,speed,min,max buy-in,blinds),
+		/// and each other human there added to the recent opponents of both.</summary>
+		public void ReportTable(string a_userId, PokerRoom a_room)
+		{
+			if (LoadProfile(a_userId) == null)
+			{
+				return;
+			}
+			PlayFabBackend.UpdateReadOnlyData(a_userId, new Dictionary<string, string>
+			{
+				{ "table_name", a_room == null ? null : a_room.Name },
+				{ "table_props", a_room == null ? null : string.Join(",", a_room.Type == Photon.PokerParty.Data.GameType.HoldEm ? "Holdem" : a_room.Type.ToString(), a_room.Timer,
+					a_room.Properties["bmin"] ?? 0, a_room.MaxBuyIn, a_room.SmallBlind, a_room.BigBlind) },
+			});
+			foreach (TablePlayer l_other in a_room == null ? new TablePlayer[0] : a_room.Humans)
+			{
+				if (l_other.UserId != a_userId && LoadProfile(l_other.UserId) != null)
+				{
+					AddRecentOpponent(a_userId, l_other.UserId);
+					AddRecentOpponent(l_other.UserId, a_userId);
+				}
+			}
+		}
+
+		private static void AddRecentOpponent(string a_userId, string a_opponentId)
+		{
+			var l_ids = new List<string>((PlayFabBackend.GetUserData(a_userId, "recent_opponents") ?? string.Empty).Split(',', StringSplitOptions.RemoveEmptyEntries));
+			l_ids.Remove(a_opponentId);
+			l_ids.Insert(0, a_opponentId);
+			PlayFabBackend.UpdateReadOnlyData(a_userId, new Dictionary<string, string> { { "recent_opponents", string.Join(",", l_ids.Take(20)) } });
 		}
 
 		/// <summary>

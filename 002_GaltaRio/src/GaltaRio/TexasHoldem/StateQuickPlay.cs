@@ -217,6 +217,11 @@ namespace GaltaRio.TexasHoldem
                         l_bBuyInAtMax = m_BuyInScreen.TableOptionsBuyInAtMaxToggle;
                         break;
                     }
+                case THGame.GameModes.VIP:
+                    // A private table is played at the quick-play stake, bought in at its maximum (or all the chips).
+                    l_Entry = Game.GetTableOptionsSelectedTable(THGame.GameModes.QuickPlay);
+                    l_lBuyInAmount = System.Math.Min(AccountManager.Instance.PlayerChips, l_Entry.MaxBuyIn);
+                    break;
                 default:
                     break;
             }
@@ -1536,6 +1541,7 @@ namespace GaltaRio.TexasHoldem
                 case PlayerActionType.Fold:
                     _InGameUI.PlaySound("Pack Sound");
                     l_CurrentPlayer.UIPlayer.HideTimer();
+                    l_bActionPerformed = true;
                     break;
                 case PlayerActionType.Chat:
                     l_CurrentPlayer.UIPlayer.OnPlayerSpeaks(aActionInfo.m_chatMessage);

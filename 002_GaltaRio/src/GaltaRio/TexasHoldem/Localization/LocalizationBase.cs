@@ -21,7 +21,8 @@ namespace GaltaRio.TexasHoldem.Localization
 		}
 
 		/// <summary>
-		/// A missing key gives the key itself for text, else the type's default.
+		/// A missing key gives the key itself for text, else the type's default. "{BaseURL}" in a text
+		/// stands for the current game profile's base URL (e.g. tnc_url, the terms on the content server).
 		/// </summary>
 		public static T Get(string a_key)
 		{
@@ -33,7 +34,7 @@ namespace GaltaRio.TexasHoldem.Localization
 			T l_value;
 			if (a_key != null && Table.TryGetValue(a_key, out l_value))
 			{
-				return l_value;
+				return l_value is string l_text && l_text.Contains("{BaseURL}") ? (T)(object)l_text.Replace("{BaseURL}", GameProfileHandler.CurrentGameProfile.BaseURL) : l_value;
 			}
 			return a_defaultValue;
 		}

@@ -188,9 +188,9 @@ namespace GaltaRio.TexasHoldem.UI
 					int nextStreak = a_Result.BonusDailyStreak - 1;
 					if (nextStreak >= THGame.Instance.GameConfig.DailyBonuses.Length)
 					{
-						// Past the table end, the previous item is pinned near the top; example
-						// with 7 entries and streak 9 gives day 5 and DailyBonuses[4].
-						nextStreak = THGame.Instance.GameConfig.DailyBonuses.Length - 2;
+						// Past the table end, the previous item is pinned to the entry before the
+						// last; example with 7 entries and streak 9 gives day 6 and DailyBonuses[5].
+						nextStreak = THGame.Instance.GameConfig.DailyBonuses.Length - 1;
 					}
 					DailyBonusDialog.Instance.ItemPrev.Show();
 					DailyBonusDialog.Instance.ItemPrev.UpperText = string.Format(LocalizationManager.Get("bonus_msg_daily_streak"), nextStreak);

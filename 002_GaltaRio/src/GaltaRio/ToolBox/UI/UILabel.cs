@@ -27,7 +27,7 @@ namespace GaltaRio.ToolBox.UI
 
 		public Text TextComponent
 		{
-			get { return GetComponent<Text>(); }
+			get { return GetComponent<Text>() ?? gameObject.AddComponent<Text>(); }
 		}
 
 		public string Text

@@ -6,7 +6,8 @@ namespace GaltaRio.ToolBox.Utilities
 {
 	/// <summary>
 	/// JSON text to and from plain objects: objects become Dictionary&lt;string, object&gt;, arrays
-	/// List&lt;object&gt;, whole numbers long, other numbers double. Invalid text gives null.
+	/// List&lt;object&gt;, whole numbers long, other numbers double. Invalid text gives null. Enum values are
+	/// written by name.
 	/// </summary>
 	public static class Json
 	{
@@ -28,7 +29,7 @@ namespace GaltaRio.ToolBox.Utilities
 
 		public static string Serialize(object a_object)
 		{
-			return JsonConvert.SerializeObject(a_object);
+			return JsonConvert.SerializeObject(a_object, new Newtonsoft.Json.Converters.StringEnumConverter());
 		}
 
 		private static object ToPlain(JToken a_token)

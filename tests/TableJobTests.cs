@@ -1,0 +1,236 @@
+// The table jobs (issue 9) through the host's game scene and loop: quick play, tournament, VIP, playing a hand,
+// pre-selected actions, chat, table info and profiles, leaving and being kicked.
+using System;
+using System.Linq;
+using ExitGames.Client.Photon;
+using GameServerStandIn;
+using GaltaRio.PokerParty;
+using PlayFab;
+using PlayFab.ClientModels;
+using Xunit;
+
+namespace GaltaRio.Tests
+{
+	public class TableJobTests : IDisposable
+	{
+		private const string kTable = "InGameScreen/InGameUIConnector/";
+		private readonly GameSession s = new GameSession();
+
+		public void Dispose() { s.Run("call InGameUIConnector.OnBackButtonPreseed", "wait 1"); s.Dispose(); }
+
+		private string Login() { return s.LoginAsGuest(); }
+
+		private static GameServer Server { get { return (GameServer)InProcessServers.Find("127.0.0.1"); } }
+
+		private static string PlayFabId(string a_shown)
+		{
+			return a_shown.Split('\n').First(l => l.Contains("slot0/player/IDText") || l.Contains("slot9/player/IDText")).Split('"')[1];
+		}
+
+		/// <summary>Runs the game in half seconds until the shown screen passes the check; returns it.</summary>
+		private string WaitFor(Func<string, bool> a_check, float a_maxSeconds = 40f, params string[] a_look)
+		{
+			string shown = s.Run(a_look.Append("show").ToArray());
+			for (float t = 0; t < a_maxSeconds && !a_check(shown); t += 0.5f) shown = s.Run(new[] { "wait 0.5" }.Concat(a_look).Append("show").ToArray());
+			Assert.True(a_check(shown), string.Join("\n", UnityEngine.EngineLoop.Errors) + shown);
+			return shown;
+		}
+
+		/// <summary>From the menu: quick play with the options as saved (buy-in at max), to the table.</summary>
+		private string SitAtQuickPlay()
+		{
+			Login();
+			s.Run("call MainMenuUIConnector.ShowTableOptionsScreen QuickPlay", "call MainMenuUIConnector.OnTableOptionsConfirmRequest");
+			return WaitFor(v => v.Contains("slot9/player/nameLabel: \"Player\"") && v.Contains("POKER-BOT"));
+		}
+
+		private static void Has(string a_shown, string a_text) { Assert.True(a_shown.Contains(a_text), "Not shown: " + a_text + "\n" + a_shown); }
+
+		private static long Amount(string a_shown, string a_label)
+		{
+			return long.Parse(a_shown.Split('\n').First(l => l.Contains(a_label + ":")).Split('"')[1].Replace(",", ""));
+		}
+
+		/// <summary>The chat panel opened on the action log.</summary>
+		private static readonly string[] kLog = { "click chatButton", "call ChatPanel.OnShowGameActions" };
+
+		private string WaitForMyTurn() { return WaitFor(v => v.Contains(kTable + "FoldButton: [button]")); }
+
+		[Fact]
+		public void QuickPlay_TableOptionsLeadToTheBuyInScreenAndTheTable_WithTheStandInOpponents()
+		{
+			Login();
+			string shown = s.Run("call MainMenuUIConnector.ShowTableOptionsScreen QuickPlay", "show");
+			Has(shown, "TableOptionsStakeTextBox: \"$250 / $500\"");
+			Has(shown, "TableOptionsTableSlider: slider 1 (0..2)");
+			Has(shown, "TableOptionsConfirmButton/Text: \"Play Now\"");
+			shown = s.Run("click TableOptionsBuyInAtMaxToggle", "click TableOptionsPlayerCount", "click TableOptionsGameSpeed", "call MainMenuUIConnector.OnTableOptionsConfirmRequest", "wait 1", "show");
+			Has(shown, "Game/BuyInScreen/BuyInMinTextBox: \"$5,000\"");
+			Has(shown, "Game/BuyInScreen/BuyInMaxTextBox: \"$50,000\"");
+			s.Run("call BuyInScreen.OnBuyInSliderChangeRequest 10", "call BuyInScreen.OnBuyInConfirmRequest");
+			shown = WaitFor(v => v.Contains("slot0/player/nameLabel: \"Player\"") && v.Contains("POKER-BOT"));
+			Has(shown, kTable + "table/name: \"Quick Play\"");
+			PokerRoom room = Server.Rooms.Values.Single(r => r.Humans.Any(h => h.UserId == PlayFabId(shown)));
+			Assert.Equal("QUICK_PLAY", room.Lobby);
+			Assert.Equal(9, room.MaxPlayers);
+			Assert.Equal(Photon.PokerParty.Data.TimerType.Normal, room.Timer);
+			Assert.Equal(10000, room.Humans.Single().BuyInAmount);
+			// Seated between hands, the player waits for the next one and is then dealt in.
+			WaitFor(v => room.Humans.Single().Pocket != null, 60f);
+		}
+
+		[Fact]
+		public void QuickPlay_WithFewerChipsThanTheTableMinimum_TheButtonReadsBuyChipsAndOpensTheShop()
+		{
+			Login();
+			string id = GaltaRio.TexasHoldem.AccountManager.Instance.PlayfabID;
+			PlayFabBackend.AddChips(id, 500 - PlayFabBackend.GetVirtualCurrency(id, PlayFabBackend.CHIPS));
+			Login();
+			string shown = s.Run("call MainMenuUIConnector.ShowTableOptionsScreen QuickPlay", "show");
+			Has(shown, "TableOptionsConfirmButton/Text: \"Buy Chips\"");
+			shown = s.Run("call MainMenuUIConnector.OnTableOptionsConfirmRequest", "wait 1", "show");
+			Has(shown, "IAPScreen");
+			Assert.DoesNotContain("InGameScreen", shown);
+		}
+
+		[Fact]
+		public void PlayAHand_RaiseWithTheSliderThenCheckOrCall_ShowsTheLogPotCardsAndResult_AndTheMenuChipsFollow()
+		{
+			SitAtQuickPlay();
+			string shown = WaitForMyTurn();
+			// The slider runs from the minimum raise in big-blind steps up to all in.
+			long lowest = Amount(shown, "raiseValueAssigner/lowestValue");
+			Has(shown, kTable + "raiseValueAssigner/values/All In: \"All In\"");
+			long selected = Amount(s.Run("call RaiseValueAssigner.IncreaseValue", "call RaiseValueAssigner.IncreaseValue", "show"), "raiseValueAssigner/selectedValue");
+			Assert.Equal(lowest + 2 * 500, selected);
+			s.Run("call RaiseValueAssigner.OnRaised");
+			for (int turn = 0; turn < 12; turn++)
+			{
+				shown = WaitFor(v => v.Contains(kTable + "FoldButton: [button]") || v.Contains("\"Round over\""), 60f, kLog);
+				if (shown.Contains("\"Round over\"")) break;
+				s.Run(shown.Contains(kTable + "CheckButton: [button]") ? "call InGameUIConnector.OnActionCheckButtonPreseed" : "call InGameUIConnector.OnActionCallButtonPreseed");
+			}
+			Has(shown, "logItemPrefab(Clone)/text: \"River\"");
+			Assert.True(System.Text.RegularExpressions.Regex.IsMatch(shown, "logItemPrefab\\(Clone\\)/text: \"\\S.* wins \\d+ with \\S+"), string.Join("\n", UnityEngine.EngineLoop.Errors) + shown);
+			Has(shown, "logItemPrefab(Clone)/text: \"Player checks\"");
+			Has(shown, "logItemPrefab(Clone)/text: \"Player raises $" + selected.ToString("N0", System.Globalization.CultureInfo.InvariantCulture) + "\"");
+			Assert.Contains(Server.Rooms.Values, r => r.Humans.Any(h => h.UserId == GaltaRio.TexasHoldem.AccountManager.Instance.PlayfabID));
+			string id = GaltaRio.TexasHoldem.AccountManager.Instance.PlayfabID;
+			shown = s.Run("call InGameUIConnector.OnBackButtonPreseed", "wait 3", "show");
+			Assert.DoesNotContain(Server.Rooms.Values, r => r.Humans.Any(h => h.UserId == id));
+			Has(shown, "MainMenuScreen/MainMenuUIConnector/PlayerCoinsTextBox: \"" + PlayFabBackend.GetVirtualCurrency(id, PlayFabBackend.CHIPS).ToString("N0", System.Globalization.CultureInfo.InvariantCulture) + "\"");
+		}
+
+		/// <summary>Runs the game until the check passes, serving a second player's own client as it goes.</summary>
+		private void RunWith(PhotonClient a_client, Func<bool> a_done)
+		{
+			for (int i = 0; i < 300 && !a_done(); i++) { s.Run("wait 0.1"); a_client.Service(); }
+			Assert.True(a_done(), string.Join("\n", ((PhotonRecorder)a_client.m_listener).Log) + s.Output.ToString().Substring(Math.Max(0, s.Output.ToString().Length - 3000)));
+		}
+
+		[Fact]
+		public void Vip_AFullCodeEnablesCreate_ASecondPlayerJoinsTheTableByTheCode_AWrongCodeIsRefused()
+		{
+			Login();
+			string shown = s.Run("call MainMenuUIConnector.OnPlayGameButtonClicked VIP", "wait 1", "type CodeTextInputField 123", "show");
+			Has(shown, "VipScreenUIConnector/buttonCreate: [button] (off)");
+			shown = s.Run("type CodeTextInputField 1234", "show");
+			Assert.DoesNotContain("(off)", string.Join("\n", shown.Split('\n').Where(l => l.Contains("VipScreenUIConnector/button"))));
+			s.Run("click buttonCreate");
+			WaitFor(v => v.Contains("slot9/player/nameLabel: \"Player\""));
+			PokerRoom room = Server.Rooms["VIP_" + GaltaRio.TexasHoldem.AccountManager.Instance.PlayfabID];
+			Assert.Equal("VIP", room.Lobby);
+			// A second player, on a client of its own, joins by the table's name and its code; a wrong code is refused.
+			LoginResult other = null;
+			PlayFabClientAPI.LoginWithCustomID(new PlayFab.ClientModels.LoginWithCustomIDRequest { CustomId = "vip-friend", CreateAccount = true }, r => other = r, e => { });
+			s.Run("wait 0.5");
+			PhotonClient client = null;
+			foreach (var code in new[] { "9999", "1234" })
+			{
+				var recorder = new PhotonRecorder();
+				client?.shutdown();
+				client = new PhotonClient();
+				client.initialize();
+				client.m_listener = recorder;
+				recorder.Client = client;
+				client.connectToNamedTable(GaltaRio.TexasHoldem.AccountManager.Instance.ServerIP, other.PlayFabId, other.SessionTicket, 10000, false, room.Name, code);
+				RunWith(client, () => recorder.Connects.Contains(PhotonClientStatusCode.FAILED) || room.Humans.Any(h => h.UserId == other.PlayFabId && h.Seated));
+				Assert.Equal(code == "1234", room.Humans.Any(h => h.UserId == other.PlayFabId));
+			}
+			WaitFor(v => v.Contains("player/nameLabel: \"" + other.PlayFabId + "\""));
+			client.shutdown();
+		}
+
+		[Fact]
+		public void Chat_APresetAndATypedMessageShowAsABubbleAndALogLine_AnEmptyMessageIsNotSent()
+		{
+			SitAtQuickPlay();
+			// The presets come from the title data.
+			Has(s.Run("click chatButton", "show"), "ChatPanel/chatButtonParent/buttonPrefab(Clone)/Text: \"Hello!\"");
+			s.Run("click InGameScreen/InGameUIConnector/ChatPanel/chatButtonParent/buttonPrefab(Clone)", "wait 0.5");
+			string shown = s.Run("click chatButton", "type chatInput Hello table", "wait 0.5", "click chatButton", "call ChatPanel.OnShowChat", "show");
+			Has(shown, "slot9/player/text: \"Hello table\"");
+			Has(shown, "logItemPrefab(Clone)/text: \"Hello!\"");
+			Has(shown, "logItemPrefab(Clone)/text: \"Hello table\"");
+			Func<string, int> lines = v => v.Split('\n').Count(l => l.Contains("logItemPrefab(Clone)/text"));
+			Assert.Equal(lines(shown), lines(s.Run("type chatInput", "wait 0.5", "call ChatPanel.OnShowChat", "show")));
+		}
+
+		[Fact]
+		public void Kick_ForTooFewChips_ShowsItsMessageAndReturnsToTheMenu()
+		{
+			string id = PlayFabId(SitAtQuickPlay());
+			// The player's stack at the table falls below the big blind, with no automatic buy-in.
+			TablePlayer me = Server.Rooms.Values.SelectMany(r => r.Humans).Single(h => h.UserId == id);
+			me.AutoBuyIn = false;
+			me.Balance = me.HandStartBalance = 1;
+			string shown = WaitFor(v => v.Contains("\"You do not have enough chips to continue.\""), 60f);
+			shown = s.Run("wait 3", "show");
+			Has(shown, "MainMenuScreen/MainMenuUIConnector/PlayerCoinsTextBox");
+			Assert.DoesNotContain("InGameScreen/", shown);
+			Assert.DoesNotContain("title: \"Error\"", shown);
+		}
+
+		/// <summary>The Hold'em city list scrolled until the named city is on its selector.</summary>
+		private string ScrollToCity(string a_city)
+		{
+			var button = UnityEngine.Object.FindObjectsOfType<GaltaRio.TexasHoldem.UI.HoldemCityButton>().Single(b => b.CityName == a_city);
+			var selector = UnityEngine.Object.FindObjectOfType<GaltaRio.TexasHoldem.UI.HoldemCitySelector>();
+			selector.GetType().GetMethod("OnTriggerEnter2D", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(selector, new object[] { button.GetComponent<UnityEngine.Collider2D>() });
+			return s.Run("wait 0.5", "show");
+		}
+
+		[Fact]
+		public void Holdem_CitiesFromTitleDataLockByLevel_ACityShowsItsServerTable_PlaySeatsThePlayer()
+		{
+			Login();
+			string shown = s.Run("call MainMenuUIConnector.OnPlayGameButtonClicked Holdem", "wait 2", "show");
+			Has(shown, "holdemCityButtonPrefab(Clone)/cityName: \"Rio\"");
+			Has(shown, "holdemCityButtonPrefab(Clone)/cityName: \"Sao Paulo\"");
+			shown = ScrollToCity("Sao Paulo");
+			Has(shown, "CityInfo/PlayButton: [button] (off)");
+			Has(shown, "CityInfo/PlayButtonLabel: \"Unlocks at level 5\"");
+			shown = ScrollToCity("Rio");
+			Has(shown, "CityInfo/PlayButtonLabel: \"Play Now\"");
+			Assert.DoesNotContain("CityInfo/PlayButton: [button] (off)", shown);
+			shown = s.Run("call HoldemUIConnector.OnPlayTableRequestInternal", "wait 1", "show");
+			Has(shown, "Game/BuyInScreen/BuyInMinTextBox");
+			s.Run("call BuyInScreen.OnBuyInConfirmRequest");
+			shown = WaitFor(v => v.Contains("player/nameLabel: \"Player\""));
+			PokerRoom room = Server.Rooms.Values.Single(r => r.Humans.Any(h => h.UserId == PlayFabId(shown)));
+			Assert.Equal("HOLDEM", room.Lobby);
+			Assert.Equal(1, (int)room.Properties["city"]);
+		}
+
+		[Fact]
+		public void Fold_HidesTheFoldedCardsAndLogsTheFold()
+		{
+			SitAtQuickPlay();
+			string shown = WaitForMyTurn();
+			Has(shown, "slot9/player/FaceCard1/cardValueText");
+			shown = s.Run(new[] { "call InGameUIConnector.OnActionFoldButtonPreseed", "wait 0.2" }.Concat(kLog).Append("show").ToArray());
+			Has(shown, "logItemPrefab(Clone)/text: \"Player folds\"");
+			Assert.DoesNotContain("slot9/player/FaceCard1/cardValueText", shown);
+		}
+	}
+}
