@@ -2,8 +2,9 @@
 // (indices 0-9 for the 9-seat layout, 9-13 for the 5-seat one; the local player's seat is the first of each layout),
 // its five table cards, the own objects its scripts' Transform fields point at, the dealt-card template and its
 // parent, the action badge looks (LerpAnimatorHandler), the cards' value texts, the raise slider's values (laid out,
-// and shown as it moves), the chat message box and button, the five best-hand cards of the profile panel; and the game's one
-// buy-in screen with its transitioner on itself.
+// and shown as it moves), the chat message box and button, the five best-hand cards of the profile panel, the table info
+// button and seat taps; the VIP screen's code boxes and buttons, the Hold'em lobby's city and table selectors; and the
+// game's one buy-in screen with its transitioner on itself.
 using System.Collections.Generic;
 using System.Reflection;
 using GaltaRio.TexasHoldem.UI;
@@ -81,6 +82,18 @@ namespace GaltaRio.Host
 			// The table's chat button opens the chat panel (presets, chat and action log).
 			var chatButton = (Component)HostRunner.FindType("InGameUIConnector").GetField("m_chatButton", kField).GetValue(table.transform.parent.GetComponent(HostRunner.FindType("InGameUIConnector")));
 			chatButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(chat.ShowAll);
+			// The table info button opens the table info panel; a tap on a seat is the seat's (a player's profile or an invite).
+			var connector = table.transform.parent.GetComponent(HostRunner.FindType("InGameUIConnector"));
+			var info = (GaltaRio.ToolBox.UI.UIElement)connector.GetType().GetField("m_tableInfo", kField).GetValue(connector);
+			new GameObject("fader", typeof(FadingEffectExecuter)).transform.SetParent(info.transform, false);
+			var infoButton = new GameObject("tableInfoButton", typeof(UnityEngine.UI.Button));
+			infoButton.transform.SetParent(connector.transform, false);
+			infoButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => { info.Show(); connector.GetType().GetMethod("OnTableInfoButtonButtonPressed").Invoke(connector, null); });
+			foreach (var data in slots)
+			{
+				var slot = (Component)slotType.GetField("m_slot").GetValue(data);
+				slot.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => connector.GetType().GetMethod("OnSlotPreseed").Invoke(connector, new object[] { slot }));
+			}
 			// Each preset button (a pooled copy of the panel's button template) sends its preset when clicked.
 			chatButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => { foreach (var b in chat.GetComponentsInChildren<ChatButton>(true)) if (b.UnityButton.onClick.ListenerCount == 0) b.UnityButton.onClick.AddListener(b.OnClick); });
 			// A card's value label is a Text (its colour follows the suit).

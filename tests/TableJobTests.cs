@@ -223,6 +223,66 @@ namespace GaltaRio.Tests
 		}
 
 		[Fact]
+		public void Tournament_ABuyInSlabLeadsToATournamentTable_AndAWinShowsTheBonusLine()
+		{
+			Login();
+			string shown = s.Run("call MainMenuUIConnector.ShowTableOptionsScreen Tournament", "wait 1", "show");
+			Has(shown, "Game/BuyInScreen/BuyInSelectedValueTextBox: \"$10,000\"");
+			Has(shown, "Game/BuyInScreen/TournamentTextBoxReward1st: \"$30,000\"");
+			s.Run("call BuyInScreen.OnBuyInConfirmRequest");
+			shown = WaitFor(v => v.Contains("slot9/player/nameLabel: \"Player\""));
+			Has(shown, kTable + "table/name: \"Tournament\"");
+			PokerRoom room = Server.Rooms.Values.Single(r => r.Humans.Any(h => h.UserId == PlayFabId(shown)));
+			Assert.Equal("TOURNAMENT", room.Lobby);
+			Assert.Equal(10000, room.MaxBuyIn);
+			// The player folds; after that hand the opponents' stacks have run out: they drop out at the next hand and the
+			// player is the last one seated.
+			WaitForMyTurn();
+			s.Run("call InGameUIConnector.OnActionFoldButtonPreseed");
+			WaitFor(v => v.Contains("\"Round over\""), 60f, kLog);
+			foreach (TablePlayer bot in room.Actors.Where(a => a.IsBot)) bot.Balance = bot.HandStartBalance = 1;
+			shown = WaitFor(v => v.Contains("\"Player GOT TOURNAMENT BONUS $30000\""), 60f, kLog);
+			Has(shown, "logItemPrefab(Clone)/text: \"Player GOT TOURNAMENT BONUS $30000\"");
+		}
+
+		[Fact]
+		public void PreSelect_CallAnyChosenDuringAnotherPlayersTurn_IsSentWhenTheTurnComes()
+		{
+			string id = PlayFabId(SitAtQuickPlay());
+			WaitFor(v => v.Contains("PreSelectCallAny: [ ]"));
+			Has(s.Run("click PreSelectCallAny", "show"), "PreSelectCallAny: [x]");
+			string shown = WaitFor(v => v.Contains("\"Player calls") || v.Contains("\"Player checks\""), 60f, kLog);
+			Assert.DoesNotContain(kTable + "FoldButton: [button]", shown);
+			// Sent by the player, not the turn running out.
+			Assert.Equal(0, Server.Rooms.Values.SelectMany(r => r.Humans).Single(h => h.UserId == id).IdleTurns);
+		}
+
+		[Fact]
+		public void TableInfoAndASeatedPlayersProfile_ShowTheTableAndThePlayer()
+		{
+			SitAtQuickPlay();
+			string shown = s.Run("click tableInfoButton", "wait 1", "show");
+			Has(shown, kTable + "tableInfo/strHeading: \"Quick Play\"");
+			Has(shown, kTable + "tableInfo/StakeTextLable: \"$250 / $500\"");
+			Has(shown, kTable + "tableInfo/BuyInTextLable: \"$5,000 / $50,000\"");
+			Assert.Contains(kTable + "tableInfo/GameSpeed: \"", shown);
+			// A tap on the player's own seat opens the profile as the account holds it (a new player: no best hand yet).
+			shown = s.Run("click InGameScreen/InGameUIConnector/table/slot9", "wait 2", "show");
+			Has(shown, kTable + "profilePanel/PlayerNameTextBox: \"Player\"");
+			Has(shown, kTable + "profilePanel/PlayerBestHandTextBox: \"-\"");
+		}
+
+		[Fact]
+		public void ADroppedConnection_ReconnectsToTheTableShowingTheAttempt()
+		{
+			string id = PlayFabId(SitAtQuickPlay());
+			TablePlayer me = Server.Rooms.Values.SelectMany(r => r.Humans).Single(h => h.UserId == id);
+			Server.Close(me.Connection, StatusCode.TimeoutDisconnect);
+			WaitFor(v => v.Contains("MessageBoxPresets/WaitingScreen/text: \"Reconnecting (1/3)...\""), 20f);
+			WaitFor(v => Server.Rooms.Values.SelectMany(r => r.Humans).Any(h => h.UserId == id && h.Seated) && v.Contains("slot9/player/nameLabel: \"Player\""), 60f);
+		}
+
+		[Fact]
 		public void Fold_HidesTheFoldedCardsAndLogsTheFold()
 		{
 			SitAtQuickPlay();

@@ -33,6 +33,8 @@ namespace GameServerStandIn
 		public int BotBuyInBigBlinds = 100;
 		/// <summary>Standing HOLDEM tables, one per row of the data file whose city is one of these.</summary>
 		public List<HoldemTableRow> HoldemTables = new List<HoldemTableRow>();
+		/// <summary>A tournament's first prize by its entry fee.</summary>
+		public Dictionary<long, long> TournamentFirstPrizes = new Dictionary<long, long>();
 
 		public float TurnTime(TimerType a_timer)
 		{

@@ -2,6 +2,7 @@
 // THTable<PLAYER> and speaks the protocol PhotonClient parses: operations 198 (buy-in) and 199
 // (actions, chat, tip) in; events 191-199 out as FlatBuffers built with Photon.PokerParty.Data.
 // Seats left empty are taken by stand-in opponents who check, else call, else fold.
+// A tournament (its blinds the server's, no buying in again) ends when one player is left: that one gets its first prize.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -52,6 +53,8 @@ namespace GameServerStandIn
 		private readonly List<KeyValuePair<double, Action>> m_timers = new List<KeyValuePair<double, Action>>();
 		private TableState m_sentState = TableState.Unknown;
 		private bool m_reveal;
+		// A tournament is played out by those seated at its first hand: no one joins or buys in again after.
+		private bool m_tournamentStarted;
 		// The hand's end (its revealed cards) stays the table's status while the clients show the result.
 		private double m_roundEndUntil;
 
@@ -69,6 +72,12 @@ namespace GameServerStandIn
 			SmallBlind = Properties.ContainsKey("bs") ? Convert.ToInt32(Properties["bs"]) : 10;
 			BigBlind = Properties.ContainsKey("bb") ? Convert.ToInt32(Properties["bb"]) : SmallBlind * 2;
 			MaxBuyIn = Properties.ContainsKey("bmax") ? Convert.ToInt64(Properties["bmax"]) : 0;
+			if (Type == GameType.Tournament && BigBlind == 0)
+			{
+				// A tournament's blinds are the server's: each entry (the table's buy-in) is 50 big blinds.
+				BigBlind = (int)(MaxBuyIn / 50);
+				SmallBlind = BigBlind / 2;
+			}
 			NewTable();
 		}
 
@@ -326,7 +335,7 @@ namespace GameServerStandIn
 
 		private void AddBots()
 		{
-			if (Actors.Count(a => a.IsBot) < WantedBots && FreeSeat() != 0)
+			if (!m_tournamentStarted && Actors.Count(a => a.IsBot) < WantedBots && FreeSeat() != 0)
 			{
 				var l_bot = new TablePlayer
 				{
@@ -412,6 +421,18 @@ namespace GameServerStandIn
 				Kick(a_player, KickReason.InsufficientFunds);
 			}
 			a_player.Seat = 0;
+			List<TablePlayer> l_left = Actors.Where(a => a.Seated).ToList();
+			if (m_tournamentStarted && l_left.Count == 1)
+			{
+				// The last one seated wins the tournament and its first prize.
+				long l_bonus;
+				Settings.TournamentFirstPrizes.TryGetValue(MaxBuyIn, out l_bonus);
+				Log("tournament won by " + l_left[0] + ", bonus " + l_bonus);
+				SendTableEvent(kEventVictory, TableEvent(null, a_victory: TableVictoryType.Tournament, a_victories: new List<VictoryEntry>
+				{
+					new VictoryEntry { Slot = l_left[0].Seat, Amount = l_left[0].Balance, Bonus = l_bonus, Cards = new byte[0] },
+				}));
+			}
 		}
 
 		void ITHTableListener<TablePlayer>.DeductAmount(TablePlayer a_player, long a_amount)
@@ -470,6 +491,7 @@ namespace GameServerStandIn
 
 		void ITHTableListener<TablePlayer>.OnPocketCardsDealt(TablePlayer a_player, Card[] a_cards)
 		{
+			m_tournamentStarted = Type == GameType.Tournament;
 			a_player.Pocket = a_cards;
 			a_player.InHand = true;
 		}
@@ -507,6 +529,10 @@ namespace GameServerStandIn
 		void ITHTableListener<TablePlayer>.OnAbountToStartNewGame()
 		{
 			m_reveal = false;
+			if (Type == GameType.Tournament)
+			{
+				return;
+			}
 			// Surplus opponents leave now, so the engine drops them with this new game.
 			List<TablePlayer> l_bots = Actors.Where(a => a.IsBot).ToList();
 			for (int i = WantedBots; i < l_bots.Count; i++)
@@ -722,6 +748,7 @@ namespace GameServerStandIn
 		private class VictoryEntry
 		{
 			public int Slot;
+			public long Bonus;
 			public long Amount;
 			public HandType Hand;
 			public byte[] Cards;
@@ -742,6 +769,7 @@ namespace GameServerStandIn
 					VictoryInfo.StartVictoryInfo(l_builder);
 					VictoryInfo.AddSlot(l_builder, l_entry.Slot);
 					VictoryInfo.AddAmount(l_builder, l_entry.Amount);
+					VictoryInfo.AddBonus(l_builder, l_entry.Bonus);
 					VictoryInfo.AddCards(l_builder, l_cards);
 					VictoryInfo.AddHand(l_builder, l_entry.Hand);
 					l_entries.Add(VictoryInfo.EndVictoryInfo(l_builder));

@@ -132,6 +132,9 @@ namespace GameServerStandIn
 			JObject l_config = JObject.Parse(File.ReadAllText(Path.Combine(l_data, "content", "gameconfig.json")));
 			l_settings.AppId = (string)l_config["appID"] ?? string.Empty;
 			l_settings.MinAppVersion = (string)l_config["appVersion"] ?? string.Empty;
+			// The tournament tables of the game config: entry fee, first, second and third prize, one table after another.
+			long[] l_tournaments = ((string)l_config.SelectToken("tableDataConfig.m_GameModeTableData[?(@.m_GameMode == 'tournament_v3')].m_Tables") ?? string.Empty).Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToArray();
+			for (int i = 0; i + 1 < l_tournaments.Length; i += 4) l_settings.TournamentFirstPrizes[l_tournaments[i]] = l_tournaments[i + 1];
 			JToken l_cities = l_title["config_gameplay"];
 			List<int> l_cityIds = GameServerSettings.CityIdsFromConfigGameplay(l_cities.Type == JTokenType.String ? (string)l_cities : l_cities.ToString());
 			l_settings.HoldemTables = GameServerSettings.ReadHoldemTables(Path.Combine(l_data, "holdem_tables.csv"), l_cityIds);
