@@ -1,7 +1,7 @@
 // Stands in for the game's own content and bonus server: an HttpListener on 127.0.0.1 serving the files under
 // 002_GaltaRio/data/content and answering the bonus login POST (see BonusLogin). In the text files it serves,
 // "{BaseURL}" is replaced by this server's address, so the URLs in the data point at it. A folder under AssetBundles/
-// is an asset bundle, sent packed; missing avatars/*.png pictures are blank placeholders made here.
+// is an asset bundle, sent packed; missing avatars/*.png and cities/*.png pictures are blank placeholders made here.
 using System;
 using System.IO;
 using System.IO.Compression;
@@ -128,7 +128,7 @@ namespace ContentServer
 			if (!File.Exists(file))
 			{
 				// Avatar pictures are blank placeholders made here.
-				return a_relativePath.StartsWith("avatars/") && file.EndsWith(".png") ? BlankImage.Png(64, 64) : null;
+				return (a_relativePath.StartsWith("avatars/") || a_relativePath.StartsWith("cities/")) && file.EndsWith(".png") ? BlankImage.Png(64, 64) : null;
 			}
 			string extension = Path.GetExtension(file);
 			if (extension == ".json" || extension == ".txt")

@@ -1935,8 +1935,8 @@ namespace GaltaRio.TexasHoldem
                     l_kvp.Value.UIPlayer.HideAllInAnimation();
                 }
 
-                // Losers are sorted from weakest to strongest hand strength, so index 0 is the
-                // lowest. That loser is compared against each winner.
+                // Losers are sorted from weakest to strongest hand strength, so the last index is
+                // the best loser. That loser is compared against each winner.
                 m_lstLooserPlayers.Sort(delegate (PokerPlayer a_p1, PokerPlayer a_p2) {
                     float l_fStrength = a_p1.PhotonPlayer.HandStrength - a_p2.PhotonPlayer.HandStrength;
 
@@ -1956,8 +1956,8 @@ namespace GaltaRio.TexasHoldem
                     {
                         Card[] l_cards = new Card[]
                         {
-                            m_lstLooserPlayers[0].PhotonPlayer.PocketCards[0],
-                            m_lstLooserPlayers[0].PhotonPlayer.PocketCards[1],
+                            m_lstLooserPlayers[m_lstLooserPlayers.Count - 1].PhotonPlayer.PocketCards[0],
+                            m_lstLooserPlayers[m_lstLooserPlayers.Count - 1].PhotonPlayer.PocketCards[1],
                             _client.m_tableCards[0],
                             _client.m_tableCards[1],
                             _client.m_tableCards[2],
