@@ -10,6 +10,8 @@
 //                                 "textfield#n" as listed by `show`
 //   set <Type> <json>             what the inspector holds: the component's serialized fields from JSON
 //                                 (JsonUtility.FromJsonOverwrite)
+//   trigger <name or path> <other> what physics does when the other object's 2D collider enters this object's
+//                                 trigger (e.g. a scrolled list moving a city onto its selector): OnTriggerEnter2D
 //   wait <seconds>                runs frames for that much game time
 //   show                          the active objects with their texts, toggles, sliders and input fields, the
 //                                 [On...Clicked] handlers of screen connectors (for `call`), then the labels and
@@ -89,10 +91,11 @@ namespace GaltaRio.Host
 					case "click": Click(rest); break;
 					case "type": TypeText(rest); break;
 					case "set": Set(rest); break;
+					case "trigger": Trigger(rest); break;
 					case "wait": EngineLoop.Run(float.Parse(rest, CultureInfo.InvariantCulture), FrameTime); return !EngineLoop.HasQuit;
 					case "show": Show(); return true;
 					case "quit": Application.Quit(); EngineLoop.Quit(); return false;
-					default: Out.WriteLine("unknown command: " + cmd + " (call, click, type, set, wait, show, quit)"); return true;
+					default: Out.WriteLine("unknown command: " + cmd + " (call, click, type, set, trigger, wait, show, quit)"); return true;
 				}
 			}
 			catch (HostCommandException e) { Out.WriteLine(e.Message); }
@@ -195,6 +198,14 @@ namespace GaltaRio.Host
 			var go = FindObject(target) ?? throw new HostCommandException("no active object " + target);
 			var input = go.GetComponent<InputField>() ?? throw new HostCommandException(target + " has no InputField");
 			if (!input.Submit(text)) Out.WriteLine(target + " is not interactable");
+		}
+
+		private void Trigger(string rest)
+		{
+			string[] words = rest.Split(' ');
+			var target = FindObject(words[0]) ?? throw new HostCommandException("no object " + words[0]);
+			var other = FindObject(words[words.Length - 1])?.GetComponent<Collider2D>() ?? throw new HostCommandException("no 2D collider on " + words[words.Length - 1]);
+			target.SendMessage("OnTriggerEnter2D", other, SendMessageOptions.DontRequireReceiver);
 		}
 
 		private void Set(string rest)

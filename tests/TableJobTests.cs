@@ -196,8 +196,9 @@ namespace GaltaRio.Tests
 		{
 			var button = UnityEngine.Object.FindObjectsOfType<GaltaRio.TexasHoldem.UI.HoldemCityButton>().Single(b => b.CityName == a_city);
 			var selector = UnityEngine.Object.FindObjectOfType<GaltaRio.TexasHoldem.UI.HoldemCitySelector>();
-			selector.GetType().GetMethod("OnTriggerEnter2D", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(selector, new object[] { button.GetComponent<UnityEngine.Collider2D>() });
-			return s.Run("wait 0.5", "show");
+			string path = GaltaRio.Host.HostRunner.PathOf(button.gameObject);
+			int n = 1 + UnityEngine.EngineLoop.AllGameObjects().Where(g => g.activeInHierarchy && GaltaRio.Host.HostRunner.PathOf(g) == path).ToList().IndexOf(button.gameObject);
+			return s.Run("trigger " + GaltaRio.Host.HostRunner.PathOf(selector.gameObject) + " " + path + "#" + n, "wait 0.5", "show");
 		}
 
 		[Fact]
