@@ -1,31 +1,13 @@
 // Stands in for the MiniJSON copy shipped with the Unibill billing SDK: objects become Dictionary<string, object>,
-// arrays List<object>, whole numbers long, other numbers double.
-using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-
+// arrays List<object>, whole numbers long, other numbers double. It hands on to the game's own
+// GaltaRio.ToolBox.Utilities.Json, which reads JSON the same way.
 namespace Unibill.Impl
 {
 	public static class MiniJSON
 	{
 		public static object jsonDecode(string json)
 		{
-			try { return Plain(JToken.ReadFrom(new JsonTextReader(new StringReader(json)) { DateParseHandling = DateParseHandling.None })); }
-			catch (JsonException) { return null; }
-		}
-
-		private static object Plain(JToken a_token)
-		{
-			switch (a_token.Type)
-			{
-				case JTokenType.Object: return ((JObject)a_token).Properties().ToDictionary(p => p.Name, p => Plain(p.Value));
-				case JTokenType.Array: return a_token.Select(Plain).ToList();
-				case JTokenType.Integer: return a_token.Value<long>();
-				case JTokenType.Float: return a_token.Value<double>();
-				default: return ((JValue)a_token).Value;
-			}
+			return GaltaRio.ToolBox.Utilities.Json.Deserialize(json);
 		}
 	}
 }

@@ -252,16 +252,14 @@ namespace GameServerStandIn
 
 		private void MasterRoomOperation(ServerConnection a_connection, byte a_code, Dictionary<byte, object> a_parameters)
 		{
-			string l_name = (string)a_parameters[ParameterCode.RoomName];
+			string l_name;
 			PokerRoom l_room;
-			Rooms.TryGetValue(l_name ?? string.Empty, out l_room);
+			if (!FindRoom(a_connection, a_code, a_parameters, out l_name, out l_room))
+			{
+				return;
+			}
 			if (a_code == OperationCode.CreateGame)
 			{
-				if (l_room != null)
-				{
-					a_connection.SendResponse(a_code, (short)ErrorCode.GameIdAlreadyExists, "A table of that name exists");
-					return;
-				}
 				GrantRoom(a_connection, a_code, l_name ?? Guid.NewGuid().ToString("N"));
 				return;
 			}
@@ -272,6 +270,19 @@ namespace GameServerStandIn
 				return;
 			}
 			GrantRoom(a_connection, a_code, l_name);
+		}
+
+		// The room the operation names; a create of a name already taken is refused here.
+		private bool FindRoom(ServerConnection a_connection, byte a_code, Dictionary<byte, object> a_parameters, out string a_name, out PokerRoom a_room)
+		{
+			a_name = (string)a_parameters[ParameterCode.RoomName];
+			Rooms.TryGetValue(a_name ?? string.Empty, out a_room);
+			if (a_code == OperationCode.CreateGame && a_room != null)
+			{
+				a_connection.SendResponse(a_code, (short)ErrorCode.GameIdAlreadyExists, "A table of that name exists");
+				return false;
+			}
+			return true;
 		}
 
 		private static short RoomRefusal(PokerRoom a_room)
@@ -289,16 +300,14 @@ namespace GameServerStandIn
 
 		private void GameRoomOperation(ServerConnection a_connection, Client a_client, byte a_code, Dictionary<byte, object> a_parameters)
 		{
-			string l_name = (string)a_parameters[ParameterCode.RoomName];
+			string l_name;
 			PokerRoom l_room;
-			Rooms.TryGetValue(l_name ?? string.Empty, out l_room);
+			if (!FindRoom(a_connection, a_code, a_parameters, out l_name, out l_room))
+			{
+				return;
+			}
 			if (a_code == OperationCode.CreateGame)
 			{
-				if (l_room != null)
-				{
-					a_connection.SendResponse(a_code, (short)ErrorCode.GameIdAlreadyExists, "A table of that name exists");
-					return;
-				}
 				l_room = new PokerRoom(this, l_name, (string)a_parameters[ParameterCode.LobbyName], (Hashtable)a_parameters[ParameterCode.GameProperties],
 					(string[])a_parameters[ParameterCode.PropsListedInLobby], (byte)a_parameters[ParameterCode.MaxPlayers], false);
 				l_room.IsOpen = (bool)a_parameters[ParameterCode.IsOpen];

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -6,8 +7,8 @@ namespace GaltaRio.ToolBox.Utilities
 {
 	/// <summary>
 	/// JSON text to and from plain objects: objects become Dictionary&lt;string, object&gt;, arrays
-	/// List&lt;object&gt;, whole numbers long, other numbers double. Invalid text gives null. Enum values are
-	/// written by name.
+	/// List&lt;object&gt;, whole numbers long, other numbers double, dates stay text. Invalid text gives
+	/// null. Enum values are written by name.
 	/// </summary>
 	public static class Json
 	{
@@ -19,7 +20,7 @@ namespace GaltaRio.ToolBox.Utilities
 			}
 			try
 			{
-				return ToPlain(JToken.Parse(a_json));
+				return ToPlain(JToken.ReadFrom(new JsonTextReader(new StringReader(a_json)) { DateParseHandling = DateParseHandling.None }));
 			}
 			catch (JsonReaderException)
 			{
