@@ -64,7 +64,8 @@ namespace GaltaRio.Tests
 				"click Act: (0)#2", "click Act: (0)", "wait 1",
 				"show");
 			Assert.Contains("players on table: 2 / 5", shown);
-			Assert.Matches(@"amount: 4, with Hand: '\w+', won by: \[(Ann|Bob)\]", shown);
+			// the shuffle is unseeded: either one player takes the 4 chips, or a tie splits them
+			Assert.Matches(@"amount: (4, with Hand: '\w+', won by: \[(Ann|Bob)\]\n|2, with Hand: '\w+', won by: \[Ann\]\[Bob\])", shown);
 			Assert.Empty(EngineLoop.Errors);
 		}
 
