@@ -18,27 +18,18 @@ namespace GaltaRio.Tests
 {
 	public class AccountTests : IDisposable
 	{
-		private readonly StringWriter m_out = new StringWriter();
-		private readonly HostRunner m_runner;
-		private readonly string m_dataDir = Path.Combine(Path.GetTempPath(), "galtario-account-" + Guid.NewGuid().ToString("N"));
-		private readonly ContentServer.Server m_server;
+		private readonly GameSession m_s = new GameSession();
+		private readonly ContentServer.Server m_server = ContentServer.Server.EnsureStarted();
 
 		public AccountTests()
 		{
-			if (Environment.GetEnvironmentVariable(ContentServer.Server.PortSetting) == null)
-			{
-				Environment.SetEnvironmentVariable(ContentServer.Server.PortSetting, "0");
-			}
-			m_server = ContentServer.Server.EnsureStarted();
-			PlayFabBackend.StateFile = Path.Combine(m_dataDir, "playfab_state.json");
 			FacebookUsers.UsersFile = null;
-			m_runner = new HostRunner(m_out);
 		}
 
 		public void Dispose()
 		{
 			ClearScene();
-			if (Directory.Exists(m_dataDir)) Directory.Delete(m_dataDir, true);
+			m_s.Dispose();
 		}
 
 		private static void ClearScene()
@@ -54,7 +45,7 @@ namespace GaltaRio.Tests
 		private void StartScene()
 		{
 			ClearScene();
-			EngineLoop.PersistentDataPath = m_dataDir;
+			EngineLoop.PersistentDataPath = m_s.Folder;
 			PendingCalls.Clear();
 			FB.LogOut();
 			foreach (Type type in typeof(AccountManager).Assembly.GetTypes().Where(t => t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(SingletonBehaviour<>)))
@@ -71,15 +62,15 @@ namespace GaltaRio.Tests
 			}
 			typeof(GameConfigLoader).GetField("m_callback", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
 			GameScene.BuildHarness(m_server.BaseURL);
-			m_runner.Execute("wait 0.5");
+			m_s.Runner.Execute("wait 0.5");
 			Assert.NotNull(THGame.Instance.GameConfig);
 		}
 
 		private string Do(params string[] a_commands)
 		{
-			m_out.GetStringBuilder().Clear();
-			foreach (string command in a_commands) m_runner.Execute(command);
-			return m_out.ToString();
+			m_s.Output.GetStringBuilder().Clear();
+			foreach (string command in a_commands) m_s.Runner.Execute(command);
+			return m_s.Output.ToString();
 		}
 
 		[Fact]
@@ -111,14 +102,14 @@ namespace GaltaRio.Tests
 			StartScene();
 			var results = new List<string>();
 			AccountManager.Instance.Login(PlayFabManager.AccountType.GUEST, (a_ok, a_type) => results.Add(a_ok + " " + a_type));
-			m_runner.Execute("wait 0.5");
+			m_s.Runner.Execute("wait 0.5");
 			string player = AccountManager.Instance.PlayfabID;
 
 			// the next start signs the same player in again by itself
 			StartScene();
-			PlayFabBackend.StateFile = Path.Combine(m_dataDir, "playfab_state.json");
+			PlayFabBackend.StateFile = Path.Combine(m_s.Folder, "playfab_state.json");
 			AccountManager.Instance.AtemptLastSavedLogin((a_ok, a_type) => results.Add(a_ok + " " + a_type));
-			m_runner.Execute("wait 0.5");
+			m_s.Runner.Execute("wait 0.5");
 			Assert.Equal(new[] { "True GUEST", "True GUEST" }, results);
 			Assert.Equal(player, AccountManager.Instance.PlayfabID);
 
@@ -134,7 +125,7 @@ namespace GaltaRio.Tests
 			var results = new List<string>();
 			AccountManager.Instance.Login(PlayFabManager.AccountType.GUEST, (a_ok, a_type) => results.Add(a_ok + " " + a_type));
 			AccountManager.Instance.Login(PlayFabManager.AccountType.FACEBOOK, (a_ok, a_type) => results.Add("second " + a_ok + " " + a_type));
-			m_runner.Execute("wait 0.5");
+			m_s.Runner.Execute("wait 0.5");
 			Assert.Equal(new[] { "True GUEST" }, results);
 			Assert.Equal(PlayFabManager.AccountType.GUEST, AccountManager.Instance.AccountType);
 			Assert.False(FB.IsLoggedIn);

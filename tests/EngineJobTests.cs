@@ -1,8 +1,6 @@
 // Jobs of the engine-only harnesses, driven through the host's loop and commands (HostRunner).
 using System;
-using System.IO;
 using System.Linq;
-using GaltaRio.Host;
 using UnityEngine;
 using Xunit;
 
@@ -13,42 +11,18 @@ namespace GaltaRio.Tests
 {
 	public class EngineJobTests : IDisposable
 	{
-		private readonly StringWriter m_out = new StringWriter();
-		private readonly HostRunner m_runner;
-		private readonly string m_dataDir = Path.Combine(Path.GetTempPath(), "galtario-engine-" + Guid.NewGuid().ToString("N"));
+		private readonly GameSession m_s = new GameSession();
 
-		public EngineJobTests()
-		{
-			EngineLoop.Reset();
-			EngineLoop.PersistentDataPath = m_dataDir;
-			m_runner = new HostRunner(m_out);
-		}
-
-		public void Dispose()
-		{
-			EngineLoop.Reset();
-			if (Directory.Exists(m_dataDir)) Directory.Delete(m_dataDir, true);
-		}
+		public void Dispose() { m_s.Dispose(); }
 
 		/// <summary>A fresh one-component scene; the first command runs before the first frame (as the inspector would).</summary>
 		private void Start(string components)
 		{
-			EngineLoop.Reset();
-			EngineLoop.PersistentDataPath = m_dataDir;
-			m_out.GetStringBuilder().Clear();
-			m_runner.BuildComponentScene(components.Split(' '));
+			m_s.Restart(false);
+			m_s.Runner.BuildComponentScene(components.Split(' '));
 		}
 
-		/// <summary>Runs the commands and returns what the last `show` printed.</summary>
-		private string Do(params string[] commands)
-		{
-			foreach (var c in commands) m_runner.Execute(c);
-			var all = m_out.ToString();
-			var last = all.LastIndexOf("> show", StringComparison.Ordinal);
-			return last < 0 ? all : all.Substring(last);
-		}
-
-		private string Run(string components, params string[] commands) { Start(components); return Do(commands); }
+		private string Run(string components, params string[] commands) { Start(components); return m_s.Run(commands); }
 
 		private const string kTwoPlayers = "set THTableUpdater {\"m_players\":[{\"m_name\":\"Ann\",\"m_buyInAmount\":100},{\"m_name\":\"Bob\",\"m_buyInAmount\":100}]}";
 
@@ -131,7 +105,7 @@ namespace GaltaRio.Tests
 
 			Start("Reporter ReporterGUI");
 			Debug.LogWarning("low chips");
-			shown = Do("wait 0.1", "show");
+			shown = m_s.Run("wait 0.1", "show");
 			Assert.Contains("Logs: 0 Warnings: 1 Errors: 0", shown);
 			Assert.Contains("[Warning] low chips", shown);
 		}

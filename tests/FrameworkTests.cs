@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using GaltaRio.Host;
 using GaltaRio.TexasHoldem.Localization;
 using GaltaRio.TexasHoldem.UI;
 using GaltaRio.ToolBox;
@@ -18,70 +17,47 @@ namespace GaltaRio.Tests
 {
 	public class FrameworkTests : IDisposable
 	{
-		private readonly StringWriter m_out = new StringWriter();
-		private readonly HostRunner m_runner;
-		private readonly string m_dataDir = Path.Combine(Path.GetTempPath(), "galtario-framework-" + Guid.NewGuid().ToString("N"));
+		private readonly GameSession m_s = new GameSession();
 
-		public FrameworkTests()
-		{
-			EngineLoop.Reset();
-			EngineLoop.PersistentDataPath = m_dataDir;
-			m_runner = new HostRunner(m_out);
-		}
-
-		public void Dispose()
-		{
-			EngineLoop.Reset();
-			if (Directory.Exists(m_dataDir)) Directory.Delete(m_dataDir, true);
-		}
-
-		/// <summary>Runs the commands and returns what the last `show` printed.</summary>
-		private string Do(params string[] a_commands)
-		{
-			m_out.GetStringBuilder().Clear();
-			foreach (string l_command in a_commands) m_runner.Execute(l_command);
-			string l_all = m_out.ToString();
-			int l_last = l_all.LastIndexOf("> show", StringComparison.Ordinal);
-			return l_last < 0 ? l_all : l_all.Substring(l_last);
-		}
+		public void Dispose() { m_s.Dispose(); }
 
 		// ---- jobs --------------------------------------------------------------------------------------------------
 
 		[Fact]
 		public void MessageBoxTest_OkAndOkCancelBoxesShowTheirTextsAndAClickClosesThem()
 		{
-			m_runner.BuildComponentScene("MessageBoxTest");
-			Do("set MessageBoxTest {\"Title\":\"Hello\",\"MainText\":\"Main text\",\"Button1Text\":\"Yes\",\"Button2Text\":\"No\"}");
+			m_s.Runner.BuildComponentScene("MessageBoxTest");
+			m_s.Run("set MessageBoxTest {\"Title\":\"Hello\",\"MainText\":\"Main text\",\"Button1Text\":\"Yes\",\"Button2Text\":\"No\"}");
 
-			string l_ok = Do("click ShowOk", "show");
+			string l_ok = m_s.Run("click ShowOk", "show");
 			Assert.Contains("/title: \"Hello\"", l_ok);
 			Assert.Contains("/message: \"Main text\"", l_ok);
 			Assert.Contains("/Yes: [button]", l_ok);
 			Assert.DoesNotContain("/No: [button]", l_ok);
-			Assert.DoesNotContain("Hello", Do("click Yes", "show"));
+			Assert.DoesNotContain("Hello", m_s.Run("click Yes", "show"));
 
-			string l_okCancel = Do("click ShowOkCancel", "show");
+			string l_okCancel = m_s.Run("click ShowOkCancel", "show");
 			Assert.Contains("/Yes: [button]", l_okCancel);
 			Assert.Contains("/No: [button]", l_okCancel);
-			Assert.DoesNotContain("Hello", Do("click No", "show"));
+			Assert.DoesNotContain("Hello", m_s.Run("click No", "show"));
 		}
 
 		[Fact]
 		public void MessageBox_AClickRunsTheButtonsCallbackWithLocalizedTextsAndClosesOnlyItsBox()
 		{
-			m_runner.BuildComponentScene("MessageBoxTest");
-			m_runner.Step();
+			m_s.Runner.BuildComponentScene("MessageBoxTest");
+			m_s.Runner.Step();
 			var l_results = new List<bool>();
 			MessageBox.ShowOKCancel("msg_heading_error", "msg_network_error", "msg_btn_retry", "msg_btn_quit", l_results.Add);
 			MessageBox.ShowOK("tnc_title", "no_such_key");
 
-			string l_shown = Do("show");
+			string l_shown = m_s.Run("show");
 			Assert.Contains("/title: \"Error\"", l_shown);
 			Assert.Contains("/message: \"Could not reach the server. Please check your connection.\"", l_shown);
 			Assert.Contains("/message: \"no_such_key\"", l_shown);
 			Assert.Contains("/OK: [button]", l_shown);
 
-			l_shown = Do("click Quit", "show");
+			l_shown = m_s.Run("click Quit", "show");
 			Assert.Equal(new[] { false }, l_results);
 			Assert.DoesNotContain("\"Error\"", l_shown);
 			Assert.Contains("\"Terms and Conditions\"", l_shown);
@@ -89,7 +65,7 @@ namespace GaltaRio.Tests
 			// An action may show another box; the clicked box still closes.
 			MessageBox.Show("game_title", string.Empty, string.Empty, null, true,
 				new MessageBox.ButtonArgs("msg_btn_yes", () => MessageBox.ShowOK("maintenance_heading", "maintenance_message")));
-			l_shown = Do("click Yes", "show");
+			l_shown = m_s.Run("click Yes", "show");
 			Assert.Contains("\"Maintenance\"", l_shown);
 			Assert.DoesNotContain("\"Poker Party\"", l_shown);
 		}
@@ -97,23 +73,23 @@ namespace GaltaRio.Tests
 		[Fact]
 		public void UIManagerAndExclusivenessTests_ShowingOneScreenExclusivelyHidesTheOther()
 		{
-			m_runner.BuildComponentScene("LoginScreen");
-			m_runner.BuildComponentScene("LoadingScreen");
-			m_runner.BuildComponentScene("UIExclusivenessTest");
+			m_s.Runner.BuildComponentScene("LoginScreen");
+			m_s.Runner.BuildComponentScene("LoadingScreen");
+			m_s.Runner.BuildComponentScene("UIExclusivenessTest");
 			Func<string, bool> l_shown = a_name => GameObject.Find(a_name) != null;
 
-			Do("click Show Login");
-			Do("click Show Loading");
+			m_s.Run("click Show Login");
+			m_s.Run("click Show Loading");
 			Assert.False(l_shown("LoginScreen"));
 			Assert.True(l_shown("LoadingScreen"));
-			Do("click Show Login");
+			m_s.Run("click Show Login");
 			Assert.True(l_shown("LoginScreen"));
 			Assert.False(l_shown("LoadingScreen"));
-			Do("click Hide Login");
+			m_s.Run("click Hide Login");
 			Assert.False(l_shown("LoginScreen"));
 
-			m_runner.BuildComponentScene("UIManagerTest");
-			Do("click Show Loading#2");
+			m_s.Runner.BuildComponentScene("UIManagerTest");
+			m_s.Run("click Show Loading#2");
 			Assert.True(l_shown("LoadingScreen"));
 			Assert.False(l_shown("LoginScreen"));
 		}
@@ -121,39 +97,39 @@ namespace GaltaRio.Tests
 		[Fact]
 		public void SmoothIncrementerTest_TheValueClimbsToTheAssignedOneOverTime()
 		{
-			m_runner.BuildComponentScene("SmoothIncrementerTest");
-			Do("set SmoothIncrementerTest {\"m_valueToBeAssigned\":1000,\"m_fDuration\":1.0}");
+			m_s.Runner.BuildComponentScene("SmoothIncrementerTest");
+			m_s.Run("set SmoothIncrementerTest {\"m_valueToBeAssigned\":1000,\"m_fDuration\":1.0}");
 			Func<string, long> l_value = a_shown => long.Parse(a_shown.Split("Current value: ")[1].Split('\n')[0].Trim());
 
-			long l_half = l_value(Do("click Assign", "wait 0.5", "show"));
+			long l_half = l_value(m_s.Run("click Assign", "wait 0.5", "show"));
 			Assert.InRange(l_half, 300, 700);
-			Assert.Equal(1000, l_value(Do("wait 1", "show")));
+			Assert.Equal(1000, l_value(m_s.Run("wait 1", "show")));
 		}
 
 		[Fact]
 		public void FadingEffectExecuterTest_FadesInThenOut()
 		{
-			GameObject l_object = m_runner.BuildComponentScene("FadingEffectExecuterTest", "FadingEffectExecuter");
+			GameObject l_object = m_s.Runner.BuildComponentScene("FadingEffectExecuterTest", "FadingEffectExecuter");
 			Fader l_fader = l_object.GetComponent<FadingEffectExecuter>().Fader;
 
-			Do("wait 0.2", "click Fade In", "wait 0.5");
+			m_s.Run("wait 0.2", "click Fade In", "wait 0.5");
 			Assert.InRange(l_fader.ElapsedFraction, 0.3f, 0.8f);
-			Do("wait 1");
+			m_s.Run("wait 1");
 			Assert.Equal(Fader.Direction.FadingIn, l_fader.CurrentState);
-			Do("click Fade Out", "wait 1.5");
+			m_s.Run("click Fade Out", "wait 1.5");
 			Assert.Equal(Fader.Direction.FadingOut, l_fader.CurrentState);
 		}
 
 		[Fact]
 		public void UIColorEffectTest_TheLabelTakesTheColorEveryFrame()
 		{
-			UIColorEffectTest l_test = m_runner.BuildComponentScene("UIColorEffectTest").GetComponent<UIColorEffectTest>();
+			UIColorEffectTest l_test = m_s.Runner.BuildComponentScene("UIColorEffectTest").GetComponent<UIColorEffectTest>();
 			l_test.Color = Color.red;
-			Do("wait 0.1");
+			m_s.Run("wait 0.1");
 			Assert.Equal(Color.red, l_test.Label.UnityGraphic.color);
 
 			l_test.Color = Color.blue;
-			Do("wait 0.1");
+			m_s.Run("wait 0.1");
 			Assert.Equal(Color.blue, l_test.Label.UnityGraphic.color);
 		}
 
@@ -182,14 +158,14 @@ namespace GaltaRio.Tests
 			l_object.AddComponent<RecordingGame>();
 			l_object.AddComponent<StateA>();
 			l_object.AddComponent<StateB>();
-			m_runner.Step();
+			m_s.Runner.Step();
 			Assert.Empty(RecordingState.Calls);
 
 			Game l_game = Game.Instance;
 			l_game.TransitionTo(l_game.InitialState);
-			m_runner.Step();
+			m_s.Runner.Step();
 			l_game.TransitionTo<StateB>();
-			m_runner.Step();
+			m_s.Runner.Step();
 			l_game.TransitionTo<StateA>();
 
 			Assert.Equal(new[] { "StateA.Init", "StateB.Init", "StateA.OnEnter", "StateA.OnUpdate",
@@ -218,12 +194,12 @@ namespace GaltaRio.Tests
 			Misc.setToVault("rateUsTimesShown", "2");
 
 			// A restart: the stored preferences are read again from the data folder.
-			EngineLoop.PersistentDataPath = m_dataDir + "-other";
-			EngineLoop.PersistentDataPath = m_dataDir;
+			EngineLoop.PersistentDataPath = m_s.Folder + "-other";
+			EngineLoop.PersistentDataPath = m_s.Folder;
 			Assert.Equal(0.25f, new PlayerPrefObject<float>("sndvol", float.Parse).Value);
 			Assert.Equal("2", Misc.getFromVault("rateUsTimesShown"));
 			Assert.Equal(string.Empty, Misc.getFromVault("rateUsLastShown"));
-			if (Directory.Exists(m_dataDir + "-other")) Directory.Delete(m_dataDir + "-other", true);
+			if (Directory.Exists(m_s.Folder + "-other")) Directory.Delete(m_s.Folder + "-other", true);
 		}
 
 		[Fact]

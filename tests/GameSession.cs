@@ -1,4 +1,4 @@
-// The game as the host runs it, for the job tests: the stand-in servers, the game scene, the typed commands.
+// The game as the host runs it, for the tests that drive it: the stand-in servers, the game scene, the typed commands.
 // Each session keeps its player data (PlayerPrefs, the PlayFab stand-in's state) in its own temp folder;
 // Restart() starts the game again on that same data.
 using System;
@@ -13,7 +13,7 @@ namespace GaltaRio.Tests
 	{
 		public readonly StringWriter Output = new StringWriter();
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "galtario-game-" + Guid.NewGuid().ToString("N"));
-		private HostRunner m_runner;
+		public HostRunner Runner { get; private set; }
 
 		public GameSession()
 		{
@@ -30,7 +30,7 @@ namespace GaltaRio.Tests
 			EngineLoop.Reset();
 			EngineLoop.PersistentDataPath = Folder;
 			PlayFabBackend.StateFile = Path.Combine(Folder, "playfab_state.json");
-			m_runner = new HostRunner(Output);
+			Runner = new HostRunner(Output);
 			// The per-run statics of a new start of the app (the tests share one process).
 			var statics = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
 			typeof(GaltaRio.TexasHoldem.THGame).GetField("m_bMainMenuEnterCalled", statics).SetValue(null, false);
@@ -56,7 +56,7 @@ namespace GaltaRio.Tests
 		public string Run(params string[] a_commands)
 		{
 			int from = Output.ToString().Length;
-			foreach (var command in a_commands) m_runner.Execute(command);
+			foreach (var command in a_commands) Runner.Execute(command);
 			string all = Output.ToString().Substring(from);
 			int show = all.LastIndexOf("> show", StringComparison.Ordinal);
 			return show < 0 ? all : all.Substring(show);

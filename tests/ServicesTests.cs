@@ -2,7 +2,6 @@
 // the rules of the service code they rest on.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using GaltaRio.Host;
 using GaltaRio.TexasHoldem;
@@ -17,31 +16,15 @@ namespace GaltaRio.Tests
 {
 	public class ServicesTests : IDisposable
 	{
-		private readonly StringWriter m_out = new StringWriter();
-		private readonly HostRunner m_runner;
-		private readonly string m_dataDir = Path.Combine(Path.GetTempPath(), "galtario-services-" + Guid.NewGuid().ToString("N"));
-		private readonly ContentServer.Server m_server;
-
-		public ServicesTests()
-		{
-			if (Environment.GetEnvironmentVariable(ContentServer.Server.PortSetting) == null)
-			{
-				Environment.SetEnvironmentVariable(ContentServer.Server.PortSetting, "0");
-			}
-			m_server = ContentServer.Server.EnsureStarted();
-			EngineLoop.Reset();
-			EngineLoop.PersistentDataPath = m_dataDir;
-			PlayFabBackend.StateFile = Path.Combine(m_dataDir, "playfab_state.json");
-			m_runner = new HostRunner(m_out);
-		}
+		private readonly GameSession m_s = new GameSession();
+		private readonly ContentServer.Server m_server = ContentServer.Server.EnsureStarted();
 
 		public void Dispose()
 		{
 			// The scene is unloaded object by object first, so the scripts kept by static fields (PlayFab's call runner,
 			// GameProfileHandler) are seen as destroyed by the next test, which EngineLoop.Reset alone does not do.
 			foreach (var root in EngineLoop.Roots().ToList()) UnityEngine.Object.DestroyImmediate(root);
-			EngineLoop.Reset();
-			if (Directory.Exists(m_dataDir)) Directory.Delete(m_dataDir, true);
+			m_s.Dispose();
 		}
 
 		private string BundleURL(string a_name)
@@ -52,10 +35,10 @@ namespace GaltaRio.Tests
 		/// <summary>The harness scene with the profile pointing at the content server, then the commands; returns the output.</summary>
 		private string Run(string a_components, params string[] a_commands)
 		{
-			m_runner.BuildComponentScene((a_components + " GameProfileHandler").Split(' '));
-			m_runner.Execute("set GameProfileHandler {\"m_useForcedProfile\":true,\"m_forcedGameProfile\":{\"m_baseURL\":\"" + m_server.BaseURL + "\"}}");
-			foreach (var command in a_commands) m_runner.Execute(command);
-			return m_out.ToString();
+			m_s.Runner.BuildComponentScene((a_components + " GameProfileHandler").Split(' '));
+			m_s.Runner.Execute("set GameProfileHandler {\"m_useForcedProfile\":true,\"m_forcedGameProfile\":{\"m_baseURL\":\"" + m_server.BaseURL + "\"}}");
+			foreach (var command in a_commands) m_s.Runner.Execute(command);
+			return m_s.Output.ToString();
 		}
 
 		[Fact]
@@ -98,7 +81,7 @@ namespace GaltaRio.Tests
 			PandoraLoginRequest.PandoraResult result = null;
 			PandoraLoginRequest.Login(new PandoraLoginRequest { URL = a_url, UserAgent = "PokerParty", GameID = "title", SessionTicket = a_sessionTicket },
 				a_result => result = a_result);
-			for (int i = 0; i < 30 && result == null; i++) m_runner.Step();
+			for (int i = 0; i < 30 && result == null; i++) m_s.Runner.Step();
 			return result;
 		}
 
@@ -106,10 +89,10 @@ namespace GaltaRio.Tests
 		/// engine stand-in's Reset leaves PlayFab's call runner of an earlier test's scene looking alive.</summary>
 		private void Wait(float a_seconds)
 		{
-			for (float t = 0; t < a_seconds; t += m_runner.FrameTime)
+			for (float t = 0; t < a_seconds; t += m_s.Runner.FrameTime)
 			{
 				PendingCalls.RunPending();
-				m_runner.Step();
+				m_s.Runner.Step();
 			}
 		}
 
@@ -160,13 +143,13 @@ namespace GaltaRio.Tests
 			probe.Stop();
 			GameProfileHandler.CurrentGameProfile.BaseURL = "http://127.0.0.1:" + deadPort + "/";
 			GameConfigLoader.Load(report);
-			m_runner.Execute("wait 0.5");
+			m_s.Runner.Execute("wait 0.5");
 			Assert.Equal(new[] { new KeyValuePair<float, bool>(0f, false) }, reports);
 			Assert.Null(THGame.Instance.GameConfig);
 
 			GameProfileHandler.CurrentGameProfile.BaseURL = m_server.BaseURL;
 			GameConfigLoader.Load(report);
-			m_runner.Execute("wait 0.5");
+			m_s.Runner.Execute("wait 0.5");
 			Assert.Equal(new KeyValuePair<float, bool>(1f, true), reports.Last());
 			Assert.Equal(Application.bundleIdentifier, THGame.Instance.GameConfig.AppID);
 			Assert.NotEmpty(GameConfigLoader.TableDataConfig.GetTables("quickplay", false));
@@ -190,12 +173,12 @@ namespace GaltaRio.Tests
 			var results = new List<string>();
 			SingletonBehaviour<IAPManager>.Instance.Purchase("chips_small", (a_status, a_event) => results.Add("small " + a_status));
 			SingletonBehaviour<IAPManager>.Instance.Purchase("chips_large", (a_status, a_event) => results.Add("large " + a_status));
-			m_runner.Execute("wait 0.2");
+			m_s.Runner.Execute("wait 0.2");
 			Assert.Equal(new[] { "small Failed" }, results);
 
 			Unibiller.TestApproveNextPurchase("{\"json\":\"{}\",\"signature\":\"\"}");
 			SingletonBehaviour<IAPManager>.Instance.Purchase("chips_large", (a_status, a_event) => results.Add("large " + a_status + " " + a_event.PurchasedItem.Id));
-			m_runner.Execute("wait 0.2");
+			m_s.Runner.Execute("wait 0.2");
 			Assert.Equal(new[] { "small Failed", "large Sucess chips_large" }, results);
 		}
 	}

@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using GaltaRio.Host;
-using PlayFab;
 using UnityEngine;
 using Xunit;
 
@@ -10,28 +9,13 @@ namespace GaltaRio.Tests
 {
 	public class StartTests : IDisposable
 	{
-		private readonly StringWriter m_out = new StringWriter();
-		private readonly HostRunner m_runner;
-		private readonly string m_dir = Path.Combine(Path.GetTempPath(), "galtario-start-" + Guid.NewGuid().ToString("N"));
+		private readonly GameSession m_s = new GameSession();
 		private ContentServer.Server m_server;
-
-		public StartTests()
-		{
-			if (Environment.GetEnvironmentVariable(ContentServer.Server.PortSetting) == null)
-			{
-				Environment.SetEnvironmentVariable(ContentServer.Server.PortSetting, "0");
-			}
-			EngineLoop.Reset();
-			EngineLoop.PersistentDataPath = m_dir;
-			PlayFabBackend.StateFile = Path.Combine(m_dir, "playfab_state.json");
-			m_runner = new HostRunner(m_out);
-		}
 
 		public void Dispose()
 		{
-			EngineLoop.Reset();
 			m_server?.Stop();
-			if (Directory.Exists(m_dir)) Directory.Delete(m_dir, true);
+			m_s.Dispose();
 		}
 
 		/// <summary>The game scene on that content address, then the commands; returns what the last `show` printed.</summary>
@@ -43,19 +27,19 @@ namespace GaltaRio.Tests
 
 		private string Execute(params string[] a_commands)
 		{
-			foreach (var command in a_commands) m_runner.Execute(command);
-			string all = m_out.ToString();
+			foreach (var command in a_commands) m_s.Runner.Execute(command);
+			string all = m_s.Output.ToString();
 			return all.Substring(Math.Max(0, all.LastIndexOf("> show", StringComparison.Ordinal)));
 		}
 
 		/// <summary>A content server of a test-local copy of the content, with gameconfig.json changed; on a given port (0: free).</summary>
 		private string ServeContent(int a_port, string a_from = null, string a_to = null)
 		{
-			string content = Path.Combine(m_dir, "content");
+			string content = Path.Combine(m_s.Folder, "content");
 			Directory.CreateDirectory(content);
 			string config = File.ReadAllText(Path.Combine(EngineLoop.RepositoryRoot, "002_GaltaRio", "data", "content", "gameconfig.json"));
 			File.WriteAllText(Path.Combine(content, "gameconfig.json"), a_from == null ? config : config.Replace(a_from, a_to));
-			m_server = new ContentServer.Server(a_port, content, Path.Combine(m_dir, "bonus"));
+			m_server = new ContentServer.Server(a_port, content, Path.Combine(m_s.Folder, "bonus"));
 			m_server.Start();
 			return m_server.BaseURL;
 		}
