@@ -101,7 +101,7 @@ namespace GaltaRio.Tests
 
 			shown = Run("BuildDataUI", "wait 1", "show");
 			Assert.Contains("Ver: " + Application.version + " FPS: 30.0, Debug", shown);
-			Assert.Single(shown.Split('\n').Where(l => l.Contains("Bundle ID: " + Application.bundleIdentifier)));
+			Assert.Single(shown.Split('\n'), l => l.Contains("Bundle ID: " + Application.bundleIdentifier));
 
 			Start("Reporter ReporterGUI");
 			Debug.LogWarning("low chips");
