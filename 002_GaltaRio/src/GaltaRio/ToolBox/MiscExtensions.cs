@@ -1,4 +1,3 @@
-using System;
 using System.Globalization;
 using System.Security.Cryptography;
 using System.Text;
@@ -21,8 +20,15 @@ namespace GaltaRio.ToolBox
 		/// </summary>
 		public static string GetHashMD5(this string a_text)
 		{
-			byte[] l_hash = MD5.HashData(Encoding.UTF8.GetBytes(a_text));
-			return Convert.ToHexString(l_hash).ToLowerInvariant();
+			using (MD5 l_md5 = MD5.Create())
+			{
+				StringBuilder l_builder = new StringBuilder();
+				foreach (byte l_byte in l_md5.ComputeHash(Encoding.UTF8.GetBytes(a_text)))
+				{
+					l_builder.Append(l_byte.ToString("x2"));
+				}
+				return l_builder.ToString();
+			}
 		}
 
 		/// <summary>
