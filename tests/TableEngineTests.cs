@@ -165,6 +165,32 @@ namespace GaltaRio.Tests
 		}
 
 		[Fact]
+		public void EveryoneAllInIsDealtToTheShowdownAndPaid()
+		{
+			// A (aces) and B go all in preflop, C folds; from the flop on a turn offered runs out.
+			var t = new TableDriver(1, 2, ("A", 100), ("B", 300), ("C", 300)).RigDeck("AS AH 8D 4D KS QS 2C 7D 9H 3S 5C");
+			t.Strategy = (p, call, max) => t.Table.GetTableCards().Length > 0 ? -2 : p == "C" ? -1 : t.Balance[p];
+			t.PlayHands(1);
+			Assert.Equal(202, t.Balance["A"]);
+			Assert.Equal(200, t.Balance["B"]);
+			Assert.Equal(298, t.Balance["C"]);
+		}
+
+		[Fact]
+		public void ATieAcrossSidePotLevelsPaysEachPotToTheTiedPlayersInIt()
+		{
+			// S's trip nines win the pots up to 100; X, Y (50 each) and Z (150) tie on ace high, so
+			// the pot from 100 to 150 is Z's alone; W (queen high) only calls.
+			var t = new TableDriver(1, 2, ("S", 100), ("X", 50), ("Y", 50), ("Z", 150), ("W", 300))
+				.RigDeck("9S 9H AS 3C AH 3D AC 3H QS JH KD 9C 7H 4S 2D");
+			t.Strategy = (p, call, max) => p == "W" ? call : t.Balance[p];
+			t.PlayHands(1);
+			Assert.Equal(400, t.Balance["S"]);
+			Assert.Equal(100, t.Balance["Z"]);
+			Assert.Equal(150, t.Balance["W"]);
+		}
+
+		[Fact]
 		public void DealerAndBlindsMoveOnEachHandAndAllButOneFoldingEndsIt()
 		{
 			var t = new TableDriver(5, 10, ("A", 1000), ("B", 1000), ("C", 1000));

@@ -190,12 +190,12 @@ namespace GaltaRio.TexasHoldem
             else
             {
                 //
-                // A player is left in the game (Allin/Folded), see if there are no more players left
-                // to play in this round.
+                // A player is left in the game (Allin/Folded), see if one player or none (all are
+                // all in) is left to play in this round.
                 //
                 int nbDisabledSlots = OccupiedSlots.CountTrueFor( a_slot => a_slot.IsAllIn || a_slot.IsActiveInGame == false );
 
-                if( Table.OccupiedSlots.Count - nbDisabledSlots == 1 )
+                if( Table.OccupiedSlots.Count - nbDisabledSlots <= 1 )
                 {
                     Table.OnRoundEnd(this);
 

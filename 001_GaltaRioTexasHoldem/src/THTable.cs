@@ -1004,8 +1004,7 @@ namespace GaltaRio.TexasHoldem
                     PotHandler.Pot pot = workingPots[ potIndex ];
                     Slot slotFound = null;
                     // A pot is claimable by this group only if one of its members appears among
-                    // the pot's all-in players; the first match found is the one removed
-                    // afterwards.
+                    // the pot's all-in players; every member found there is removed afterwards.
                     foreach (var slot in participants)
                     {
                         if ( pot.PlayersAllInForThisPot.Find(a_slotToFind => a_slotToFind.ID == slot.ID) != null )
@@ -1030,11 +1029,12 @@ namespace GaltaRio.TexasHoldem
                             workingPots[potAccIndex] = potAccToSum;
                         }
 
-                        // Zero means earlier groups or iterations already emptied these pots, so
-                        // nothing remains for this group at this pot index.
+                        // Zero means earlier groups already emptied these pots, so nothing remains
+                        // for this group at this pot index; its members at this level still drop out.
                         if ( finalPotAmount <= 0)
                         {
-                            break;
+                            participants.RemoveAll(a_slot => pot.PlayersAllInForThisPot.Exists(a_slotInPot => a_slotInPot.ID == a_slot.ID));
+                            continue;
                         }
 
                         if (resultList == null)
@@ -1058,9 +1058,9 @@ namespace GaltaRio.TexasHoldem
                             THDebug.Log("Player: " + slot.Player + " received amount: " + finalPrizeToTakeHome);
                         }
                         resultList.Add(result);
-                        // The slot whose all-in level was reached drops out, so later pots are
+                        // The slots whose all-in level was reached drop out, so later pots are
                         // shared only by players still covering them.
-                        participants.Remove(slotFound);
+                        participants.RemoveAll(a_slot => pot.PlayersAllInForThisPot.Exists(a_slotInPot => a_slotInPot.ID == a_slot.ID));
                     }
                 }
             }
