@@ -14,6 +14,8 @@ namespace GaltaRio.Tests
 		public readonly StringWriter Output = new StringWriter();
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "galtario-game-" + Guid.NewGuid().ToString("N"));
 		public HostRunner Runner { get; private set; }
+		/// <summary>The device the game starts on: its folder (under Folder) of PlayerPrefs and push registration.</summary>
+		public string Device = "";
 
 		public GameSession()
 		{
@@ -28,7 +30,7 @@ namespace GaltaRio.Tests
 		public void Restart(bool a_buildGame = true)
 		{
 			EngineLoop.Reset();
-			EngineLoop.PersistentDataPath = Folder;
+			EngineLoop.PersistentDataPath = Path.Combine(Folder, Device);
 			PlayFabBackend.StateFile = Path.Combine(Folder, "playfab_state.json");
 			Runner = new HostRunner(Output);
 			// The per-run statics of a new start of the app (the tests share one process).

@@ -67,9 +67,9 @@ namespace GaltaRio.Tests
 		}
 
 		/// <summary>The next start is on another device: nothing saved, nobody signed in.</summary>
-		private static void NewDevice()
+		private void NewDevice()
 		{
-			PlayerPrefs.DeleteAll();
+			m_s.Device = Guid.NewGuid().ToString("N");
 			FB.LogOut();
 		}
 
@@ -333,6 +333,23 @@ namespace GaltaRio.Tests
 			string shown = m_s.Run("wait 1", "click Join", "wait 1", "show");
 			Assert.Contains("title: \"Not Enough Chips\"", shown);
 			Assert.DoesNotContain("InGameScreen", shown);
+		}
+
+		[Fact]
+		public void PushNotification_AnInviteFromAnasRunShowsAtCarlasNextStart()
+		{
+			LoginWithFacebook("100003");
+			string carlasPhone = m_s.Device;
+			// Ana sits at a table: her game invites her friends; Carla's game is not running.
+			LoginWithFacebook("100001");
+			m_s.Run("call MainMenuUIConnector.OnPlayGameButtonClicked QuickPlay", "wait 3");
+
+			m_s.Device = carlasPhone;
+			FB.LogOut();
+			FacebookUsers.SignInUserId = "100003";
+			string shown = Restart();
+			Assert.Contains("message: \"Ana is playing\"", shown);
+			Assert.Contains("messageBoxPrefab(Clone)/Join", shown);
 		}
 
 		[Fact]
