@@ -90,7 +90,8 @@ namespace BestHTTP
 
 		private void Finish()
 		{
-			if (Response != null && OnProgress != null) OnProgress(this, Response.Data.Length, Response.Data.Length);
+			// Progress is told of what was received: an empty body (such as a 404's) reports none.
+			if (Response != null && Response.Data.Length > 0 && OnProgress != null) OnProgress(this, Response.Data.Length, Response.Data.Length);
 			if (m_callback != null) m_callback(this, Response);
 		}
 	}
