@@ -16,7 +16,7 @@ namespace GaltaRio.Tests
 		private readonly GameSession m_s = new GameSession();
 		private readonly TextWriter m_console = Console.Out, m_errors = Console.Error;
 		private readonly StringWriter m_printed = new StringWriter();
-		private readonly string m_signIn = FacebookUsers.SignInUserId;
+		private readonly string m_signIn = FacebookUsers.SignInUserId, m_openedLink = Branch.OpenedLink;
 
 		private static GameServerStandIn.GameServer Server { get { GaltaRio.Host.GameScene.StartServers(); return (GameServerStandIn.GameServer)ExitGames.Client.Photon.InProcessServers.Find("127.0.0.1"); } }
 		private readonly GameServerStandIn.TablePlayer[] m_seatedBefore = Server.Rooms.Values.SelectMany(r => r.Humans).ToArray();
@@ -62,6 +62,7 @@ namespace GaltaRio.Tests
 			Console.SetOut(m_console);
 			Console.SetError(m_errors);
 			FacebookUsers.SignInUserId = m_signIn;
+			Branch.OpenedLink = m_openedLink;
 			ContentServer.Server.EnsureStarted().Bonus.UtcNow = () => DateTime.UtcNow;
 			m_s.Dispose();
 		}
@@ -143,6 +144,30 @@ namespace GaltaRio.Tests
 			Assert.DoesNotContain("Facebook login bonus", shown);
 			shown = m_s.Run("call DailyBonusDialog.OnDialogClosed true", "wait 1", "show");
 			Assert.Contains("IAPScreen/IAPUIConnector/PlayerCoinsTextBox", shown);
+		}
+
+		[Fact]
+		public void LoginBonuses_TheRatingBonusAfterRating_TheReferralBonusesOfAnInstallFromTheSharedLinkAndOfItsSharer()
+		{
+			DateTime day = DateTime.UtcNow.Date;
+			ContentServer.Server.EnsureStarted().Bonus.UtcNow = () => day;
+			LoginWithFacebook("100001");
+			string ana = AccountManager.Instance.PlayfabID;
+			m_s.Run("call MainMenuUIConnector.OnShowReferralScreenButtonClicked", "wait 1", "call MessageBoxPresets.OnShareButtonClicked w", "call MainMenuUIConnector.OnRateUsButtonClicked", "wait 4");
+
+			// Carla's new install, opened from the link Ana shared.
+			Branch.OpenedLink = EngineLoop.OpenedUrls.First().Substring("whatsapp://send/?text=".Length);
+			string shown = LoginWithFacebook("100003");
+			Assert.Contains("BonusScreen/text1: \"Referral bonus\"", shown);
+			Assert.Contains("BonusScreen/text2: \"$5,000\"", shown);
+			Assert.Contains("PlayerCoinsTextBox: \"66,000\"", shown);
+
+			Branch.OpenedLink = null;
+			shown = LoginWithFacebook("100001");
+			Assert.Contains("BonusScreen/text1: \"Rating bonus\"", shown);
+			Assert.Contains("BonusScreen/text2: \"$5,000\"", shown);
+			Assert.Contains("Referral bonus", m_s.Run("call BonusScreen.GetNextQueuedMessageAndShow", "wait 1", "show"));
+			Assert.Equal(71000, PlayFabBackend.GetVirtualCurrency(ana, PlayFabBackend.CHIPS));
 		}
 
 		[Fact]
