@@ -383,7 +383,7 @@ namespace GaltaRio.Tests
 			LoginWithFacebook("100003");
 			m_s.Run("call MainMenuUIConnector.OnPlayGameButtonClicked QuickPlay", "wait 3");
 			LoginWithFacebook("100002");
-			// Bruno's phone: a OneSignal registration of its own, its id saved as his notif_id.
+			// Bruno's phone registers again with a handler of the test's, its id saved as his notif_id.
 			var pushes = new System.Collections.Generic.List<System.Collections.Generic.Dictionary<string, object>>();
 			string phone = null;
 			OneSignal.Init("galtario-onesignal", string.Empty, (message, data, active) => pushes.Add(data), true);
