@@ -5,6 +5,8 @@ using System.Linq;
 using ExitGames.Client.Photon;
 using GameServerStandIn;
 using GaltaRio.PokerParty;
+using GaltaRio.TexasHoldem;
+using GaltaRio.ToolBox.CardUtils;
 using PlayFab;
 using PlayFab.ClientModels;
 using Xunit;
@@ -77,6 +79,11 @@ namespace GaltaRio.Tests
 			Assert.Equal(10000, room.Humans.Single().BuyInAmount);
 			// Seated between hands, the player waits for the next one and is then dealt in.
 			WaitFor(v => room.Humans.Single().Pocket != null, 60f);
+			// In a new session, Play with the saved options (buy-in at max off, no amount chosen yet) seats the player.
+			s.Run("call InGameUIConnector.OnBackButtonPreseed", "wait 3");
+			Login();
+			s.Run("call MainMenuUIConnector.OnPlayGameButtonClicked QuickPlay");
+			WaitFor(v => v.Contains("slot0/player/nameLabel: \"Player\""));
 		}
 
 		[Fact]
@@ -94,9 +101,12 @@ namespace GaltaRio.Tests
 		}
 
 		[Fact]
-		public void PlayAHand_RaiseWithTheSliderThenCheckOrCall_ShowsTheLogPotCardsAndResult_AndTheMenuChipsFollow()
+		public void PlayAHand_RaiseWithTheSliderThenCheckOrCall_ShowsTheLogPotCardsAndEachWinner_AndTheMenuChipsFollow()
 		{
-			SitAtQuickPlay();
+			string id = PlayFabId(SitAtQuickPlay());
+			// The board is a royal flush: the pot is split among all who reach the showdown.
+			PokerRoom room = Server.Rooms.Values.Single(r => r.Humans.Any(h => h.UserId == id));
+			room.Table.DeckHandler = new RoyalFlushBoard();
 			string shown = WaitForMyTurn();
 			// The slider runs from the minimum raise in big-blind steps up to all in.
 			long lowest = Amount(shown, "raiseValueAssigner/lowestValue");
@@ -111,14 +121,24 @@ namespace GaltaRio.Tests
 				s.Run(shown.Contains(kTable + "CheckButton: [button]") ? "call InGameUIConnector.OnActionCheckButtonPreseed" : "call InGameUIConnector.OnActionCallButtonPreseed");
 			}
 			Has(shown, "logItemPrefab(Clone)/text: \"River\"");
-			Assert.True(System.Text.RegularExpressions.Regex.IsMatch(shown, "logItemPrefab\\(Clone\\)/text: \"\\S.* wins \\d+ with \\S+"), string.Join("\n", UnityEngine.EngineLoop.Errors) + shown);
+			// Each winner of the split pot is shown in turn.
+			int players = room.Actors.Count(a => a.Seated);
+			shown = WaitFor(v => v.Substring(v.LastIndexOf("text: \"River\"")).Split('\n').Count(l => l.Contains(" wins ") && l.EndsWith(" with Royal Flush\"")) == players, 40f, kLog);
 			Has(shown, "logItemPrefab(Clone)/text: \"Player checks\"");
 			Has(shown, "logItemPrefab(Clone)/text: \"Player raises $" + selected.ToString("N0", System.Globalization.CultureInfo.InvariantCulture) + "\"");
-			Assert.Contains(Server.Rooms.Values, r => r.Humans.Any(h => h.UserId == GaltaRio.TexasHoldem.AccountManager.Instance.PlayfabID));
-			string id = GaltaRio.TexasHoldem.AccountManager.Instance.PlayfabID;
+			Assert.Contains(Server.Rooms.Values, r => r.Humans.Any(h => h.UserId == id));
 			shown = s.Run("call InGameUIConnector.OnBackButtonPreseed", "wait 3", "show");
 			Assert.DoesNotContain(Server.Rooms.Values, r => r.Humans.Any(h => h.UserId == id));
 			Has(shown, "MainMenuScreen/MainMenuUIConnector/PlayerCoinsTextBox: \"" + PlayFabBackend.GetVirtualCurrency(id, PlayFabBackend.CHIPS).ToString("N0", System.Globalization.CultureInfo.InvariantCulture) + "\"");
+		}
+
+		/// <summary>Deals a royal flush on the board, and each seat two low cards of its own.</summary>
+		private class RoyalFlushBoard : ITHDeckHandler<TablePlayer>
+		{
+			private static readonly string[] kPockets = "2C 3C 4C 5C 6C 7C 8C 9C 2D 3D 4D 5D 6D 7D 8D 9D 2H 3H 4H 5H".Split(' ');
+			public void OnNewGameStarted() { }
+			public Card[] DrawTableCards(int n, EBettingRoundType r) { return "AS KS QS JS TS".Split(' ').Skip(r == EBettingRoundType.Flop ? 0 : r == EBettingRoundType.Turn ? 3 : 4).Take(n).Select(Card.FromString).ToArray(); }
+			public Card[] DrawPocketCards(int n, TablePlayer p, int slot) { return kPockets.Skip(2 * (slot - 1)).Take(n).Select(Card.FromString).ToArray(); }
 		}
 
 		/// <summary>Runs the game until the check passes, serving a second player's own client as it goes.</summary>
@@ -129,34 +149,31 @@ namespace GaltaRio.Tests
 		}
 
 		[Fact]
-		public void Vip_AFullCodeEnablesCreate_ASecondPlayerJoinsTheTableByTheCode_AWrongCodeIsRefused()
+		public void Vip_AFullCodeEnablesCreate_TheTableIsPlayed_ASecondPlayerJoinsItByName()
 		{
 			Login();
 			string shown = s.Run("call MainMenuUIConnector.OnPlayGameButtonClicked VIP", "wait 1", "type CodeTextInputField 123", "show");
 			Has(shown, "VipScreenUIConnector/buttonCreate: [button] (off)");
 			shown = s.Run("type CodeTextInputField 1234", "show");
 			Assert.DoesNotContain("(off)", string.Join("\n", shown.Split('\n').Where(l => l.Contains("VipScreenUIConnector/button"))));
+			// Created with no stakes (the game sends none for a private table), it is played at the server's.
 			s.Run("click buttonCreate");
-			WaitFor(v => v.Contains("slot9/player/nameLabel: \"Player\""));
+			WaitFor(v => v.Contains("slot9/player/nameLabel: \"Player\"") && v.Contains("POKER-BOT"));
+			WaitForMyTurn();
+			s.Run("call InGameUIConnector.OnActionFoldButtonPreseed");
 			PokerRoom room = Server.Rooms["VIP_" + GaltaRio.TexasHoldem.AccountManager.Instance.PlayfabID];
 			Assert.Equal("VIP", room.Lobby);
-			// A second player, on a client of its own, joins by the table's name and its code; a wrong code is refused.
+			// A second player, on a client of its own, joins by the table's name with no code, as an invite does.
 			LoginResult other = null;
 			PlayFabClientAPI.LoginWithCustomID(new PlayFab.ClientModels.LoginWithCustomIDRequest { CustomId = "vip-friend", CreateAccount = true }, r => other = r, e => { });
 			s.Run("wait 0.5");
-			PhotonClient client = null;
-			foreach (var code in new[] { "9999", "1234" })
-			{
-				var recorder = new PhotonRecorder();
-				client?.shutdown();
-				client = new PhotonClient();
-				client.initialize();
-				client.m_listener = recorder;
-				recorder.Client = client;
-				client.connectToNamedTable(GaltaRio.TexasHoldem.AccountManager.Instance.ServerIP, other.PlayFabId, other.SessionTicket, 10000, false, room.Name, code);
-				RunWith(client, () => recorder.Connects.Contains(PhotonClientStatusCode.FAILED) || room.Humans.Any(h => h.UserId == other.PlayFabId && h.Seated));
-				Assert.Equal(code == "1234", room.Humans.Any(h => h.UserId == other.PlayFabId));
-			}
+			var recorder = new PhotonRecorder();
+			var client = new PhotonClient();
+			client.initialize();
+			client.m_listener = recorder;
+			recorder.Client = client;
+			client.connectToNamedTable(GaltaRio.TexasHoldem.AccountManager.Instance.ServerIP, other.PlayFabId, other.SessionTicket, 10000, false, room.Name, string.Empty);
+			RunWith(client, () => room.Humans.Any(h => h.UserId == other.PlayFabId && h.Seated));
 			WaitFor(v => v.Contains("player/nameLabel: \"" + other.PlayFabId + "\""));
 			client.shutdown();
 		}
@@ -244,6 +261,10 @@ namespace GaltaRio.Tests
 			foreach (TablePlayer bot in room.Actors.Where(a => a.IsBot)) bot.Balance = bot.HandStartBalance = 1;
 			shown = WaitFor(v => v.Contains("\"Player GOT TOURNAMENT BONUS $30000\""), 60f, kLog);
 			Has(shown, "logItemPrefab(Clone)/text: \"Player GOT TOURNAMENT BONUS $30000\"");
+			// The server then closes the table: back in the lobby, with no error and no exception.
+			shown = WaitFor(v => v.Contains("MainMenuScreen/MainMenuUIConnector/PlayerCoinsTextBox") && !v.Contains("InGameScreen/"));
+			Assert.DoesNotContain("title: \"Error\"", shown);
+			Assert.DoesNotContain(UnityEngine.EngineLoop.Errors, e => e.Contains("Exception"));
 		}
 
 		[Fact]
@@ -267,6 +288,10 @@ namespace GaltaRio.Tests
 			Has(shown, kTable + "tableInfo/StakeTextLable: \"$250 / $500\"");
 			Has(shown, kTable + "tableInfo/BuyInTextLable: \"$5,000 / $50,000\"");
 			Assert.Contains(kTable + "tableInfo/GameSpeed: \"", shown);
+			// A tap on an opponent's seat opens its profile from its account.
+			string seat = shown.Split('\n').First(l => l.Contains("/player/IDText: \"POKER-BOT")).Split("/player/")[0];
+			string name = shown.Split('\n').First(l => l.StartsWith(seat + "/player/nameLabel")).Split('"')[1];
+			Has(s.Run("click " + seat, "wait 2", "show"), kTable + "profilePanel/PlayerNameTextBox: \"" + name + "\"");
 			// A tap on the player's own seat opens the profile as the account holds it (a new player: no best hand yet).
 			shown = s.Run("click InGameScreen/InGameUIConnector/table/slot9", "wait 2", "show");
 			Has(shown, kTable + "profilePanel/PlayerNameTextBox: \"Player\"");

@@ -97,6 +97,22 @@ namespace PlayFab
 			}
 		}
 
+		/// <summary>Makes the account of one of the game server's own players (a stand-in opponent) under its id, with public
+		/// user data and read-only data, when there is none.</summary>
+		public static void AddAccount(string a_playFabId, string a_displayName, IDictionary<string, string> a_data, IDictionary<string, string> a_readOnlyData)
+		{
+			lock (s_lock)
+			{
+				if (Load().Accounts.Exists(a => a.PlayFabId == a_playFabId))
+					return;
+				Account account = new Account() { PlayFabId = a_playFabId, DisplayName = a_displayName, Created = DateTime.UtcNow };
+				Write(account.Data, a_data, UserDataPermission.Public);
+				Write(account.ReadOnlyData, a_readOnlyData, UserDataPermission.Public);
+				Load().Accounts.Add(account);
+				Save();
+			}
+		}
+
 		public static bool IsFacebookAccount(string a_playFabId)
 		{
 			lock (s_lock)

@@ -1,8 +1,9 @@
 // Stand-in for the game's own Photon server: master and game server in one, reached in process at
 // its address. Custom authentication checks the backend's session tickets and the client's app id
 // and version; lobbies QUICK_PLAY, TOURNAMENT, HOLDEM and VIP list their rooms; rooms are found,
-// created or joined by name (VIP tables with their pin), and standing HOLDEM tables are opened for
-// the configured cities.
+// created or joined by name (a VIP table by its name alone: nothing in the game joins by its pin),
+// and standing HOLDEM tables are opened for the configured cities. When the program ends, the
+// players leave as when their connections drop.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -31,7 +32,6 @@ namespace GameServerStandIn
 		private class Client
 		{
 			public string UserId;
-			public string PostData;
 			public bool Authenticated;
 			public PokerRoom Room;
 			public TablePlayer Player;
@@ -59,6 +59,7 @@ namespace GameServerStandIn
 			var l_server = new GameServer(a_settings, a_backend);
 			InProcessServers.Register(a_settings.Address, l_server);
 			InProcessServers.Register(l_server.GameAddress, l_server);
+			AppDomain.CurrentDomain.ProcessExit += (a_sender, a_args) => l_server.Stop();
 			l_server.Log("listening at " + a_settings.Address + " with " + l_server.Rooms.Count + " HOLDEM tables");
 			return l_server;
 		}
@@ -67,6 +68,7 @@ namespace GameServerStandIn
 		{
 			InProcessServers.Unregister(Settings.Address);
 			InProcessServers.Unregister(GameAddress);
+			m_connections.ToList().ForEach(OnDisconnect);
 		}
 
 		internal void RemoveRoom(PokerRoom a_room)
@@ -228,7 +230,6 @@ namespace GameServerStandIn
 			if (l_code == ErrorCode.Ok)
 			{
 				a_client.UserId = l_userId;
-				a_client.PostData = a_parameters.TryGetValue(ParameterCode.ClientAuthenticationData, out l_value) ? (string)l_value : null;
 				a_client.Authenticated = true;
 			}
 			a_connection.SendResponse(OperationCode.Authenticate, l_code, l_code == ErrorCode.Ok ? null : "Authentication refused");
@@ -316,11 +317,6 @@ namespace GameServerStandIn
 			else
 			{
 				short l_code = RoomRefusal(l_room);
-				if (l_code == ErrorCode.Ok && l_room.Properties.ContainsKey("tpin") && !string.IsNullOrEmpty((string)l_room.Properties["tpin"])
-					&& (string)l_room.Properties["tpin"] != a_client.PostData)
-				{
-					l_code = (short)ErrorCode.InvalidOperation;
-				}
 				if (l_code != ErrorCode.Ok)
 				{
 					a_connection.SendResponse(a_code, l_code, "Cannot join");

@@ -33,6 +33,8 @@ namespace GameServerStandIn
 		public int BotBuyInBigBlinds = 100;
 		/// <summary>Standing HOLDEM tables, one per row of the data file whose city is one of these.</summary>
 		public List<HoldemTableRow> HoldemTables = new List<HoldemTableRow>();
+		/// <summary>The stakes of a private table created without any (the blinds and buy-ins of the first quick-play table).</summary>
+		public HoldemTableRow PrivateTableStakes = new HoldemTableRow { SmallBlind = 50, BigBlind = 100, MinBuyIn = 1000, MaxBuyIn = 10000 };
 		/// <summary>A tournament's first prize by its entry fee.</summary>
 		public Dictionary<long, long> TournamentFirstPrizes = new Dictionary<long, long>();
 

@@ -39,6 +39,8 @@ namespace GameServerStandIn
 		bool CheckSessionTicket(string a_userId, string a_sessionTicket);
 		/// <summary>Null when the profile cannot be read.</summary>
 		PokerProfile LoadProfile(string a_userId);
+		/// <summary>A stand-in opponent's profile; its account is made (its name and level) when it has none.</summary>
+		PokerProfile LoadBot(string a_userId, string a_name, int a_level);
 		void ReportHand(string a_userId, PokerHandReport a_report);
 		/// <summary>The player sits down in the room (its other humans become recent opponents), or leaves it (null).</summary>
 		void ReportTable(string a_userId, PokerRoom a_room);
@@ -67,6 +69,15 @@ namespace GameServerStandIn
 		{
 			PokerProfile l_profile;
 			return m_profiles.TryGetValue(a_userId, out l_profile) ? l_profile : null;
+		}
+
+		public PokerProfile LoadBot(string a_userId, string a_name, int a_level)
+		{
+			if (!m_profiles.ContainsKey(a_userId))
+			{
+				m_profiles[a_userId] = new PokerProfile { Name = a_name, Level = a_level };
+			}
+			return m_profiles[a_userId];
 		}
 
 		public void ReportTable(string a_userId, PokerRoom a_room)

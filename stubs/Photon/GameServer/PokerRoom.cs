@@ -1,8 +1,11 @@
 // Stand-in for the game's own Photon server (part: a room). The room runs the project's own
 // THTable<PLAYER> and speaks the protocol PhotonClient parses: operations 198 (buy-in) and 199
 // (actions, chat, tip) in; events 191-199 out as FlatBuffers built with Photon.PokerParty.Data.
-// Seats left empty are taken by stand-in opponents who check, else call, else fold.
-// A tournament (its blinds the server's, no buying in again) ends when one player is left: that one gets its first prize.
+// Seats left empty are taken by stand-in opponents who check, else call, else fold; they have profiles at the backend,
+// and their hands are reported like a player's.
+// A tournament (its blinds the server's, no buying in again) ends when one player is left: that one gets its first prize,
+// and the server then closes the connections. A private table created with no stakes plays at the server's; a buy-in
+// of 0 is the table's minimum.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +58,8 @@ namespace GameServerStandIn
 		private bool m_reveal;
 		// A tournament is played out by those seated at its first hand: no one joins or buys in again after.
 		private bool m_tournamentStarted;
-		// The hand's end (its revealed cards) stays the table's status while the clients show the result.
+		// The hand's end (its revealed cards) stays the table's status while the clients show the result, each winner in
+		// turn for a NewGameDelay: no status is sent and no one is seated until then, and the next hand waits as long.
 		private double m_roundEndUntil;
 
 		public PokerRoom(GameServer a_server, string a_name, string a_lobby, Hashtable a_properties, string[] a_listed, byte a_maxPlayers, bool a_standing)
@@ -68,6 +72,14 @@ namespace GameServerStandIn
 			MaxPlayers = a_maxPlayers == 0 ? (byte)9 : a_maxPlayers;
 			Standing = a_standing;
 			Type = Properties.ContainsKey("gt") ? (GameType)Convert.ToByte(Properties["gt"]) : GameType.Unknown;
+			if (Type == GameType.VIP && Convert.ToInt64(Properties["bmax"]) == 0)
+			{
+				HoldemTableRow l_stakes = Settings.PrivateTableStakes;
+				Properties["bmin"] = l_stakes.MinBuyIn;
+				Properties["bmax"] = l_stakes.MaxBuyIn;
+				Properties["bs"] = l_stakes.SmallBlind;
+				Properties["bb"] = l_stakes.BigBlind;
+			}
 			Timer = Properties.ContainsKey("tt") ? (TimerType)Convert.ToByte(Properties["tt"]) : TimerType.Normal;
 			SmallBlind = Properties.ContainsKey("bs") ? Convert.ToInt32(Properties["bs"]) : 10;
 			BigBlind = Properties.ContainsKey("bb") ? Convert.ToInt32(Properties["bb"]) : SmallBlind * 2;
@@ -230,6 +242,7 @@ namespace GameServerStandIn
 
 		public void OnBuyIn(TablePlayer a_player, long a_amount, bool a_autoBuyIn)
 		{
+			a_amount = a_amount == 0 ? Convert.ToInt64(Properties["bmin"]) : a_amount;
 			if (a_player.BoughtIn || a_amount <= BigBlind || a_amount > a_player.Wallet || (MaxBuyIn > 0 && a_amount > MaxBuyIn))
 			{
 				Log("buy-in refused: " + a_player + " asked " + a_amount + ", has " + a_player.Wallet);
@@ -315,7 +328,7 @@ namespace GameServerStandIn
 			{
 				return;
 			}
-			if (Table.CurrentState is StateWaiting)
+			if (Table.CurrentState is StateWaiting && m_time >= m_roundEndUntil)
 			{
 				foreach (TablePlayer l_player in Humans.Where(h => h.BoughtIn && !h.Seated).ToList())
 				{
@@ -337,12 +350,16 @@ namespace GameServerStandIn
 		{
 			if (!m_tournamentStarted && Actors.Count(a => a.IsBot) < WantedBots && FreeSeat() != 0)
 			{
+				string l_id = TablePlayer.kBotPrefix + "-" + (++s_botCounter).ToString("D3");
+				PokerProfile l_profile = m_server.Backend.LoadBot(l_id, s_botNames[s_botCounter % s_botNames.Length], 1 + s_botCounter % 7);
 				var l_bot = new TablePlayer
 				{
 					Actor = m_nextActor++,
-					UserId = TablePlayer.kBotPrefix + "-" + (++s_botCounter).ToString("D3"),
-					Name = s_botNames[s_botCounter % s_botNames.Length],
-					Level = 1 + s_botCounter % 7,
+					UserId = l_id,
+					Name = l_profile.Name,
+					Level = l_profile.Level,
+					XPCurrent = l_profile.XPCurrent,
+					XPNextLevel = l_profile.XPNextLevel,
 					Title = "Regular",
 				};
 				l_bot.Balance = l_bot.HandStartBalance = MaxBuyIn > 0 ? Math.Min(MaxBuyIn, (long)BigBlind * Settings.BotBuyInBigBlinds) : (long)BigBlind * Settings.BotBuyInBigBlinds;
@@ -367,7 +384,7 @@ namespace GameServerStandIn
 
 		private void TrySeat(TablePlayer a_player)
 		{
-			int l_seat = FreeSeat();
+			int l_seat = m_time < m_roundEndUntil ? 0 : FreeSeat();
 			if (l_seat == 0 || !Table.AddPlayer(a_player, l_seat))
 			{
 				Log("waiting for a seat: " + a_player);
@@ -395,7 +412,7 @@ namespace GameServerStandIn
 
 		private void SyncState()
 		{
-			if (CurrentTableState() != m_sentState && !(m_sentState == TableState.RoundEnd && m_time < m_roundEndUntil))
+			if (CurrentTableState() != m_sentState)
 			{
 				SendStatus();
 			}
@@ -432,6 +449,7 @@ namespace GameServerStandIn
 				{
 					new VictoryEntry { Slot = l_left[0].Seat, Amount = l_left[0].Balance, Bonus = l_bonus, Cards = new byte[0] },
 				}));
+				Later(m_roundEndUntil - m_time, () => Humans.ToList().ForEach(h => m_server.Close(h.Connection, StatusCode.DisconnectByServerLogic)));
 			}
 		}
 
@@ -576,7 +594,9 @@ namespace GameServerStandIn
 
 		private void EndHand(TableVictoryType a_type, Dictionary<TablePlayer, long> a_won, Dictionary<TablePlayer, Poker.ePokerHand> a_hands)
 		{
-			m_reveal = a_type == TableVictoryType.Showdown;
+			// The cards of those still in the hand go with its end; at a last man standing, the winner's alone (the client
+			// reads them, though it shows none).
+			m_reveal = true;
 			foreach (TablePlayer l_player in Actors.Where(a => a.InHand).ToList())
 			{
 				long l_amount;
@@ -585,9 +605,10 @@ namespace GameServerStandIn
 				Settle(l_player, a_won.ContainsKey(l_player), l_amount, l_hand == Poker.ePokerHand.None ? null : l_hand.ToString());
 			}
 			SendStatus(TableState.RoundEnd);
-			m_roundEndUntil = m_time + Settings.NewGameDelay;
 			Actors.ForEach(a => a.InHand = false);
 			var l_winners = a_won.Where(w => !w.Key.Gone).ToList();
+			Table.NewGameStartDelay = Settings.NewGameDelay * Math.Max(1, l_winners.Count);
+			m_roundEndUntil = m_time + Table.NewGameStartDelay;
 			Log("victory (" + a_type + "): " + string.Join(", ", l_winners.Select(w => w.Key + " +" + w.Value)));
 			SendTableEvent(kEventVictory, TableEvent(null, a_victory: a_type, a_victories: l_winners.Select(w => new VictoryEntry
 			{
@@ -603,7 +624,7 @@ namespace GameServerStandIn
 		{
 			long l_delta = a_player.Balance - a_player.HandStartBalance;
 			a_player.HandStartBalance = a_player.Balance;
-			if (a_player.IsBot || (!a_player.InHand && l_delta == 0))
+			if (!a_player.InHand && l_delta == 0)
 			{
 				return;
 			}
@@ -679,6 +700,10 @@ namespace GameServerStandIn
 
 		private void SendStatus(TableState a_state = TableState.Unknown)
 		{
+			if (m_sentState == TableState.RoundEnd && m_time < m_roundEndUntil)
+			{
+				return;
+			}
 			TableState l_state = a_state != TableState.Unknown ? a_state : CurrentTableState();
 			m_sentState = l_state;
 			foreach (TablePlayer l_human in Humans.Where(h => h.Seated).ToList())
@@ -727,7 +752,7 @@ namespace GameServerStandIn
 				{
 					PlayerInfo.AddPocketCards(l_builder, l_pocket);
 				}
-				if (m_reveal && l_slot != null && l_show && l_slot.Hand.Cards != null)
+				if (Table.CurrentState is StateShowDown && l_slot != null && l_show && l_slot.Hand.Cards != null)
 				{
 					PlayerInfo.AddHandStrength(l_builder, (float)l_slot.Hand.GetNormalizedStrength());
 				}

@@ -1,6 +1,7 @@
 // Stand-in for the game's own Photon server (part: its link to the PlayFab stand-in). Session tickets
 // are checked against PlayFabBackend, profiles are read from its user data and "CH" chips, and each
-// hand's chips, progress and leaderboard statistics are written back to it.
+// hand's chips, progress and leaderboard statistics are written back to it. Stand-in opponents have
+// accounts there too, made when first seated.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -28,7 +29,7 @@ namespace GameServerStandIn
 					Avatar = PlayFabBackend.GetUserData(a_userId, "avatar") ?? string.Empty,
 					Title = PlayFabBackend.GetUserData(a_userId, "title") ?? string.Empty,
 					Chips = PlayFabBackend.GetVirtualCurrency(a_userId, PlayFabBackend.CHIPS),
-					Level = Number(a_userId, "level", 1),
+					Level = Number(a_userId, "level", 0),
 					XPCurrent = Number(a_userId, "xp_current", 0),
 					XPNextLevel = Number(a_userId, "xp_next_level", 100),
 				};
@@ -37,6 +38,13 @@ namespace GameServerStandIn
 			{
 				return null;
 			}
+		}
+
+		public PokerProfile LoadBot(string a_userId, string a_name, int a_level)
+		{
+			PlayFabBackend.AddAccount(a_userId, a_name, new Dictionary<string, string> { { "nickname", a_name } },
+				new Dictionary<string, string> { { "level", a_level.ToString(CultureInfo.InvariantCulture) } });
+			return LoadProfile(a_userId);
 		}
 
 		private static int Number(string a_userId, string a_key, int a_default)

@@ -217,11 +217,6 @@ namespace GaltaRio.TexasHoldem
                         l_bBuyInAtMax = m_BuyInScreen.TableOptionsBuyInAtMaxToggle;
                         break;
                     }
-                case THGame.GameModes.VIP:
-                    // A private table is played at the quick-play stake, bought in at its maximum (or all the chips).
-                    l_Entry = Game.GetTableOptionsSelectedTable(THGame.GameModes.QuickPlay);
-                    l_lBuyInAmount = System.Math.Min(AccountManager.Instance.PlayerChips, l_Entry.MaxBuyIn);
-                    break;
                 default:
                     break;
             }
