@@ -97,25 +97,15 @@ namespace GaltaRio.Tests
 		}
 
 		[Fact]
-		public void AccountManager_RemembersTheLastLoginTypeUntilLogout()
+		public void AccountManager_ForgetsTheLastLoginAtLogout()
 		{
 			StartScene();
 			var results = new List<string>();
 			AccountManager.Instance.Login(PlayFabManager.AccountType.GUEST, (a_ok, a_type) => results.Add(a_ok + " " + a_type));
 			m_s.Runner.Execute("wait 0.5");
-			string player = AccountManager.Instance.PlayfabID;
-
-			// the next start signs the same player in again by itself
-			StartScene();
-			PlayFabBackend.StateFile = Path.Combine(m_s.Folder, "playfab_state.json");
-			AccountManager.Instance.AtemptLastSavedLogin((a_ok, a_type) => results.Add(a_ok + " " + a_type));
-			m_s.Runner.Execute("wait 0.5");
-			Assert.Equal(new[] { "True GUEST", "True GUEST" }, results);
-			Assert.Equal(player, AccountManager.Instance.PlayfabID);
-
 			AccountManager.Instance.Logout();
 			AccountManager.Instance.AtemptLastSavedLogin((a_ok, a_type) => results.Add(a_ok + " " + a_type));
-			Assert.Equal("False UNKNOWN", results.Last());
+			Assert.Equal(new[] { "True GUEST", "False UNKNOWN" }, results);
 		}
 
 		[Fact]

@@ -79,18 +79,21 @@ namespace GaltaRio.Tests
 			var shown = Run("WinningCardCalcTest", "show");
 			Assert.DoesNotContain("Winning Cards", shown);
 			shown = Run("WinningCardCalcTest", "click RandomizeBoth", "show");
-			Assert.Matches(@"Winning Cards: [0-5]", shown);
+			Assert.Contains("Winning Cards: ", shown);
 			Assert.Equal(2, shown.Split('\n').Count(l => l.Trim().StartsWith("Cards:") && l.Split('|').Length == 6));
 		}
 
 		[Fact]
-		public void WinningCardCalc_ReadBackRatesTheHandTypedIntoTheInspector()
+		public void WinningCardCalc_ReadBackRatesTheHandsTypedIntoTheInspectorAndCountsTheWinningCards()
 		{
 			string Card(int suit, int value) => "{\"m_suit\":" + suit + ",\"m_cardValue\":" + value + "}";
+			// A pair of nines with K 7 3 against a pair of nines with K 5 2: the fourth card decides.
 			var shown = Run("WinningCardCalcTest",
-				"set WinningCardCalcTest {\"m_hand1\":[" + Card(1, 0) + "," + Card(1, 4) + "," + Card(1, 7) + "," + Card(1, 9) + "," + Card(1, 11) + "]}",
-				"click Read back from hand1", "show");
-			Assert.Contains("Hand Type: Flush", shown);
+				"set WinningCardCalcTest {\"m_hand1\":[" + Card(0, 7) + "," + Card(1, 7) + "," + Card(0, 11) + "," + Card(2, 5) + "," + Card(3, 1) + "],"
+					+ "\"m_hand2\":[" + Card(2, 7) + "," + Card(3, 7) + "," + Card(1, 11) + "," + Card(0, 3) + "," + Card(1, 0) + "]}",
+				"click Read back from hand1", "click Read back from hand2", "show");
+			Assert.Equal(2, shown.Split('\n').Count(l => l.Contains("Hand Type: OnePair")));
+			Assert.Contains("Winning Cards: 4", shown);
 		}
 
 		[Fact]

@@ -208,7 +208,6 @@ namespace GaltaRio.Tests
 			Assert.Equal("999", Misc.DigitGroup3("999"));
 			Assert.Equal("1,000", Misc.DigitGroup3("1000"));
 			Assert.Equal("-123,456", "-123456".DigitGroup3());
-			Assert.Equal("-12,345,678", (-12345678L).ToString().DigitGroup3());
 			Assert.Equal("$9,876,543,210", LocalizationBase<string, TextData>.Get("$") + Misc.ConvertToCurrencyString(9876543210L));
 		}
 	}

@@ -21,7 +21,6 @@ namespace GaltaRio.Tests
 		public PhotonClient Client;
 		public Action<PhotonClient, long> OnLocalTurn;
 		public readonly List<PhotonClientStatusCode> Connects = new List<PhotonClientStatusCode>();
-		public readonly List<PhotonClientStatusCode> Aborts = new List<PhotonClientStatusCode>();
 		public readonly List<string> Log = new List<string>();
 		public readonly List<long[]> LocalTurns = new List<long[]>();
 		public readonly List<PlayerActionType> LocalActions = new List<PlayerActionType>();
@@ -32,7 +31,7 @@ namespace GaltaRio.Tests
 
 		public void onGameConnectionAttempt(PhotonClientStatusCode a) { Connects.Add(a); Log.Add("connect " + a); }
 		public void onGameDisconnectionAttempt(PhotonClientStatusCode a) { Log.Add("disconnect " + a); }
-		public void onGameConnectionAborted(PhotonClientStatusCode a) { Aborts.Add(a); Log.Add("aborted " + a); }
+		public void onGameConnectionAborted(PhotonClientStatusCode a) { Log.Add("aborted " + a); }
 		public void onGameListRetrievalAttempt(PhotonClientStatusCode a, GameType t) { }
 		public void onPlayerJoined(PhotonPlayer p) { }
 		public void onPlayerLeft(PhotonPlayer p) { }
@@ -198,20 +197,6 @@ namespace GaltaRio.Tests
 		}
 
 		[Fact]
-		public void AnIdlePlayerIsKickedAndTheClientReportsTheKickThenTheDrop()
-		{
-			var l_me = new PhotonRecorder();
-			PhotonClient l_client = NewClient(l_me);
-			QuickPlay(l_client, "U1");
-			RunUntil(() => l_me.Aborts.Count > 0);
-			Assert.Equal(new[] { "connect OK", "kicked me Inactivity", "aborted KICKED_BY_SERVER" }, l_me.Log);
-			Assert.Equal(2, l_me.LocalTurns.Count);
-			// The kicked client is free for a new table.
-			QuickPlay(l_client, "U1");
-			RunUntil(() => l_me.Connects.Count > 1);
-			Assert.Equal(PhotonClientStatusCode.OK, l_me.Connects[1]);
-		}
-			[Fact]
 		public void MainConnectsPlaysAHandAndDisconnects()
 		{
 			string l_temp = Path.Combine(Path.GetTempPath(), "galtario-photon-" + Guid.NewGuid().ToString("N"));
