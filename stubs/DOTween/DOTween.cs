@@ -1,5 +1,5 @@
-// Stands in for DG.Tweening (DOTween): tweens of a float getter/setter and of Transform position/local
-// position/scale, with SetDelay, OnStart, OnComplete, SetEase (linear only here) and Kill. They advance with the
+// Stands in for DG.Tweening (DOTween): linear tweens of a float getter/setter and of Transform position/local
+// position/scale, with SetDelay, OnStart, OnComplete and Kill. They advance with the
 // engine's game time: EngineLoop.Step calls DOTween.Tick each frame.
 using System;
 using System.Collections.Generic;
@@ -15,7 +15,6 @@ namespace DG.Tweening.Core
 namespace DG.Tweening
 {
 	public delegate void TweenCallback();
-	public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, OutBack, InBack, OutBounce }
 
 	public abstract class ABSSequentiable { }
 
@@ -23,16 +22,14 @@ namespace DG.Tweening
 	{
 		internal float m_delay, m_duration, m_elapsed;
 		internal bool m_started, m_killed, m_complete;
-		internal TweenCallback m_onStart, m_onComplete, m_onUpdate;
+		internal TweenCallback m_onStart, m_onComplete;
 		public bool IsActive() { return !m_killed && !m_complete; }
-		public bool IsComplete() { return m_complete; }
 		public void Kill(bool complete = false)
 		{
 			if (m_killed) return;
 			if (complete && !m_complete) { Apply(1f); m_complete = true; m_onComplete?.Invoke(); }
 			m_killed = true;
 		}
-		public void Complete() { Kill(true); }
 		internal abstract void Begin();
 		internal abstract void Apply(float t);
 		internal void Tick(float dt)
@@ -43,7 +40,6 @@ namespace DG.Tweening
 			if (!m_started) { m_started = true; Begin(); m_onStart?.Invoke(); }
 			float t = m_duration <= 0 ? 1f : Mathf.Clamp01((m_elapsed - m_delay) / m_duration);
 			Apply(t);
-			m_onUpdate?.Invoke();
 			if (t >= 1f) { m_complete = true; m_onComplete?.Invoke(); }
 		}
 	}
@@ -76,7 +72,6 @@ namespace DG.Tweening
 		internal static T Add<T>(T t) where T : Tween { s_tweens.Add(t); return t; }
 		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) { return Add(new FloatTweener(getter, setter, endValue, duration)); }
 		public static int KillAll(bool complete = false) { var n = s_tweens.Count; foreach (var t in s_tweens.ToArray()) t.Kill(complete); s_tweens.Clear(); return n; }
-		public static void Init() { }
 		/// <summary>Advances every tween by the frame's time (called by the engine's frame loop).</summary>
 		public static void Tick(float deltaTime)
 		{
@@ -99,15 +94,12 @@ namespace DG.Tweening
 		{
 			return DOTween.Add(new VectorTweener(target, () => target.localScale, v => target.localScale = v, endValue, duration));
 		}
-		public static Tweener DOScale(this Transform target, float endValue, float duration) { return DOScale(target, new Vector3(endValue, endValue, endValue), duration); }
 	}
 
 	public static class TweenSettingsExtensions
 	{
 		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.m_onComplete = action; return t; }
 		public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { t.m_onStart = action; return t; }
-		public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.m_onUpdate = action; return t; }
 		public static T SetDelay<T>(this T t, float delay) where T : Tween { t.m_delay = delay; return t; }
-		public static T SetEase<T>(this T t, Ease ease) where T : Tween { return t; }
 	}
 }

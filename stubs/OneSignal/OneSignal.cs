@@ -10,7 +10,7 @@ using Newtonsoft.Json;
 
 public static class OneSignal
 {
-	public enum LOG_LEVEL { NONE, FATAL, ERROR, WARN, INFO, DEBUG, VERBOSE }
+	public enum LOG_LEVEL { NONE, ERROR, VERBOSE }
 
 	public delegate void NotificationReceived(string message, Dictionary<string, object> additionalData, bool isActive);
 	public delegate void IdsAvailableCallback(string playerID, string pushToken);

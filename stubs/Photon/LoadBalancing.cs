@@ -50,8 +50,6 @@ namespace ExitGames.Client.Photon.LoadBalancing
 	public enum MatchmakingMode : byte
 	{
 		FillRoom,
-		SerialMatching,
-		RandomMatching,
 	}
 
 	public static class ErrorCode
@@ -210,14 +208,12 @@ namespace ExitGames.Client.Photon.LoadBalancing
 		public int ID { get; private set; }
 		public bool IsLocal;
 		public string NickName { get; set; }
-		public Hashtable CustomProperties { get; private set; }
 
 		protected internal Player(string nickName, int actorID, bool isLocal, Hashtable actorProperties)
 		{
 			NickName = nickName;
 			ID = actorID;
 			IsLocal = isLocal;
-			CustomProperties = actorProperties ?? new Hashtable();
 		}
 
 		public override string ToString() { return "#" + ID + " '" + NickName + "'"; }
@@ -251,7 +247,6 @@ namespace ExitGames.Client.Photon.LoadBalancing
 		public string GameServerAddress { get; private set; }
 		public AuthenticationValues AuthValues { get; set; }
 		public string UserId { get { return AuthValues != null ? AuthValues.UserId : null; } }
-		public string NickName { get; set; }
 		public bool AutoJoinLobby { get; set; }
 		public ClientState State { get; private set; }
 		public DisconnectCause DisconnectedCause { get; private set; }

@@ -15,11 +15,8 @@ namespace ExitGames.Client.Photon
 
 	public enum DebugLevel : byte
 	{
-		OFF,
 		ERROR,
 		WARNING,
-		INFO,
-		ALL,
 	}
 
 	public enum StatusCode
@@ -179,15 +176,12 @@ namespace ExitGames.Client.Photon
 		private IInProcessServer m_server;
 		private readonly Queue<Action> m_incoming = new Queue<Action>();
 
-		public ConnectionProtocol UsedProtocol { get; private set; }
 		public bool TrafficStatsEnabled { get; set; }
-		public string ServerAddress { get; private set; }
 		public bool IsConnected { get { return m_connection != null; } }
 
 		public PhotonPeer(IPhotonPeerListener a_listener, ConnectionProtocol a_protocol)
 		{
 			m_listener = a_listener;
-			UsedProtocol = a_protocol;
 		}
 
 		internal void Enqueue(Action a_action)
@@ -205,7 +199,6 @@ namespace ExitGames.Client.Photon
 			{
 				return false;
 			}
-			ServerAddress = a_serverAddress;
 			m_server = InProcessServers.Find(a_serverAddress);
 			if (m_server == null)
 			{

@@ -14,7 +14,6 @@ namespace PlayFab.ClientModels
 
 	public class LoginWithCustomIDRequest
 	{
-		public string TitleId;
 		public string CustomId;
 		public bool? CreateAccount;
 	}
@@ -67,8 +66,6 @@ namespace PlayFab.ClientModels
 
 	public class ItemInstance
 	{
-		public string ItemId;
-		public string ItemInstanceId;
 	}
 
 	public class GetUserCombinedInfoRequest
@@ -148,7 +145,6 @@ namespace PlayFab.ClientModels
 	public class CatalogItem
 	{
 		public string ItemId;
-		public string CatalogVersion;
 		public string DisplayName;
 		public string CustomData;
 		public CatalogItemBundleInfo Bundle;
@@ -232,13 +228,11 @@ namespace PlayFab.ClientModels
 	{
 		public string Error;
 		public string Message;
-		public string StackTrace;
 	}
 
 	public class ExecuteCloudScriptResult
 	{
 		public string FunctionName;
-		public object FunctionResult;
 		public ScriptExecutionError Error;
 	}
 

@@ -331,7 +331,6 @@ namespace PlayFab
 				// The catalogue keeps CustomData as JSON text; the data file may write it as an object.
 				if (item["CustomData"] is JObject)
 					item["CustomData"] = item["CustomData"].ToString(Formatting.None);
-				item["CatalogVersion"] = a_request.CatalogVersion;
 			}
 			return new GetCatalogItemsResult() { Catalog = items.ToObject<List<CatalogItem>>() };
 		}

@@ -6,7 +6,6 @@ namespace PlayFab
 	public enum PlayFabErrorCode
 	{
 		Success = 0,
-		Unknown,
 		InvalidParams,
 		NotAuthenticated,
 		InvalidSessionTicket,

@@ -1,5 +1,5 @@
 // Stands in for the in-game log console "Reporter": it keeps every log message (Application.logMessageReceived)
-// and OnGUIDraw shows them as labels, with count lines and Clear / Collapse buttons.
+// and OnGUIDraw shows them as labels under a line of counts.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -8,7 +8,6 @@ public class Reporter : MonoBehaviour
 {
 	private struct Entry { public string Text; public LogType Type; }
 	private readonly List<Entry> m_logs = new List<Entry>();
-	private bool m_collapse;
 	public bool Initialized;
 	public int maxShown = 50;
 
@@ -28,15 +27,8 @@ public class Reporter : MonoBehaviour
 	{
 		int errors = m_logs.Count(l => l.Type == LogType.Error || l.Type == LogType.Exception || l.Type == LogType.Assert);
 		int warnings = m_logs.Count(l => l.Type == LogType.Warning);
-		GUILayout.BeginHorizontal();
-		if (GUILayout.Button("Clear")) m_logs.Clear();
-		if (GUILayout.Button(m_collapse ? "Expand" : "Collapse")) m_collapse = !m_collapse;
 		GUILayout.Label("Logs: " + (m_logs.Count - errors - warnings) + " Warnings: " + warnings + " Errors: " + errors);
-		GUILayout.EndHorizontal();
-		var shown = m_collapse
-			? m_logs.GroupBy(l => l.Text + "|" + l.Type).Select(g => new Entry { Text = g.First().Text + " (" + g.Count() + ")", Type = g.First().Type })
-			: m_logs.AsEnumerable();
-		foreach (var e in shown.Reverse().Take(maxShown).Reverse())
+		foreach (var e in m_logs.AsEnumerable().Reverse().Take(maxShown).Reverse())
 			GUILayout.Label("[" + e.Type + "] " + e.Text);
 	}
 }

@@ -11,10 +11,7 @@ namespace TMPro
 	{
 		[SerializeField] private string m_text = string.Empty;
 		public virtual string text { get { return m_text; } set { m_text = value ?? string.Empty; } }
-		public TMP_FontAsset font { get; set; }
-		public float fontSize { get; set; } = 36f;
 	}
 
 	public class TextMeshProUGUI : TMP_Text { }
-	public class TextMeshPro : TMP_Text { }
 }

@@ -23,9 +23,7 @@ namespace Unibill
 
 public enum PurchaseType
 {
-	Consumable,
-	NonConsumable,
-	Subscription
+	Consumable
 }
 
 public enum UnibillState
@@ -40,12 +38,10 @@ public class PurchasableItem
 	public PurchasableItem(string a_id, PurchaseType a_type, string a_price)
 	{
 		Id = a_id;
-		PurchaseType = a_type;
 		localizedPriceString = a_price;
 	}
 
 	public string Id { get; private set; }
-	public PurchaseType PurchaseType { get; private set; }
 	public string localizedPriceString { get; private set; }
 }
 

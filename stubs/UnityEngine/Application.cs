@@ -9,10 +9,8 @@ using Newtonsoft.Json;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
+	public enum RuntimePlatform { WindowsPlayer = 2, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, WebGLPlayer = 17 }
 	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
-	public enum SystemLanguage { English = 10, Unknown = 43 }
-	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
 
 	public static class Application
 	{
@@ -22,22 +20,10 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static bool isPlaying => true;
-		public static bool isEditor => false;
-		public static bool isMobilePlatform => platform == RuntimePlatform.Android || platform == RuntimePlatform.IPhonePlayer;
 		/// <summary>The player settings' bundle id and version: settable, first read from GALTARIO_BUNDLE_ID / GALTARIO_APP_VERSION.</summary>
 		public static string bundleIdentifier { get; set; } = Environment.GetEnvironmentVariable("GALTARIO_BUNDLE_ID") ?? "com.galtario.texasholdem";
-		public static string identifier => bundleIdentifier;
 		public static string version { get; set; } = Environment.GetEnvironmentVariable("GALTARIO_APP_VERSION") ?? "1.0";
-		public static string productName { get; set; } = "GaltaRio";
-		public static string companyName { get; set; } = "GaltaRio";
 		public static string persistentDataPath => EngineLoop.PersistentDataPath;
-		public static string temporaryCachePath => Path.Combine(EngineLoop.PersistentDataPath, "cache");
-		public static string dataPath => AppContext.BaseDirectory;
-		public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-		public static SystemLanguage systemLanguage => SystemLanguage.English;
-		public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static int targetFrameRate { get; set; } = 30;
-		public static bool runInBackground { get; set; }
 
 		/// <summary>No browser here: the URL is printed.</summary>
 		public static void OpenURL(string url) { Console.WriteLine("[OpenURL] " + url); EngineLoop.OpenedUrls.Add(url); }
@@ -49,14 +35,8 @@ namespace UnityEngine
 	{
 		private static readonly Stopwatch s_clock = Stopwatch.StartNew();
 		public static float deltaTime { get; internal set; } = 1f / 30f;
-		public static float unscaledDeltaTime => deltaTime;
-		public static float smoothDeltaTime => deltaTime;
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float time { get; internal set; }
-		public static float unscaledTime => time;
-		public static float timeSinceLevelLoad => time;
 		public static float realtimeSinceStartup => (float)s_clock.Elapsed.TotalSeconds;
-		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get; internal set; }
 	}
 
@@ -73,29 +53,17 @@ namespace UnityEngine
 			Application.RaiseLog(text, e?.StackTrace ?? string.Empty, type);
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
-		public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
 		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
-		public static void Assert(bool condition) { if (!condition) Write(LogType.Assert, "Assertion failed"); }
-		public static void Assert(bool condition, object message) { if (!condition) Write(LogType.Assert, message); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void Break() { }
 	}
 
 	public static class Screen
 	{
 		public static int width { get; set; } = 1280;
 		public static int height { get; set; } = 720;
-		public static float dpi => 96f;
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-		public static bool fullScreen { get; set; }
 	}
 
 	public static class SleepTimeout
@@ -107,7 +75,6 @@ namespace UnityEngine
 	public static class SystemInfo
 	{
 		public static string deviceModel => "Host " + Environment.OSVersion.Platform;
-		public static string deviceName => Environment.MachineName;
 		public static string operatingSystem => Environment.OSVersion.VersionString;
 		/// <summary>Stable per machine and user, like the engine's.</summary>
 		public static string deviceUniqueIdentifier
@@ -118,7 +85,6 @@ namespace UnityEngine
 				return Convert.ToHexString(bytes).ToLowerInvariant();
 			}
 		}
-		public static int systemMemorySize => 4096;
 	}
 
 	public static class Handheld
@@ -147,15 +113,8 @@ namespace UnityEngine
 			}
 		}
 		private static void Set(string key, object value) { Prefs[key] = value; Save(); }
-		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value); }
-		public static int GetInt(string key, int defaultValue = 0) { return Prefs.TryGetValue(key, out var v) && (v is long || v is int) ? Convert.ToInt32(v) : defaultValue; }
-		public static float GetFloat(string key, float defaultValue = 0f) { return Prefs.TryGetValue(key, out var v) && (v is double || v is float || v is long) ? Convert.ToSingle(v) : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { return Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue; }
-		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }
-		public static void DeleteAll() { Prefs.Clear(); Save(); }
 		public static void Save()
 		{
 			Directory.CreateDirectory(Path.GetDirectoryName(FilePath));

@@ -14,28 +14,20 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum SpriteMeshType { FullRect = 0, Tight = 1 }
-	public enum TextureFormat { Alpha8 = 1, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum FilterMode { Point = 0, Bilinear = 1, Trilinear = 2 }
-	public enum TextureWrapMode { Repeat = 0, Clamp = 1 }
+	public enum SpriteMeshType { FullRect = 0 }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; } = 2;
 		public virtual int height { get; set; } = 2;
-		public FilterMode filterMode { get; set; }
-		public TextureWrapMode wrapMode { get; set; }
 	}
 
 	public class Texture2D : Texture
 	{
 		private Color[] m_pixels;
-		internal byte[] m_encoded;
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-		public Texture2D(int width, int height, TextureFormat format, bool mipChain) : this(width, height) { }
 		internal Texture2D() { }
 		private Color[] Pixels => m_pixels ??= Enumerable.Repeat(Color.white, Math.Max(0, width * height)).ToArray();
-		public TextureFormat format => TextureFormat.RGBA32;
 
 		/// <summary>Reads the size from a PNG or JPEG header; the pixels stay blank.</summary>
 		public bool LoadImage(byte[] data)
@@ -60,29 +52,20 @@ namespace UnityEngine
 			}
 			else return false;
 			m_pixels = null;
-			m_encoded = data;
 			return true;
 		}
-		public byte[] EncodeToPNG() { return m_encoded ?? new byte[0]; }
 		public Color GetPixel(int x, int y) { return Pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = color; }
-		public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
-		public void SetPixels(Color[] colors) { m_pixels = (Color[])colors.Clone(); }
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public bool Resize(int width, int height) { this.width = width; this.height = height; m_pixels = null; return true; }
 	}
 
 	public class Sprite : Object
 	{
 		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public Vector2 pivot { get; private set; }
-		public float pixelsPerUnit { get; private set; } = 100f;
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
-			return new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : string.Empty };
+			return new Sprite { texture = texture, name = texture != null ? texture.name : string.Empty };
 		}
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit, uint extrude, SpriteMeshType meshType)
 		{
@@ -92,11 +75,10 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
-		public float length { get; set; }
-		/// <summary>A blank clip of that many samples (no sound data is kept).</summary>
+		/// <summary>A blank clip (no sound data is kept).</summary>
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
+			return new AudioClip { name = name };
 		}
 	}
 
@@ -111,7 +93,6 @@ namespace UnityEngine
 	public class Font : Object
 	{
 		public int fontSize { get; set; } = 14;
-		public bool dynamic => true;
 		public void RequestCharactersInTexture(string characters, int size = 0, FontStyle style = FontStyle.Normal) { }
 		public bool GetCharacterInfo(char ch, out CharacterInfo info, int size = 0, FontStyle style = FontStyle.Normal)
 		{
@@ -121,21 +102,12 @@ namespace UnityEngine
 		}
 	}
 
-	public class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
-
 	public class Material : Object
 	{
 		private readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
 		public Material() { }
-		public Material(Shader shader) { }
-		public Material(Material source) { if (source != null) foreach (var kv in source.m_colors) m_colors[kv.Key] = kv.Value; }
-		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Color GetColor(string name) { return m_colors.TryGetValue(name, out var c) ? c : Color.white; }
 		public void SetColor(string name, Color color) { m_colors[name] = color; }
-		public bool HasProperty(string name) { return true; }
 	}
 
 	public class TextAsset : Object
@@ -145,7 +117,6 @@ namespace UnityEngine
 		public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? string.Empty); }
 		internal TextAsset(byte[] bytes) { m_bytes = bytes; }
 		public string text { get { return Encoding.UTF8.GetString(m_bytes); } }
-		public byte[] bytes { get { return m_bytes; } }
 		public override string ToString() { return text; }
 	}
 
@@ -202,8 +173,6 @@ namespace UnityEngine
 		}
 		public static T[] FindObjectsOfTypeAll<T>() where T : Object { return EngineLoop.FindObjects(typeof(T), true).Cast<T>().ToArray(); }
 		public static Object[] FindObjectsOfTypeAll(Type type) { return EngineLoop.FindObjects(type, true).ToArray(); }
-		public static void UnloadAsset(Object assetToUnload) { }
-		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
 	}
 
 	public class AssetBundle : Object
@@ -231,13 +200,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public static AssetBundle LoadFromFile(string path) { return File.Exists(path) ? LoadFromMemory(File.ReadAllBytes(path)) : null; }
 		public Object[] LoadAllAssets() { return m_assets.ToArray(); }
-		public T[] LoadAllAssets<T>() where T : Object { return m_assets.OfType<T>().ToArray(); }
-		public Object LoadAsset(string name) { return m_assets.FirstOrDefault(a => a.name == name); }
-		public T LoadAsset<T>(string name) where T : Object { return m_assets.OfType<T>().FirstOrDefault(a => a.name == name); }
-		public string[] GetAllAssetNames() { return m_assets.Select(a => a.name).ToArray(); }
-		public bool Contains(string name) { return m_assets.Any(a => a.name == name); }
-		public void Unload(bool unloadAllLoadedObjects) { if (unloadAllLoadedObjects) foreach (var a in m_assets) a.m_destroyed = true; m_assets.Clear(); }
 	}
 }

@@ -183,13 +183,6 @@ namespace UnityEngine
 		}
 		public static bool HasMessage(object target, string name) { return FindMethod(target.GetType(), name, 0) != null; }
 
-		/// <summary>Calls a script message by name; exceptions are logged, as the engine does.</summary>
-		public static object CallForResult(object target, string name, object arg)
-		{
-			var m = arg == null ? FindMethod(target.GetType(), name, 0) ?? FindMethod(target.GetType(), name, 1) : FindMethod(target.GetType(), name, 1) ?? FindMethod(target.GetType(), name, 0);
-			if (m == null) return null;
-			return Call(target, m, m.GetParameters().Length == 0 ? new object[0] : new[] { arg });
-		}
 		/// <summary>Calls the method as the engine calls script code: an exception is logged and null returned.</summary>
 		public static object CallForResultWith(object target, MethodInfo m, object[] args) { return Call(target, m, args); }
 		internal static object Call(object target, MethodInfo m, object[] args)
@@ -204,14 +197,14 @@ namespace UnityEngine
 			var m = FindMethod(target.GetType(), name, 0);
 			if (m == null) return;
 			var result = Call(target, m, new object[0]);
-			if (result is IEnumerator e && target is MonoBehaviour mb && !mb.m_destroyed) StartCoroutine(mb, e, name);
+			if (result is IEnumerator e && target is MonoBehaviour mb && !mb.m_destroyed) StartCoroutine(mb, e);
 		}
 		internal static bool InvokeWithArg(object target, string name, object arg)
 		{
 			var m = FindMethod(target.GetType(), name, 1) ?? FindMethod(target.GetType(), name, 0);
 			if (m == null) return false;
 			var result = Call(target, m, m.GetParameters().Length == 0 ? new object[0] : new[] { arg });
-			if (result is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e, name);
+			if (result is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e);
 			return true;
 		}
 
@@ -312,10 +305,10 @@ namespace UnityEngine
 		}
 
 		// ---- coroutines ----------------------------------------------------------------------------------------
-		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) throw new NullReferenceException("routine is null");
-			var co = new Coroutine { m_owner = owner, m_root = routine, m_methodName = methodName };
+			var co = new Coroutine { m_owner = owner, m_root = routine };
 			co.m_stack.Push(routine);
 			if (owner.m_gameObject == null || !owner.m_gameObject.activeInHierarchy)
 			{
@@ -391,7 +384,6 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour m_owner;
 		internal IEnumerator m_root;
-		internal string m_methodName;
 		internal readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
 		internal object m_wait;
 		internal float m_resumeAt;
@@ -404,7 +396,6 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public abstract class CustomYieldInstruction : IEnumerator
 	{
 		public abstract bool keepWaiting { get; }
@@ -412,28 +403,9 @@ namespace UnityEngine
 		public bool MoveNext() { return keepWaiting; }
 		public virtual void Reset() { }
 	}
-	public sealed class WaitUntil : CustomYieldInstruction
-	{
-		private readonly Func<bool> m_predicate;
-		public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-		public override bool keepWaiting => !m_predicate();
-	}
-	public sealed class WaitWhile : CustomYieldInstruction
-	{
-		private readonly Func<bool> m_predicate;
-		public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-		public override bool keepWaiting => m_predicate();
-	}
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		private readonly float m_until;
-		public WaitForSecondsRealtime(float time) { m_until = Time.realtimeSinceStartup + time; }
-		public override bool keepWaiting => Time.realtimeSinceStartup < m_until;
-	}
 	public class AsyncOperation : YieldInstruction
 	{
 		internal Func<bool> m_isDone = () => true;
 		public bool isDone => m_isDone();
-		public float progress => isDone ? 1f : 0f;
 	}
 }

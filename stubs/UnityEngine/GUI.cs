@@ -10,28 +10,20 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8, Used = 12 }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum EventType { Repaint = 7 }
+	public enum TextAnchor { UpperLeft = 0, UpperRight = 2, MiddleLeft = 3 }
+	public enum FontStyle { Normal }
 
 	public class Event
 	{
 		public static Event current { get; internal set; } = new Event();
 		public EventType type { get; set; } = EventType.Repaint;
-		public Vector2 mousePosition { get; set; }
-		public void Use() { }
 	}
 
 	public class GUIStyle
 	{
 		public string name = string.Empty;
-		public int fontSize;
-		public FontStyle fontStyle;
-		public TextAnchor alignment;
-		public bool wordWrap;
 		public GUIStyle() { }
-		public GUIStyle(GUIStyle other) { if (other != null) { name = other.name; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; wordWrap = other.wordWrap; } }
-		public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
 	}
 
 	public sealed class GUISkin : ScriptableObject
@@ -40,30 +32,15 @@ namespace UnityEngine
 		public GUIStyle button { get; set; } = new GUIStyle { name = "button" };
 		public GUIStyle label { get; set; } = new GUIStyle { name = "label" };
 		public GUIStyle textField { get; set; } = new GUIStyle { name = "textfield" };
-		public GUIStyle textArea { get; set; } = new GUIStyle { name = "textarea" };
-		public GUIStyle toggle { get; set; } = new GUIStyle { name = "toggle" };
-		public GUIStyle window { get; set; } = new GUIStyle { name = "window" };
 	}
 
 	public sealed class GUILayoutOption { internal GUILayoutOption() { } }
-
-	public class GUIContent
-	{
-		public string text;
-		public Texture image;
-		public GUIContent() { }
-		public GUIContent(string text) { this.text = text; }
-		public GUIContent(Texture image) { this.image = image; }
-	}
 
 	public class GUI
 	{
 		public static GUISkin skin { get; set; } = new GUISkin();
 		public static Color color { get; set; } = Color.white;
-		public static Color backgroundColor { get; set; } = Color.white;
-		public static Color contentColor { get; set; } = Color.white;
 		public static bool enabled { get; set; } = true;
-		public static int depth { get; set; }
 
 		// ---- recording -----------------------------------------------------------------------------------------
 		private static readonly Stack<KeyValuePair<bool, int>> s_groups = new Stack<KeyValuePair<bool, int>>();
@@ -142,44 +119,22 @@ namespace UnityEngine
 
 		// ---- GUI -----------------------------------------------------------------------------------------------
 		public static bool Button(Rect position, string text) { return RecordButton(text); }
-		public static bool Button(Rect position, string text, GUIStyle style) { return RecordButton(text); }
-		public static bool Button(Rect position, GUIContent content) { return RecordButton(content.text); }
-		public static void Label(Rect position, string text) { Record(text); }
-		public static void Label(Rect position, string text, GUIStyle style) { Record(text); }
-		public static void Box(Rect position, string text) { Record(text); }
-		public static void DrawTexture(Rect position, Texture image) { Record("<texture " + (image != null ? image.name : "null") + ">"); }
-		public static string TextField(Rect position, string text) { return RecordField(text); }
-		public static bool Toggle(Rect position, bool value, string text) { return RecordButton(text) ? !value : value; }
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) { return RecordSlider(value, leftValue, rightValue); }
 	}
 
 	public class GUILayout
 	{
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
-		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
-		public static GUILayoutOption MinWidth(float width) { return new GUILayoutOption(); }
-		public static GUILayoutOption MaxWidth(float width) { return new GUILayoutOption(); }
-		public static GUILayoutOption MinHeight(float height) { return new GUILayoutOption(); }
 		public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption(); }
-		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(); }
 
 		public static void Label(string text, params GUILayoutOption[] options) { GUI.Record(text); }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUI.Record(text); }
 		public static void Label(Texture image, params GUILayoutOption[] options) { GUI.Record("<texture " + (image != null ? image.name : "null") + ">"); }
-		public static void Label(GUIContent content, params GUILayoutOption[] options) { GUI.Record(content.text); }
-		public static void Box(string text, params GUILayoutOption[] options) { GUI.Record(text); }
 		public static bool Button(string text, params GUILayoutOption[] options) { return GUI.RecordButton(text); }
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.RecordButton(text); }
-		public static bool Button(GUIContent content, params GUILayoutOption[] options) { return GUI.RecordButton(content.text); }
-		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUI.RecordButton(text) ? !value : value; }
 		public static string TextField(string text, params GUILayoutOption[] options) { return GUI.RecordField(text); }
-		public static string TextField(string text, int maxLength, params GUILayoutOption[] options) { return GUI.RecordField(text); }
 		public static string TextArea(string text, params GUILayoutOption[] options) { return GUI.RecordField(text); }
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return GUI.RecordSlider(value, leftValue, rightValue); }
 		public static void Space(float pixels) { }
-		public static void FlexibleSpace() { }
 		public static void BeginArea(Rect screenRect) { GUI.BeginGroup(false); }
-		public static void BeginArea(Rect screenRect, GUIStyle style) { GUI.BeginGroup(false); }
 		public static void EndArea() { GUI.EndGroup(); }
 		public static void BeginHorizontal(params GUILayoutOption[] options) { GUI.BeginGroup(true); }
 		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { GUI.BeginGroup(true); }
@@ -187,8 +142,6 @@ namespace UnityEngine
 		public static void BeginVertical(params GUILayoutOption[] options) { GUI.BeginGroup(false); }
 		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { GUI.BeginGroup(false); }
 		public static void EndVertical() { GUI.EndGroup(); }
-		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { GUI.BeginGroup(false); return scrollPosition; }
-		public static void EndScrollView() { GUI.EndGroup(); }
 	}
 
 	public class GUILayoutUtility
@@ -202,6 +155,5 @@ namespace UnityEngine
 		public static Color color { get; set; }
 		public static void DrawCube(Vector3 center, Vector3 size) { }
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
-		public static void DrawLine(Vector3 from, Vector3 to) { }
 	}
 }

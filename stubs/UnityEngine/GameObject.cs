@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal bool m_isAsset;
 		private Transform m_transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, new Type[0]) { }
 		public GameObject(string name, params Type[] components)
 		{
@@ -29,8 +28,6 @@ namespace UnityEngine
 
 		public Transform transform { get { return m_transform; } }
 		public GameObject gameObject { get { return this; } }
-		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 		public bool activeSelf { get { return m_activeSelf; } }
 		public bool activeInHierarchy
 		{
@@ -41,7 +38,6 @@ namespace UnityEngine
 				return p == null || p.gameObject.activeInHierarchy;
 			}
 		}
-		public bool isStatic { get; set; }
 
 		public void SetActive(bool value)
 		{
@@ -63,8 +59,7 @@ namespace UnityEngine
 		internal void AttachComponent(Component c, bool fill)
 		{
 			foreach (RequireComponent rc in c.GetType().GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (t != null && GetComponent(t) == null && !t.IsAbstract) AddComponent(t);
+				if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null && !rc.m_Type0.IsAbstract) AddComponent(rc.m_Type0);
 			c.m_gameObject = this;
 			m_components.Add(c);
 			if (fill) SceneFiller.Fill(c);
@@ -73,11 +68,7 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return m_components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.m_destroyed); }
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { return m_components.FirstOrDefault(c => c.GetType().Name == type && !c.m_destroyed); }
-		public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
-		public Component[] GetComponents(Type type) { return m_components.Where(c => type.IsInstanceOfType(c) && !c.m_destroyed).ToArray(); }
 		public T[] GetComponents<T>() { return m_components.Where(c => c is T && !c.m_destroyed).Cast<T>().ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(GetComponents<T>()); }
 
 		internal IEnumerable<GameObject> SelfAndDescendants(bool includeInactive)
 		{
@@ -92,11 +83,8 @@ namespace UnityEngine
 		{
 			return SelfAndDescendants(includeInactive).Select(g => g.GetComponent(type)).FirstOrDefault(c => c != null);
 		}
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
 		public T GetComponentInChildren<T>(bool includeInactive) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) { return SelfAndDescendants(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return SelfAndDescendants(includeInactive).SelectMany(g => g.GetComponents(type)).ToArray(); }
 
 		internal IEnumerable<GameObject> SelfAndAncestors()
 		{
@@ -107,7 +95,6 @@ namespace UnityEngine
 		{
 			return SelfAndAncestors().Where(g => includeInactive || g.activeInHierarchy).Select(g => g.GetComponent<T>()).FirstOrDefault(c => c != null);
 		}
-		public T[] GetComponentsInParent<T>() { return GetComponentsInParent<T>(false); }
 		public T[] GetComponentsInParent<T>(bool includeInactive)
 		{
 			return SelfAndAncestors().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.GetComponents<T>()).ToArray();
@@ -115,7 +102,6 @@ namespace UnityEngine
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool any = false;
@@ -125,16 +111,6 @@ namespace UnityEngine
 			if (!any && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName, object parameter = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (var g in SelfAndDescendants(false).ToArray()) g.SendMessage(methodName, parameter, SendMessageOptions.DontRequireReceiver);
-		}
-		public void SendMessageUpwards(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			foreach (var g in SelfAndAncestors().ToArray()) g.SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-		}
-
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public static GameObject Find(string name)
 		{
@@ -151,8 +127,5 @@ namespace UnityEngine
 			}
 			return EngineLoop.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 		}
-		public static GameObject FindWithTag(string tag) { return EngineLoop.AllGameObjects().FirstOrDefault(g => g.activeInHierarchy && g.tag == tag); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return EngineLoop.AllGameObjects().Where(g => g.activeInHierarchy && g.tag == tag).ToArray(); }
 	}
 }

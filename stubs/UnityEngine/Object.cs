@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { HideInHierarchy = 1 }
 
 	public class Object
 	{
@@ -36,22 +36,11 @@ namespace UnityEngine
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (!IsNull(obj)) EngineLoop.QueueDestroy(obj, t); }
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) EngineLoop.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 		public static void DontDestroyOnLoad(Object target) { }
 
 		public static Object Instantiate(Object original) { return Cloner.Instantiate(original, null); }
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Instantiate(original, parent); }
-		public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return Cloner.Instantiate(original, parent); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			var o = Cloner.Instantiate(original, null);
-			var t = o is GameObject g ? g.transform : (o as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return o;
-		}
 		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Instantiate(original, null); }
 		public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)Cloner.Instantiate(original, parent); }
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)Cloner.Instantiate(original, parent); }
 
 		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
@@ -59,16 +48,5 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object { return EngineLoop.FindObjects(typeof(T), false).Cast<T>().ToArray(); }
 	}
 
-	public class ScriptableObject : Object
-	{
-		public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-		public static ScriptableObject CreateInstance(Type type)
-		{
-			var so = (ScriptableObject)Activator.CreateInstance(type, true);
-			SceneFiller.FillPlain(so, 0);
-			EngineLoop.Invoke(so, "Awake");
-			EngineLoop.Invoke(so, "OnEnable");
-			return so;
-		}
-	}
+	public class ScriptableObject : Object { }
 }

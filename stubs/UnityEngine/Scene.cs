@@ -61,7 +61,6 @@ namespace UnityEngine
 			try { FillFields(c, c, 0); }
 			finally { s_depth--; }
 		}
-		public static void FillPlain(object target, int depth) { FillFields(target, null, depth); }
 
 		private static void FillFields(object target, Component owner, int plainDepth)
 		{
@@ -153,8 +152,6 @@ namespace UnityEngine
 			var clone = new GameObject(g.name);
 			clone.m_isAsset = true; // no messages until the whole tree is built
 			clone.m_activeSelf = g.m_activeSelf;
-			clone.tag = g.tag;
-			clone.layer = g.layer;
 			clones.Add(clone);
 			map[g] = clone;
 			map[g.transform] = clone.transform;

@@ -6,8 +6,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space { World = 0, Self = 1 }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> m_children = new List<Transform>();
@@ -17,7 +15,6 @@ namespace UnityEngine
 		[SerializeField] private Quaternion m_localRotation = Quaternion.identity;
 
 		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
-		public Transform root { get { var t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
 		public IEnumerator GetEnumerator() { return m_children.ToList().GetEnumerator(); }
@@ -35,8 +32,6 @@ namespace UnityEngine
 			if (worldPositionStays) position = world;
 			EngineLoop.ApplyActiveChange(before);
 		}
-		public bool IsChildOf(Transform parent) { for (var t = this; t != null; t = t.m_parent) if (t == parent) return true; return false; }
-		public void DetachChildren() { foreach (var c in m_children.ToArray()) c.SetParent(null); }
 
 		public Transform Find(string n)
 		{
@@ -51,7 +46,6 @@ namespace UnityEngine
 		}
 		public Transform FindChild(string n) { return Find(n); }
 
-		public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
 		public void SetSiblingIndex(int index)
 		{
 			if (m_parent == null) return;
@@ -75,18 +69,7 @@ namespace UnityEngine
 			get { return m_parent == null ? m_localRotation : m_parent.rotation * m_localRotation; }
 			set { m_localRotation = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
-		public Vector3 localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler(value); } }
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public void Rotate(Vector3 eulers) { m_localRotation = m_localRotation * Quaternion.Euler(eulers); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 eulers, Space relativeTo) { Rotate(eulers); }
-		public void Translate(Vector3 translation) { m_localPosition += translation; }
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 TransformPoint(Vector3 p) { return position + p; }
-		public Vector3 InverseTransformPoint(Vector3 p) { return p - position; }
-		public void LookAt(Transform target) { }
 	}
 
 	public class RectTransform : Transform
@@ -94,30 +77,14 @@ namespace UnityEngine
 		[SerializeField] private Vector2 m_sizeDelta = new Vector2(100f, 100f);
 		[SerializeField] private Vector2 m_pivot = new Vector2(0.5f, 0.5f);
 
-		public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-		public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta { get { return m_sizeDelta; } set { m_sizeDelta = value; } }
 		public Vector2 pivot { get { return m_pivot; } set { m_pivot = value; } }
 		public Vector2 anchoredPosition { get { return localPosition; } set { localPosition = new Vector3(value.x, value.y, localPosition.z); } }
-		public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
 		public Vector2 offsetMin
 		{
 			get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
 			set { var d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivot); }
 		}
-		public Vector2 offsetMax
-		{
-			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivot); }
-			set { var d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivot); }
-		}
 		public Rect rect { get { return new Rect(-m_sizeDelta.x * m_pivot.x, -m_sizeDelta.y * m_pivot.y, m_sizeDelta.x, m_sizeDelta.y); } }
-		public enum Axis { Horizontal = 0, Vertical = 1 }
-		public void SetSizeWithCurrentAnchors(Axis axis, float size) { if (axis == Axis.Horizontal) m_sizeDelta.x = size; else m_sizeDelta.y = size; }
-		public void GetWorldCorners(Vector3[] fourCornersArray)
-		{
-			var r = rect; var p = position;
-			fourCornersArray[0] = p + new Vector3(r.xMin, r.yMin); fourCornersArray[1] = p + new Vector3(r.xMin, r.yMax);
-			fourCornersArray[2] = p + new Vector3(r.xMax, r.yMax); fourCornersArray[3] = p + new Vector3(r.xMax, r.yMin);
-		}
 	}
 }

@@ -18,8 +18,6 @@ namespace AsPerSpec
 
 		private int m_iCurrent;
 
-		public int Current { get { return m_iCurrent; } }
-
 		private void Start()
 		{
 			UpdateIndicators();

@@ -7,8 +7,6 @@ namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
 	public delegate void UnityAction<T0>(T0 arg0);
-	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-	public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
 
 	[Serializable]
 	public abstract class UnityEventBase
@@ -17,8 +15,6 @@ namespace UnityEngine.Events
 		protected void Add(Delegate d) { if (d != null) (m_listeners ??= new List<Delegate>()).Add(d); }
 		protected void Remove(Delegate d) { m_listeners?.Remove(d); }
 		protected Delegate[] Snapshot() { return m_listeners == null ? new Delegate[0] : m_listeners.ToArray(); }
-		public void RemoveAllListeners() { m_listeners?.Clear(); }
-		public int GetPersistentEventCount() { return 0; }
 		public int ListenerCount => m_listeners == null ? 0 : m_listeners.Count;
 	}
 
@@ -34,15 +30,6 @@ namespace UnityEngine.Events
 	public abstract class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0> call) { Remove(call); }
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> a in Snapshot()) a(arg0); }
-	}
-
-	[Serializable]
-	public abstract class UnityEvent<T0, T1> : UnityEventBase
-	{
-		public void AddListener(UnityAction<T0, T1> call) { Add(call); }
-		public void RemoveListener(UnityAction<T0, T1> call) { Remove(call); }
-		public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> a in Snapshot()) a(arg0, arg1); }
 	}
 }

@@ -12,11 +12,6 @@ namespace GaltaRio.ToolBox.Framework
 		[SerializeField]
 		private T m_game;
 
-		protected T GameObjectGame
-		{
-			get { return m_game; }
-		}
-
 		protected void Awake()
 		{
 			if (m_game == null)
