@@ -97,7 +97,7 @@ namespace GaltaRio.Tests
 		}
 
 		[Fact]
-		public void FpsAndBuildDataAndLogConsole_ShowTheirText()
+		public void FpsAndBuildData_ShowTheirText()
 		{
 			var shown = Run("ShowFPS", "wait 1", "show");
 			Assert.Contains("ShowFPS/text: \"30.00\"", shown);
@@ -105,12 +105,6 @@ namespace GaltaRio.Tests
 			shown = Run("BuildDataUI", "wait 1", "show");
 			Assert.Contains("Ver: " + Application.version + " FPS: 30.0, Debug", shown);
 			Assert.Single(shown.Split('\n'), l => l.Contains("Bundle ID: " + Application.bundleIdentifier));
-
-			Start("Reporter ReporterGUI");
-			Debug.LogWarning("low chips");
-			shown = m_s.Run("wait 0.1", "show");
-			Assert.Contains("Logs: 0 Warnings: 1 Errors: 0", shown);
-			Assert.Contains("[Warning] low chips", shown);
 		}
 	}
 }

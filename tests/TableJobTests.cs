@@ -287,7 +287,8 @@ namespace GaltaRio.Tests
 			Has(shown, kTable + "tableInfo/strHeading: \"Quick Play\"");
 			Has(shown, kTable + "tableInfo/StakeTextLable: \"$250 / $500\"");
 			Has(shown, kTable + "tableInfo/BuyInTextLable: \"$5,000 / $50,000\"");
-			Assert.Contains(kTable + "tableInfo/GameSpeed: \"", shown);
+			// The table options' default speed.
+			Has(shown, kTable + "tableInfo/GameSpeed: \"Fast\"");
 			// A tap on an opponent's seat opens its profile from its account.
 			string seat = shown.Split('\n').First(l => l.Contains("/player/IDText: \"POKER-BOT")).Split("/player/")[0];
 			string name = shown.Split('\n').First(l => l.StartsWith(seat + "/player/nameLabel")).Split('"')[1];
