@@ -2,7 +2,8 @@
 //   StartServers()   the content server and the game server stand-ins (once per process); returns the content URL
 //   BuildShared(url) GameProfileHandler with its forced profile pointed at the stand-ins, the managers, one inactive
 //                    GameObject per FullScreenElement screen with its UIConnectorBase<T> connector as a child
-//                    (OnInstantiated called, as once its asset bundle has loaded), MessageBoxPresets, the Reporter;
+//                    (awake, then OnInstantiated called, as once its asset bundle has loaded), MessageBoxPresets, the
+//                    Reporter;
 //                    the dialogs the scripts' fields point at start hidden, as saved
 //   BuildGame(url)   BuildShared, then the game: THBehaviour and its states (StateSplash first: the initial state)
 //   BuildHarness(url) BuildShared, then a game without states, into which the game config loads as the splash loads it
@@ -36,6 +37,7 @@ namespace GaltaRio.Host
 			profile.OneSignalAppID = "galtario-onesignal";
 			Add(new GameObject("Managers"), kManagers);
 			var asm = typeof(GameProfileHandler).Assembly;
+			var connectors = new System.Collections.Generic.List<GaltaRio.TexasHoldem.UI.UIConnectorBase>();
 			foreach (var connector in asm.GetTypes().Where(t => !t.IsAbstract && t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(GaltaRio.TexasHoldem.UI.UIConnectorBase<>)))
 			{
 				var screen = connector.BaseType.GetGenericArguments()[0];
@@ -45,7 +47,7 @@ namespace GaltaRio.Host
 				go.AddComponent(screen);
 				var child = new GameObject(connector.Name);
 				child.transform.SetParent(go.transform, false);
-				((GaltaRio.TexasHoldem.UI.UIConnectorBase)child.AddComponent(connector)).OnInstantiated();
+				connectors.Add((GaltaRio.TexasHoldem.UI.UIConnectorBase)child.AddComponent(connector));
 				// The connector prefab holds its entry/exit effect, which the connectors look up among their children.
 				if (child.GetComponentInChildren<EntryExitEffectExecuter>(true) == null) child.AddComponent<EntryExitEffectExecuter>();
 			}
@@ -54,14 +56,10 @@ namespace GaltaRio.Host
 			var search = (UnityEngine.UI.InputField)social.GetType().GetField("SearchInputField", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(social);
 			search.textComponent = search.gameObject.AddComponent<UnityEngine.UI.Text>();
 			search.onValueChanged.AddListener(_ => social.GetType().GetMethod("OnSearchFriend").Invoke(social, new object[] { search.textComponent }));
-			// The Holdem lobby's prefab holds the top bar and the city info panel its connector's Awake looks up; the game
-			// fills that top bar while the lobby is hidden, so the connector comes awake, as an instantiated prefab does.
+			// The Holdem lobby's prefab holds the top bar and the city info panel its connector's Awake looks up.
 			var lobby = Resources.FindObjectsOfTypeAll(HostRunner.FindType("HoldemUIConnector")).OfType<Component>().First().transform;
 			new GameObject("TopBar", typeof(GaltaRio.TexasHoldem.UI.TopBarUIConnector)).transform.SetParent(lobby, false);
 			new GameObject("CityInfo", HostRunner.FindType("HoldemCityInfoUIConnector")).transform.SetParent(lobby, false);
-			var lobbyScreen = lobby.parent;
-			lobby.SetParent(null, false);
-			lobby.SetParent(lobbyScreen, false);
 			BuildTablePrefab();
 			var presets = Add(new GameObject("MessageBoxPresets"), "MessageBoxPresets");
 			// The avatar entry template of the welcome and profile screens' avatar selects, as their prefabs hold it:
@@ -90,6 +88,17 @@ namespace GaltaRio.Host
 				UnityEngine.Object.DestroyImmediate(t.gameObject);
 			}
 			new GameObject("Reporter").AddComponent<Reporter>();
+			// Each connector prefab, as DownloadableUIAssetBundle instantiates it: an active object (its Awake runs), then
+			// parented to its screen and OnInstantiated called. The social screen's is made when the screen is first shown
+			// (its Awake loads the player's friends): it wakes with the screen, unregistered, so the screen shows and hides
+			// without its fade.
+			foreach (var connector in connectors.Where(c => c.GetType().Name != "SocialUIConnector"))
+			{
+				var screen = connector.transform.parent;
+				connector.transform.SetParent(null, false);
+				connector.transform.SetParent(screen, false);
+				connector.OnInstantiated();
+			}
 		}
 
 		public static void BuildHarness(string a_baseURL)

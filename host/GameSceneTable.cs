@@ -57,6 +57,9 @@ namespace GaltaRio.Host
 			values.transform.SetParent(raise.transform, false);
 			typeof(RaiseValueAssigner).GetField("m_layoutGroup", kField).SetValue(raise, values.GetComponent<UnityEngine.UI.VerticalLayoutGroup>());
 			((Component)typeof(RaiseValueAssigner).GetField("m_slider", kField).GetValue(raise)).GetComponent<UnityEngine.UI.Slider>().onValueChanged.AddListener(_ => raise.onSliderValueChanged());
+			// The raise button opens the raise panel (hidden from the start: it hides itself when disabled).
+			var raiseButton = (Component)HostRunner.FindType("InGameUIConnector").GetField("m_RaiseButton", kField).GetValue(table.transform.parent.GetComponent(HostRunner.FindType("InGameUIConnector")));
+			raiseButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(raise.ToggleUI);
 			// Every Transform field of the table's scripts is an object of its own in the prefab (a place, a base to show or
 			// hide), not the script's own object.
 			foreach (var script in table.transform.parent.GetComponentsInChildren<MonoBehaviour>(true))

@@ -324,6 +324,8 @@ namespace GaltaRio.Tests
 			Assert.Contains("message: \"Ana invites you to a table.\"", shown);
 			shown = m_s.Run("click Join", "wait 3", "show");
 			Assert.Contains("joined " + table, Printed());
+			// Bruno never opened the social center before: the join hides it and seats him at Ana's table.
+			Assert.Contains("InGameScreen/InGameUIConnector/table/name: \"Quick Play\"", shown);
 		}
 
 		[Fact]

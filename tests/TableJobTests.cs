@@ -97,8 +97,9 @@ namespace GaltaRio.Tests
 		public void PlayAHand_RaiseWithTheSliderThenCheckOrCall_ShowsTheLogPotCardsAndResult_AndTheMenuChipsFollow()
 		{
 			SitAtQuickPlay();
-			string shown = WaitForMyTurn();
-			// The slider runs from the minimum raise in big-blind steps up to all in.
+			WaitForMyTurn();
+			// The raise button opens the slider, which runs from the minimum raise in big-blind steps up to all in.
+			string shown = s.Run("click RaiseButton", "show");
 			long lowest = Amount(shown, "raiseValueAssigner/lowestValue");
 			Has(shown, kTable + "raiseValueAssigner/values/All In: \"All In\"");
 			long selected = Amount(s.Run("call RaiseValueAssigner.IncreaseValue", "call RaiseValueAssigner.IncreaseValue", "show"), "raiseValueAssigner/selectedValue");
