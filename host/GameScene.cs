@@ -82,6 +82,26 @@ namespace GaltaRio.Host
 			UnityEngine.Object.DestroyImmediate(referralUI.GetComponent<GaltaRio.ToolBox.UI.UIElement>());
 			referral.SetValue(presetsScript, referralUI.AddComponent<GaltaRio.TexasHoldem.UI.MessageBoxUI>());
 			referralUI.AddComponent<EntryExitEffectExecuterAuto>();
+			// It shows a title and a message (no lower text; its button template stays hidden), and holds its share
+			// buttons, each telling the presets its channel: WhatsApp 'w', Facebook 'f', Other 'o' (holding its label).
+			Func<string, object> field = name => presetsScript.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(presetsScript);
+			referralUI.transform.Find("lowerText").gameObject.SetActive(false);
+			referralUI.transform.Find("buttonTemplate").gameObject.SetActive(false);
+			var other = new GameObject("Other");
+			var otherLabel = ((Component)field("m_otherInviteButtonText")).gameObject;
+			otherLabel.SetActive(true);
+			otherLabel.transform.SetParent(other.transform, false);
+			var shares = new System.Collections.Generic.Dictionary<string, GameObject> { { "w", (GameObject)field("m_whatsAppButtonObject") }, { "f", (GameObject)field("m_facebookButtonObject") }, { "o", other } };
+			foreach (var share in shares)
+			{
+				share.Value.name = share.Key == "w" ? "WhatsApp" : share.Key == "f" ? "Facebook" : "Other";
+				share.Value.transform.SetParent(referralUI.transform, false);
+				share.Value.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => presetsScript.GetType().GetMethod("OnShareButtonClicked").Invoke(presetsScript, new object[] { share.Key }));
+			}
+			// The presets' saved data: the social center's first-visit intro, the guest dialog's Facebook button, the
+			// referral dialog's texts.
+			JsonUtility.FromJsonOverwrite("{\"m_socialCenterMessageDialogData\":{\"TitleTextKey\":\"social_center\",\"MainTextKey\":\"social_center_intro_msg\",\"AwesomeButtonTextKey\":\"msg_btn_awesome\"},"
+				+ "\"FacebookButtonData\":{\"TextKey\":\"msg_btn_facebook\"},\"m_referralDialogData\":{\"TitleTextKey\":\"referral_ttl\",\"MainTextKey\":\"referral_msg\"}}", presetsScript);
 			foreach (var t in presets.GetComponentsInChildren<EntryExitEffectExecuterAuto>(true).Where(t => t.name == "transitioner").ToList())
 			{
 				t.transform.parent.gameObject.AddComponent<EntryExitEffectExecuterAuto>();

@@ -171,11 +171,12 @@ namespace GaltaRio.Tests
 		{
 			LoginWithFacebook("100001");
 			string shown = m_s.Run("call MainMenuUIConnector.OnShowReferralScreenButtonClicked", "wait 1", "show");
-			Assert.Contains("MessageBoxPresets/messageBoxUI/", shown);
-			m_s.Run("call MessageBoxPresets.OnShareButtonClicked w", "wait 1");
+			Assert.Contains("messageBoxUI/title: \"$5,000 for Each Friend\"", shown);
+			Assert.Contains("messageBoxUI/message: \"Share your link: you get $5,000 for each friend who joins the game through it.\"", shown);
+			m_s.Run("click WhatsApp", "wait 1");
 			string link = "http://127.0.0.1/link?channel=whatsapp&identity=";
 			Assert.StartsWith("whatsapp://send/?text=" + link, EngineLoop.OpenedUrls.Single());
-			m_s.Run("call MainMenuUIConnector.OnShowReferralScreenButtonClicked", "call MessageBoxPresets.OnShareButtonClicked f", "call MainMenuUIConnector.OnShowReferralScreenButtonClicked", "call MessageBoxPresets.OnShareButtonClicked o");
+			m_s.Run("call MainMenuUIConnector.OnShowReferralScreenButtonClicked", "click Facebook", "call MainMenuUIConnector.OnShowReferralScreenButtonClicked", "click Other");
 			Assert.Contains("Facebook share by 100001: http://127.0.0.1/link?channel=facebook&identity=", Printed());
 			Assert.Contains("MobileNative.ShareMessage: http://127.0.0.1/link?channel=other&identity=", Printed());
 

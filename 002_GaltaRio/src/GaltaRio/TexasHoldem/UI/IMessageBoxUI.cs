@@ -9,5 +9,7 @@ namespace GaltaRio.TexasHoldem.UI
 	public interface IMessageBoxUI : IDisposable
 	{
 		Sprite TitleImage { set; }
+		string Title { set; }
+		string Message { set; }
 	}
 }

@@ -67,6 +67,8 @@ namespace GaltaRio.TexasHoldem.UI
             IMessageBoxUI t_dialog = (object)Instance.m_messageBoxUI as IMessageBoxUI;
 
 			t_dialog.TitleImage = Instance.m_referralDialogData.TitleImage;
+			t_dialog.Title = t_sTitle;
+			t_dialog.Message = t_sMain;
 		
 			Instance.m_facebookButtonObject.SetActive(a_bShowFacebookInvite);
 			Instance.m_whatsAppButtonObject.SetActive(a_bShowWhatsAppInvite);

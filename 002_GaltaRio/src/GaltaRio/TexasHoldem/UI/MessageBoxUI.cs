@@ -31,6 +31,16 @@ namespace GaltaRio.TexasHoldem.UI
 			}
 		}
 
+		public string Title
+		{
+			set { SetText(m_title, value); }
+		}
+
+		public string Message
+		{
+			set { SetText(m_message, value); }
+		}
+
 		internal void Set(string a_title, string a_message, string a_lowerText, Sprite a_image, List<MessageBox.ButtonArgs> a_buttons)
 		{
 			m_iShowCount++;
