@@ -2,9 +2,10 @@
 // (indices 0-9 for the 9-seat layout, 9-13 for the 5-seat one; the local player's seat is the first of each layout),
 // its five table cards, the own objects its scripts' Transform fields point at, the dealt-card template and its
 // parent, the action badge looks (LerpAnimatorHandler), the cards' value texts, the raise slider's values (laid out,
-// and shown as it moves), the chat message box and button, the five best-hand cards of the profile panel, the table info
-// button and seat taps; the VIP screen's code boxes and buttons, the Hold'em lobby's city and table selectors; and the
-// game's one buy-in screen with its transitioner on itself.
+// and shown as it moves) and the raise button opening it, the chat message box and button, the profile panel (its five
+// best-hand cards, entry/exit effect and captions), the table info button and seat taps; the VIP screen's code boxes
+// and buttons, the Hold'em lobby's city and table selectors; and the game's one buy-in screen with its transitioner on
+// itself.
 using System.Collections.Generic;
 using System.Reflection;
 using GaltaRio.TexasHoldem.UI;
@@ -51,6 +52,10 @@ namespace GaltaRio.Host
 			table.gameObject.AddComponent(HostRunner.FindType("GaltaRio.TexasHoldem.UI.LerpAnimatorHandler"));
 			var profile = Resources.FindObjectsOfTypeAll<UIProfilePanel>()[0];
 			typeof(UIProfilePanel).GetField("BestHandCards", kField).SetValue(profile, Cards(profile.transform, "bestHandCard"));
+			// It fades in and out by its own entry/exit effect, and captions the values it rotates.
+			profile.gameObject.AddComponent<EntryExitEffectExecuter>();
+			JsonUtility.FromJsonOverwrite("{\"m_keyGamesPlayed\":\"lbdr_scr_gamesplayed\",\"m_keyGamesWon\":\"lbdr_scr_gameswon\",\"m_keyGamesbestHand\":\"profile_best_hand\","
+				+ "\"m_keyBiggestLoss\":\"lbdr_scr_biggestloss\",\"m_keyBiggestWin\":\"lbdr_scr_biggestwin\",\"m_keyPlayerID\":\"profile_player_id\"}", profile);
 			// The raise slider's value list is laid out by a vertical layout group.
 			var raise = Resources.FindObjectsOfTypeAll<RaiseValueAssigner>()[0];
 			var values = new GameObject("values", typeof(UnityEngine.UI.VerticalLayoutGroup));

@@ -272,6 +272,8 @@ namespace GaltaRio.Tests
 			shown = s.Run("click InGameScreen/InGameUIConnector/table/slot9", "wait 2", "show");
 			Has(shown, kTable + "profilePanel/PlayerNameTextBox: \"Player\"");
 			Has(shown, kTable + "profilePanel/PlayerBestHandTextBox: \"-\"");
+			Has(shown, kTable + "profilePanel/DataRotator/label: \"Games Played\"");
+			Assert.Empty(UnityEngine.EngineLoop.Errors);
 		}
 
 		[Fact]
