@@ -2,10 +2,10 @@
 //   StartServers()   the content server and the game server stand-ins (once per process); returns the content URL
 //   BuildShared(url) GameProfileHandler with its forced profile pointed at the stand-ins, the managers, one inactive
 //                    GameObject per FullScreenElement screen with its UIConnectorBase<T> connector as a child
-//                    (awake, then OnInstantiated called, as once its asset bundle has loaded), MessageBoxPresets, the
-//                    Reporter;
-//                    the dialogs the scripts' fields point at start hidden, as saved
-//   BuildGame(url)   BuildShared, then the game: THBehaviour and its states (StateSplash first: the initial state)
+//                    (awake, then OnInstantiated called, as once its asset bundle has loaded), MessageBoxPresets with
+//                    its saved data, the Reporter; the dialogs the scripts' fields point at start hidden, as saved
+//   BuildGame(url)   BuildShared, then the game: THBehaviour and its states (StateSplash first: the initial state;
+//                    its bar split between the download and an auto-login)
 //   BuildHarness(url) BuildShared, then a game without states, into which the game config loads as the splash loads it
 using System;
 using System.Linq;
@@ -60,6 +60,9 @@ namespace GaltaRio.Host
 			var lobby = Resources.FindObjectsOfTypeAll(HostRunner.FindType("HoldemUIConnector")).OfType<Component>().First().transform;
 			new GameObject("TopBar", typeof(GaltaRio.TexasHoldem.UI.TopBarUIConnector)).transform.SetParent(lobby, false);
 			new GameObject("CityInfo", HostRunner.FindType("HoldemCityInfoUIConnector")).transform.SetParent(lobby, false);
+			// The shop's item template is saved hidden; the shop shows pooled copies of it.
+			var shop = Resources.FindObjectsOfTypeAll(HostRunner.FindType("IAPUIConnector"))[0];
+			((Component)shop.GetType().GetField("m_itemPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(shop)).gameObject.SetActive(false);
 			BuildTablePrefab();
 			var presets = Add(new GameObject("MessageBoxPresets"), "MessageBoxPresets");
 			// The avatar entry template of the welcome and profile screens' avatar selects, as their prefabs hold it:
@@ -134,6 +137,8 @@ namespace GaltaRio.Host
 			var game = new GameObject("Game");
 			game.SetActive(false);
 			Add(game, kGame);
+			// The splash bar's share for the download when an auto-login follows (the login fills the rest).
+			JsonUtility.FromJsonOverwrite("{\"m_fDownloadProgressSplit\":0.5}", game.GetComponent(HostRunner.FindType("StateSplash")));
 			BuildBuyInScreen();
 			game.SetActive(true);
 			HideChildren(game);

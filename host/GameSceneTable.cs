@@ -2,10 +2,10 @@
 // (indices 0-9 for the 9-seat layout, 9-13 for the 5-seat one; the local player's seat is the first of each layout),
 // its five table cards, the own objects its scripts' Transform fields point at, the dealt-card template and its
 // parent, the action badge looks (LerpAnimatorHandler), the cards' value texts, the raise slider's values (laid out,
-// and shown as it moves) and the raise button opening it, the chat message box and button, the profile panel (its five
-// best-hand cards, entry/exit effect and captions), the table info button and seat taps; the VIP screen's code boxes
-// and buttons, the Hold'em lobby's city and table selectors; and the game's one buy-in screen with its transitioner on
-// itself.
+// and shown as it moves) and the raise button opening it, the raise/all-in button's own object hidden, the invite
+// panel's friend toggle, the chat message box and button, the profile panel (its five best-hand cards, entry/exit
+// effect and captions), the table info button and seat taps; the VIP screen's code boxes and buttons, the Hold'em
+// lobby's city and table selectors and Play button; and the game's one buy-in screen with its transitioner on itself.
 using System.Collections.Generic;
 using System.Reflection;
 using GaltaRio.TexasHoldem.UI;
@@ -62,9 +62,17 @@ namespace GaltaRio.Host
 			values.transform.SetParent(raise.transform, false);
 			typeof(RaiseValueAssigner).GetField("m_layoutGroup", kField).SetValue(raise, values.GetComponent<UnityEngine.UI.VerticalLayoutGroup>());
 			((Component)typeof(RaiseValueAssigner).GetField("m_slider", kField).GetValue(raise)).GetComponent<UnityEngine.UI.Slider>().onValueChanged.AddListener(_ => raise.onSliderValueChanged());
-			// The raise button opens the raise panel (hidden from the start: it hides itself when disabled).
-			var raiseButton = (Component)HostRunner.FindType("InGameUIConnector").GetField("m_RaiseButton", kField).GetValue(table.transform.parent.GetComponent(HostRunner.FindType("InGameUIConnector")));
-			raiseButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(raise.ToggleUI);
+			// The raise button opens the raise panel (hidden from the start: it hides itself when disabled); the
+			// raise/all-in button is the all-in button (InGameUIConnector.Awake points it there), its own object hidden
+			// with its title.
+			var connector = table.transform.parent.GetComponent(HostRunner.FindType("InGameUIConnector"));
+			((Component)connector.GetType().GetField("m_RaiseButton", kField).GetValue(connector)).GetComponent<UnityEngine.UI.Button>().onClick.AddListener(raise.ToggleUI);
+			var raiseAllIn = ((Component)connector.GetType().GetField("m_RaiseAllInButton", kField).GetValue(connector)).transform;
+			((Component)connector.GetType().GetField("m_RaiseAllInButtonTitle", kField).GetValue(connector)).transform.SetParent(raiseAllIn, false);
+			raiseAllIn.gameObject.SetActive(false);
+			// The invite panel's friend entry holds the toggle that selects it for the panel's Invite button.
+			var friend = (Component)typeof(UIInvitePanel).GetField("m_Friend", kField).GetValue(connector.GetType().GetField("m_invitePanel", kField).GetValue(connector));
+			new GameObject("Toggle", typeof(UnityEngine.UI.Toggle)).transform.SetParent(friend.transform, false);
 			// Every Transform field of the table's scripts is an object of its own in the prefab (a place, a base to show or
 			// hide), not the script's own object.
 			foreach (var script in table.transform.parent.GetComponentsInChildren<MonoBehaviour>(true))
@@ -88,10 +96,9 @@ namespace GaltaRio.Host
 			chatInput.transform.SetParent(chat.transform, false);
 			chatInput.onEndEdit.AddListener(_ => chat.OnCustomChatSendButtonClicked(chatInput));
 			// The table's chat button opens the chat panel (presets, chat and action log).
-			var chatButton = (Component)HostRunner.FindType("InGameUIConnector").GetField("m_chatButton", kField).GetValue(table.transform.parent.GetComponent(HostRunner.FindType("InGameUIConnector")));
+			var chatButton = (Component)connector.GetType().GetField("m_chatButton", kField).GetValue(connector);
 			chatButton.GetComponent<UnityEngine.UI.Button>().onClick.AddListener(chat.ShowAll);
 			// The table info button opens the table info panel; a tap on a seat is the seat's (a player's profile or an invite).
-			var connector = table.transform.parent.GetComponent(HostRunner.FindType("InGameUIConnector"));
 			var info = (GaltaRio.ToolBox.UI.UIElement)connector.GetType().GetField("m_tableInfo", kField).GetValue(connector);
 			new GameObject("fader", typeof(FadingEffectExecuter)).transform.SetParent(info.transform, false);
 			var infoButton = new GameObject("tableInfoButton", typeof(UnityEngine.UI.Button));
@@ -169,6 +176,9 @@ namespace GaltaRio.Host
 			{
 				((Component)lobbyType.GetField(name, kField).GetValue(lobby)).gameObject.AddComponent<BoxCollider2D>();
 			}
+			// The city info panel's Play button asks the lobby to play the chosen table.
+			var cityInfo = lobby.GetComponentInChildren(HostRunner.FindType("HoldemCityInfoUIConnector"), true);
+			((Component)cityInfo.GetType().GetField("m_PlayButton", kField).GetValue(cityInfo)).GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => lobbyType.GetMethod("OnPlayTableRequestInternal").Invoke(lobby, null));
 		}
 
 		private static System.Array ToArray(System.Collections.IList a_list)

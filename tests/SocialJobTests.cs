@@ -94,6 +94,7 @@ namespace GaltaRio.Tests
 			Assert.True(large > 0 && large < medium && medium < small, shown);
 			Assert.Contains("lowerString: \"Chest of Chips\"", shown);
 			Assert.Contains("buyButton/Text: \"$9.99\"", shown);
+			Assert.DoesNotContain("IAPUIConnector/itemPrefab/", shown);
 
 			shown = m_s.Run("click itemPrefab(Clone)/buyButton", "wait 1", "show");
 			Assert.Contains("message: \"The purchase failed.\"", shown);

@@ -215,7 +215,7 @@ namespace GaltaRio.Tests
 			shown = ScrollToCity("Rio");
 			Has(shown, "CityInfo/PlayButtonLabel: \"Play Now\"");
 			Assert.DoesNotContain("CityInfo/PlayButton: [button] (off)", shown);
-			shown = s.Run("call HoldemUIConnector.OnPlayTableRequestInternal", "wait 1", "show");
+			shown = s.Run("click PlayButton", "wait 1", "show");
 			Has(shown, "Game/BuyInScreen/BuyInMinTextBox");
 			s.Run("call BuyInScreen.OnBuyInConfirmRequest");
 			shown = WaitFor(v => v.Contains("player/nameLabel: \"Player\""));
