@@ -105,11 +105,7 @@ namespace GaltaRio.Host
 			// referral dialog's texts.
 			JsonUtility.FromJsonOverwrite("{\"m_socialCenterMessageDialogData\":{\"TitleTextKey\":\"social_center\",\"MainTextKey\":\"social_center_intro_msg\",\"AwesomeButtonTextKey\":\"msg_btn_awesome\"},"
 				+ "\"FacebookButtonData\":{\"TextKey\":\"msg_btn_facebook\"},\"m_referralDialogData\":{\"TitleTextKey\":\"referral_ttl\",\"MainTextKey\":\"referral_msg\"}}", presetsScript);
-			foreach (var t in presets.GetComponentsInChildren<EntryExitEffectExecuterAuto>(true).Where(t => t.name == "transitioner").ToList())
-			{
-				t.transform.parent.gameObject.AddComponent<EntryExitEffectExecuterAuto>();
-				UnityEngine.Object.DestroyImmediate(t.gameObject);
-			}
+			TransitionersOnThemselves(presets);
 			new GameObject("Reporter").AddComponent<Reporter>();
 			// Each connector prefab, as DownloadableUIAssetBundle instantiates it: an active object (its Awake runs), then
 			// parented to its screen and OnInstantiated called. The social screen's is made when the screen is first shown
@@ -143,6 +139,16 @@ namespace GaltaRio.Host
 			game.SetActive(true);
 			HideChildren(game);
 			return game;
+		}
+
+		/// <summary>The dialogs under the object hold their transitioner (a field the scene filler put on a child) on themselves.</summary>
+		public static void TransitionersOnThemselves(GameObject a_go)
+		{
+			foreach (var t in a_go.GetComponentsInChildren<EntryExitEffectExecuterAuto>(true).Where(t => t.name == "transitioner").ToList())
+			{
+				t.transform.parent.gameObject.AddComponent<EntryExitEffectExecuterAuto>();
+				UnityEngine.Object.DestroyImmediate(t.gameObject);
+			}
 		}
 
 		private static GameObject Add(GameObject a_go, params string[] a_types)

@@ -44,14 +44,18 @@ namespace GaltaRio.Host
 			return types.FirstOrDefault(t => typeof(Component).IsAssignableFrom(t)) ?? types.FirstOrDefault();
 		}
 
-		/// <summary>The one-component scene: a GameObject named after the first type, holding each named component.</summary>
+		/// <summary>The one-component scene: a GameObject named after the first type, holding each named component; as a
+		/// loading scene, every component is there before any Awake runs, and its dialogs hold their transitioner.</summary>
 		public GameObject BuildComponentScene(params string[] typeNames)
 		{
 			var types = typeNames.Select(n => FindType(n) ?? throw new ArgumentException("No type named " + n)).ToList();
 			foreach (var t in types)
 				if (!typeof(MonoBehaviour).IsAssignableFrom(t) || t.IsAbstract) throw new ArgumentException(t.FullName + " is not a MonoBehaviour");
 			var go = new GameObject(types[0].Name);
+			go.SetActive(false);
 			foreach (var t in types) go.AddComponent(t);
+			GameScene.TransitionersOnThemselves(go);
+			go.SetActive(true);
 			return go;
 		}
 
