@@ -103,6 +103,8 @@ namespace GaltaRio.Host
 				}
 			}
 			catch (HostCommandException e) { Out.WriteLine(e.Message); }
+			// A handler's exception (a pressed button's, an ended edit's) is logged, as the engine logs it, and the run goes on.
+			catch (Exception e) { Debug.LogException((e as TargetInvocationException)?.InnerException ?? e); }
 			Step();
 			return !EngineLoop.HasQuit;
 		}
