@@ -14,6 +14,8 @@ namespace GaltaRio.Host
 	{
 		public static int Main(string[] a_args)
 		{
+			// The engine names the assembly of the game's scripts "Assembly-CSharp"; here that is the game's library.
+			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) => new System.Reflection.AssemblyName(e.Name).Name == "Assembly-CSharp" ? typeof(GameProfileHandler).Assembly : null;
 			var runner = new HostRunner();
 			string baseURL = GameScene.StartServers();
 			try
