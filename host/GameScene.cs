@@ -109,8 +109,8 @@ namespace GaltaRio.Host
 			new GameObject("Reporter").AddComponent<Reporter>();
 			// Each connector prefab, as DownloadableUIAssetBundle instantiates it: an active object (its Awake runs), then
 			// parented to its screen and OnInstantiated called. The social screen's is made when the screen is first shown
-			// (its Awake loads the player's friends): it wakes with the screen, unregistered, so the screen shows and hides
-			// without its fade.
+			// (its Awake loads the player's friends): here it wakes with the screen and is not handed to it, so the screen
+			// shows and hides without its fade.
 			foreach (var connector in connectors.Where(c => c.GetType().Name != "SocialUIConnector"))
 			{
 				var screen = connector.transform.parent;
