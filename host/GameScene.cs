@@ -2,9 +2,10 @@
 //   StartServers()   the content server and the game server stand-ins (once per process); returns the content URL
 //   BuildShared(url) GameProfileHandler with its forced profile pointed at the stand-ins, the managers, one inactive
 //                    GameObject per FullScreenElement screen with its UIConnectorBase<T> connector as a child
-//                    (OnInstantiated called, as once its asset bundle has loaded), MessageBoxPresets, the Reporter;
-//                    the dialogs the scripts' fields point at start hidden, as saved
-//   BuildGame(url)   BuildShared, then the game: THBehaviour and its states (StateSplash first: the initial state)
+//                    (awake, then OnInstantiated called, as once its asset bundle has loaded), MessageBoxPresets with
+//                    its saved data, the Reporter; the dialogs the scripts' fields point at start hidden, as saved
+//   BuildGame(url)   BuildShared, then the game: THBehaviour and its states (StateSplash first: the initial state;
+//                    its bar split between the download and an auto-login)
 //   BuildHarness(url) BuildShared, then a game without states, into which the game config loads as the splash loads it
 using System;
 using System.Linq;
@@ -36,6 +37,7 @@ namespace GaltaRio.Host
 			profile.OneSignalAppID = "galtario-onesignal";
 			Add(new GameObject("Managers"), kManagers);
 			var asm = typeof(GameProfileHandler).Assembly;
+			var connectors = new System.Collections.Generic.List<GaltaRio.TexasHoldem.UI.UIConnectorBase>();
 			foreach (var connector in asm.GetTypes().Where(t => !t.IsAbstract && t.BaseType != null && t.BaseType.IsGenericType && t.BaseType.GetGenericTypeDefinition() == typeof(GaltaRio.TexasHoldem.UI.UIConnectorBase<>)))
 			{
 				var screen = connector.BaseType.GetGenericArguments()[0];
@@ -45,7 +47,7 @@ namespace GaltaRio.Host
 				go.AddComponent(screen);
 				var child = new GameObject(connector.Name);
 				child.transform.SetParent(go.transform, false);
-				((GaltaRio.TexasHoldem.UI.UIConnectorBase)child.AddComponent(connector)).OnInstantiated();
+				connectors.Add((GaltaRio.TexasHoldem.UI.UIConnectorBase)child.AddComponent(connector));
 				// The connector prefab holds its entry/exit effect, which the connectors look up among their children.
 				if (child.GetComponentInChildren<EntryExitEffectExecuter>(true) == null) child.AddComponent<EntryExitEffectExecuter>();
 			}
@@ -54,14 +56,13 @@ namespace GaltaRio.Host
 			var search = (UnityEngine.UI.InputField)social.GetType().GetField("SearchInputField", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(social);
 			search.textComponent = search.gameObject.AddComponent<UnityEngine.UI.Text>();
 			search.onValueChanged.AddListener(_ => social.GetType().GetMethod("OnSearchFriend").Invoke(social, new object[] { search.textComponent }));
-			// The Holdem lobby's prefab holds the top bar and the city info panel its connector's Awake looks up; the game
-			// fills that top bar while the lobby is hidden, so the connector comes awake, as an instantiated prefab does.
+			// The Holdem lobby's prefab holds the top bar and the city info panel its connector's Awake looks up.
 			var lobby = Resources.FindObjectsOfTypeAll(HostRunner.FindType("HoldemUIConnector")).OfType<Component>().First().transform;
 			new GameObject("TopBar", typeof(GaltaRio.TexasHoldem.UI.TopBarUIConnector)).transform.SetParent(lobby, false);
 			new GameObject("CityInfo", HostRunner.FindType("HoldemCityInfoUIConnector")).transform.SetParent(lobby, false);
-			var lobbyScreen = lobby.parent;
-			lobby.SetParent(null, false);
-			lobby.SetParent(lobbyScreen, false);
+			// The shop's item template is saved hidden; the shop shows pooled copies of it.
+			var shop = Resources.FindObjectsOfTypeAll(HostRunner.FindType("IAPUIConnector"))[0];
+			((Component)shop.GetType().GetField("m_itemPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(shop)).gameObject.SetActive(false);
 			BuildTablePrefab();
 			var presets = Add(new GameObject("MessageBoxPresets"), "MessageBoxPresets");
 			// The avatar entry template of the welcome and profile screens' avatar selects, as their prefabs hold it:
@@ -84,12 +85,39 @@ namespace GaltaRio.Host
 			UnityEngine.Object.DestroyImmediate(referralUI.GetComponent<GaltaRio.ToolBox.UI.UIElement>());
 			referral.SetValue(presetsScript, referralUI.AddComponent<GaltaRio.TexasHoldem.UI.MessageBoxUI>());
 			referralUI.AddComponent<EntryExitEffectExecuterAuto>();
-			foreach (var t in presets.GetComponentsInChildren<EntryExitEffectExecuterAuto>(true).Where(t => t.name == "transitioner").ToList())
+			// It shows a title and a message (no lower text; its button template stays hidden), and holds its share
+			// buttons, each telling the presets its channel: WhatsApp 'w', Facebook 'f', Other 'o' (holding its label).
+			Func<string, object> field = name => presetsScript.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(presetsScript);
+			referralUI.transform.Find("lowerText").gameObject.SetActive(false);
+			referralUI.transform.Find("buttonTemplate").gameObject.SetActive(false);
+			var other = new GameObject("Other");
+			var otherLabel = ((Component)field("m_otherInviteButtonText")).gameObject;
+			otherLabel.SetActive(true);
+			otherLabel.transform.SetParent(other.transform, false);
+			var shares = new System.Collections.Generic.Dictionary<string, GameObject> { { "w", (GameObject)field("m_whatsAppButtonObject") }, { "f", (GameObject)field("m_facebookButtonObject") }, { "o", other } };
+			foreach (var share in shares)
 			{
-				t.transform.parent.gameObject.AddComponent<EntryExitEffectExecuterAuto>();
-				UnityEngine.Object.DestroyImmediate(t.gameObject);
+				share.Value.name = share.Key == "w" ? "WhatsApp" : share.Key == "f" ? "Facebook" : "Other";
+				share.Value.transform.SetParent(referralUI.transform, false);
+				share.Value.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => presetsScript.GetType().GetMethod("OnShareButtonClicked").Invoke(presetsScript, new object[] { share.Key }));
 			}
+			// The presets' saved data: the social center's first-visit intro, the guest dialog's Facebook button, the
+			// referral dialog's texts.
+			JsonUtility.FromJsonOverwrite("{\"m_socialCenterMessageDialogData\":{\"TitleTextKey\":\"social_center\",\"MainTextKey\":\"social_center_intro_msg\",\"AwesomeButtonTextKey\":\"msg_btn_awesome\"},"
+				+ "\"FacebookButtonData\":{\"TextKey\":\"msg_btn_facebook\"},\"m_referralDialogData\":{\"TitleTextKey\":\"referral_ttl\",\"MainTextKey\":\"referral_msg\"}}", presetsScript);
+			TransitionersOnThemselves(presets);
 			new GameObject("Reporter").AddComponent<Reporter>();
+			// Each connector prefab, as DownloadableUIAssetBundle instantiates it: an active object (its Awake runs), then
+			// parented to its screen and OnInstantiated called. The social screen's is made when the screen is first shown
+			// (its Awake loads the player's friends): here it wakes with the screen and is not handed to it, so the screen
+			// shows and hides without its fade.
+			foreach (var connector in connectors.Where(c => c.GetType().Name != "SocialUIConnector"))
+			{
+				var screen = connector.transform.parent;
+				connector.transform.SetParent(null, false);
+				connector.transform.SetParent(screen, false);
+				connector.OnInstantiated();
+			}
 		}
 
 		public static void BuildHarness(string a_baseURL)
@@ -105,10 +133,22 @@ namespace GaltaRio.Host
 			var game = new GameObject("Game");
 			game.SetActive(false);
 			Add(game, kGame);
+			// The splash bar's share for the download when an auto-login follows (the login fills the rest).
+			JsonUtility.FromJsonOverwrite("{\"m_fDownloadProgressSplit\":0.5}", game.GetComponent(HostRunner.FindType("StateSplash")));
 			BuildBuyInScreen();
 			game.SetActive(true);
 			HideChildren(game);
 			return game;
+		}
+
+		/// <summary>The dialogs under the object hold their transitioner (a field the scene filler put on a child) on themselves.</summary>
+		public static void TransitionersOnThemselves(GameObject a_go)
+		{
+			foreach (var t in a_go.GetComponentsInChildren<EntryExitEffectExecuterAuto>(true).Where(t => t.name == "transitioner").ToList())
+			{
+				t.transform.parent.gameObject.AddComponent<EntryExitEffectExecuterAuto>();
+				UnityEngine.Object.DestroyImmediate(t.gameObject);
+			}
 		}
 
 		private static GameObject Add(GameObject a_go, params string[] a_types)

@@ -95,6 +95,7 @@ namespace GaltaRio.Tests
 			Assert.True(large > 0 && large < medium && medium < small, shown);
 			Assert.Contains("lowerString: \"Chest of Chips\"", shown);
 			Assert.Contains("buyButton/Text: \"$9.99\"", shown);
+			Assert.DoesNotContain("IAPUIConnector/itemPrefab/", shown);
 
 			shown = m_s.Run("click itemPrefab(Clone)/buyButton", "wait 1", "show");
 			Assert.Contains("message: \"The purchase failed.\"", shown);
@@ -196,11 +197,12 @@ namespace GaltaRio.Tests
 		{
 			LoginWithFacebook("100001");
 			string shown = m_s.Run("call MainMenuUIConnector.OnShowReferralScreenButtonClicked", "wait 1", "show");
-			Assert.Contains("MessageBoxPresets/messageBoxUI/", shown);
-			m_s.Run("call MessageBoxPresets.OnShareButtonClicked w", "wait 1");
+			Assert.Contains("messageBoxUI/title: \"$5,000 for Each Friend\"", shown);
+			Assert.Contains("messageBoxUI/message: \"Share your link: you get $5,000 for each friend who joins the game through it.\"", shown);
+			m_s.Run("click WhatsApp", "wait 1");
 			string link = "http://127.0.0.1/link?channel=whatsapp&identity=";
 			Assert.StartsWith("whatsapp://send/?text=" + link, EngineLoop.OpenedUrls.Single());
-			m_s.Run("call MainMenuUIConnector.OnShowReferralScreenButtonClicked", "call MessageBoxPresets.OnShareButtonClicked f", "call MainMenuUIConnector.OnShowReferralScreenButtonClicked", "call MessageBoxPresets.OnShareButtonClicked o");
+			m_s.Run("call MainMenuUIConnector.OnShowReferralScreenButtonClicked", "click Facebook", "call MainMenuUIConnector.OnShowReferralScreenButtonClicked", "click Other");
 			Assert.Contains("Facebook share by 100001: http://127.0.0.1/link?channel=facebook&identity=", Printed());
 			Assert.Contains("MobileNative.ShareMessage: http://127.0.0.1/link?channel=other&identity=", Printed());
 
@@ -349,6 +351,8 @@ namespace GaltaRio.Tests
 			Assert.Contains("message: \"Ana invites you to a table.\"", shown);
 			shown = m_s.Run("click Join", "wait 3", "show");
 			Assert.Contains("joined " + table, Printed());
+			// Bruno never opened the social center before: the join hides it and seats him at Ana's table.
+			Assert.Contains("InGameScreen/InGameUIConnector/table/name: \"Quick Play\"", shown);
 		}
 
 		[Fact]
@@ -406,6 +410,9 @@ namespace GaltaRio.Tests
 			Assert.Equal("INVITE_TABLE", invite["type"]);
 			Assert.Equal(table, invite["tableid"]);
 			Assert.Equal(ana, invite["senderid"]);
+			// Selected in the panel, Bruno is invited again by the panel's Invite button.
+			m_s.Run("click Friend(Clone)/Toggle", "call InGameUIConnector.OnInviteOnInviteScreenButtonPreseed", "wait 1");
+			Assert.Equal(2, pushes.Count(p => (string)p["type"] == "INVITE_TABLE"));
 
 			// Back at a table the same day: no second automatic invite.
 			Restart();

@@ -107,8 +107,9 @@ namespace GaltaRio.Tests
 			// The board is a royal flush: the pot is split among all who reach the showdown.
 			PokerRoom room = Server.Rooms.Values.Single(r => r.Humans.Any(h => h.UserId == id));
 			room.Table.DeckHandler = new RoyalFlushBoard();
-			string shown = WaitForMyTurn();
-			// The slider runs from the minimum raise in big-blind steps up to all in.
+			WaitForMyTurn();
+			// The raise button opens the slider, which runs from the minimum raise in big-blind steps up to all in.
+			string shown = s.Run("click RaiseButton", "show");
 			long lowest = Amount(shown, "raiseValueAssigner/lowestValue");
 			Has(shown, kTable + "raiseValueAssigner/values/All In: \"All In\"");
 			long selected = Amount(s.Run("call RaiseValueAssigner.IncreaseValue", "call RaiseValueAssigner.IncreaseValue", "show"), "raiseValueAssigner/selectedValue");
@@ -231,7 +232,7 @@ namespace GaltaRio.Tests
 			shown = ScrollToCity("Rio");
 			Has(shown, "CityInfo/PlayButtonLabel: \"Play Now\"");
 			Assert.DoesNotContain("CityInfo/PlayButton: [button] (off)", shown);
-			shown = s.Run("call HoldemUIConnector.OnPlayTableRequestInternal", "wait 1", "show");
+			shown = s.Run("click PlayButton", "wait 1", "show");
 			Has(shown, "Game/BuyInScreen/BuyInMinTextBox");
 			s.Run("call BuyInScreen.OnBuyInConfirmRequest");
 			shown = WaitFor(v => v.Contains("player/nameLabel: \"Player\""));
@@ -297,6 +298,8 @@ namespace GaltaRio.Tests
 			shown = s.Run("click InGameScreen/InGameUIConnector/table/slot9", "wait 2", "show");
 			Has(shown, kTable + "profilePanel/PlayerNameTextBox: \"Player\"");
 			Has(shown, kTable + "profilePanel/PlayerBestHandTextBox: \"-\"");
+			Has(shown, kTable + "profilePanel/DataRotator/label: \"Games Played\"");
+			Assert.Empty(UnityEngine.EngineLoop.Errors);
 		}
 
 		[Fact]

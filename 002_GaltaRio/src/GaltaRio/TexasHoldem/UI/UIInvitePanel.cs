@@ -117,8 +117,7 @@ namespace GaltaRio.TexasHoldem.UI
         }
 
         /// <summary>
-        /// Gathers the toggled entries; the second and third Text children in hierarchy order are
-        /// read as the invite's two fields, so reordering those children changes what is sent.
+        /// Gathers the toggled entries with the IDs each entry holds.
         /// </summary>
         List<PushNotificationManager.InviteList> IUIInvitePanel.getSelectedFriend()
         {
@@ -129,8 +128,7 @@ namespace GaltaRio.TexasHoldem.UI
                 Toggle toggle = friend.GetComponentInChildren<Toggle>(true);
                 if (toggle != null && toggle.isOn)
                 {
-                    Text[] stringArray = friend.GetComponentsInChildren<Text>(true);
-                    PushNotificationManager.InviteList invite = new PushNotificationManager.InviteList(stringArray[2].text, stringArray[1].text);
+                    PushNotificationManager.InviteList invite = new PushNotificationManager.InviteList(friend.PlayFabID, friend.NotificationID);
                     la_lstInviteFriend.Add(invite);
                 }
             }
