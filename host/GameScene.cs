@@ -108,16 +108,28 @@ namespace GaltaRio.Host
 			TransitionersOnThemselves(presets);
 			new GameObject("Reporter").AddComponent<Reporter>();
 			// Each connector prefab, as DownloadableUIAssetBundle instantiates it: an active object (its Awake runs), then
-			// parented to its screen and OnInstantiated called. The social screen's is made when the screen is first shown
-			// (its Awake loads the player's friends): here it wakes with the screen and is not handed to it, so the screen
-			// shows and hides without its fade.
+			// parented to its screen and OnInstantiated called. The social screen's arrives once the game has started (its
+			// Awake takes the game's social data handler): BuildGame wakes it then.
 			foreach (var connector in connectors.Where(c => c.GetType().Name != "SocialUIConnector"))
 			{
-				var screen = connector.transform.parent;
-				connector.transform.SetParent(null, false);
-				connector.transform.SetParent(screen, false);
-				connector.OnInstantiated();
+				Wake(connector);
 			}
+		}
+
+		private static void Wake(GaltaRio.TexasHoldem.UI.UIConnectorBase a_connector)
+		{
+			var screen = a_connector.transform.parent;
+			a_connector.transform.SetParent(null, false);
+			a_connector.transform.SetParent(screen, false);
+			a_connector.OnInstantiated();
+		}
+
+		/// <summary>After the frame at whose end THBehaviour starts the game.</summary>
+		private static System.Collections.IEnumerator WakeSocialConnector()
+		{
+			yield return new WaitForEndOfFrame();
+			yield return null;
+			Wake((GaltaRio.TexasHoldem.UI.UIConnectorBase)Resources.FindObjectsOfTypeAll(HostRunner.FindType("SocialUIConnector"))[0]);
 		}
 
 		public static void BuildHarness(string a_baseURL)
@@ -138,6 +150,7 @@ namespace GaltaRio.Host
 			BuildBuyInScreen();
 			game.SetActive(true);
 			HideChildren(game);
+			game.GetComponent<GaltaRio.TexasHoldem.THBehaviour>().StartCoroutine(WakeSocialConnector());
 			return game;
 		}
 
