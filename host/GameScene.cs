@@ -53,7 +53,7 @@ namespace GaltaRio.Host
 			}
 			// The social screen's search box as its prefab wires it: each change reports its text to the connector.
 			var social = Resources.FindObjectsOfTypeAll(HostRunner.FindType("SocialUIConnector")).OfType<Component>().First();
-			var search = (UnityEngine.UI.InputField)social.GetType().GetField("SearchInputField", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(social);
+			var search = (UnityEngine.UI.InputField)social.GetType().GetField("SearchInputField", kField).GetValue(social);
 			search.textComponent = search.gameObject.AddComponent<UnityEngine.UI.Text>();
 			search.onValueChanged.AddListener(_ => social.GetType().GetMethod("OnSearchFriend").Invoke(social, new object[] { search.textComponent }));
 			// The Holdem lobby's prefab holds the top bar and the city info panel its connector's Awake looks up.
@@ -62,7 +62,7 @@ namespace GaltaRio.Host
 			new GameObject("CityInfo", HostRunner.FindType("HoldemCityInfoUIConnector")).transform.SetParent(lobby, false);
 			// The shop's item template is saved hidden; the shop shows pooled copies of it.
 			var shop = Resources.FindObjectsOfTypeAll(HostRunner.FindType("IAPUIConnector"))[0];
-			((Component)shop.GetType().GetField("m_itemPrefab", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(shop)).gameObject.SetActive(false);
+			((Component)shop.GetType().GetField("m_itemPrefab", kField).GetValue(shop)).gameObject.SetActive(false);
 			BuildTablePrefab();
 			var presets = Add(new GameObject("MessageBoxPresets"), "MessageBoxPresets");
 			// The avatar entry template of the welcome and profile screens' avatar selects, as their prefabs hold it:
@@ -80,14 +80,14 @@ namespace GaltaRio.Host
 			// The dialogs that slide in and out hold their transitioner on themselves, as their prefabs do; the
 			// referral dialog is a message box.
 			var presetsScript = presets.GetComponent(HostRunner.FindType("MessageBoxPresets"));
-			var referral = presetsScript.GetType().GetField("m_messageBoxUI", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			var referral = presetsScript.GetType().GetField("m_messageBoxUI", kField);
 			var referralUI = ((Component)referral.GetValue(presetsScript)).gameObject;
 			UnityEngine.Object.DestroyImmediate(referralUI.GetComponent<GaltaRio.ToolBox.UI.UIElement>());
 			referral.SetValue(presetsScript, referralUI.AddComponent<GaltaRio.TexasHoldem.UI.MessageBoxUI>());
 			referralUI.AddComponent<EntryExitEffectExecuterAuto>();
 			// It shows a title and a message (no lower text; its button template stays hidden), and holds its share
 			// buttons, each telling the presets its channel: WhatsApp 'w', Facebook 'f', Other 'o' (holding its label).
-			Func<string, object> field = name => presetsScript.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(presetsScript);
+			Func<string, object> field = name => presetsScript.GetType().GetField(name, kField).GetValue(presetsScript);
 			referralUI.transform.Find("lowerText").gameObject.SetActive(false);
 			referralUI.transform.Find("buttonTemplate").gameObject.SetActive(false);
 			var other = new GameObject("Other");

@@ -31,7 +31,7 @@ public static class Branch
 	/// <summary>The link the app was opened from, null when none.</summary>
 	public static string OpenedLink { get; set; } = Environment.GetEnvironmentVariable("GALTARIO_OPENED_LINK");
 
-	private static string ReferralsFile { get { return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(PlayFab.PlayFabBackend.StateFile)), "branch_referrals.json"); } }
+	private static string ReferralsFile { get { return PlayFab.PlayFabBackend.BesideState("branch_referrals.json"); } }
 
 	/// <summary>The referred identities, each with the identity of the link it was opened from.</summary>
 	public static Dictionary<string, string> Referrals()

@@ -46,7 +46,7 @@ public static class OneSignal
 		foreach (var n in waiting) Deliver(inNotificationDelegate, n["message"], n["title"], n["data"], false);
 	}
 
-	private static string OutboxFile { get { return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(PlayFab.PlayFabBackend.StateFile)), "onesignal_outbox.json"); } }
+	private static string OutboxFile { get { return PlayFab.PlayFabBackend.BesideState("onesignal_outbox.json"); } }
 
 	private static List<Dictionary<string, string>> Outbox()
 	{

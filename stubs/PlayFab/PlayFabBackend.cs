@@ -113,6 +113,12 @@ namespace PlayFab
 			}
 		}
 
+		/// <summary>A file that another stand-in keeps beside this state.</summary>
+		public static string BesideState(string a_name)
+		{
+			return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(StateFile)), a_name);
+		}
+
 		public static bool IsFacebookAccount(string a_playFabId)
 		{
 			lock (s_lock)
