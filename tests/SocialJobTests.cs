@@ -279,6 +279,10 @@ namespace GaltaRio.Tests
 			LoginWithFacebook("100001");
 			string ana = AccountManager.Instance.PlayfabID;
 			m_s.Run("call MainMenuUIConnector.OnPlayGameButtonClicked QuickPlay", "wait 3");
+			// A hand against the stand-in opponents: Ana folds when her turn comes.
+			for (int i = 0; i < 120 && !Printed().Contains("victory ("); i++)
+				m_s.Run(m_s.Run("show").Contains("FoldButton: [button]") ? "call InGameUIConnector.OnActionFoldButtonPreseed" : "wait 0.5");
+			string opponent = Server.Rooms.Values.Single(r => r.Humans.Any(h => h.UserId == ana)).Actors.First(a => a.IsBot).Name;
 			LoginWithFacebook("100002");
 			m_s.Run("call MainMenuUIConnector.OnPlayGameButtonClicked QuickPlay", "wait 3");
 			LoginWithFacebook("100003");
@@ -308,6 +312,8 @@ namespace GaltaRio.Tests
 			shown = m_s.Run("call SocialUIConnector.OnClickSocialType 4", "wait 2", "show");
 			Assert.Contains("Title: \"Leaders Biggest Win", shown);
 			Assert.Contains("TextDisplayName: \"Carla\"", shown);
+			Assert.Contains("TextDisplayName: \"" + opponent + "\"", shown);
+			Assert.DoesNotContain(UnityEngine.EngineLoop.Errors, e => e.Contains("Exception"));
 
 			// Ana's 500 chips are below the 1,000 minimum buy-in of Bruno's table.
 			shown = m_s.Run("call SocialUIConnector.OnClickSocialType 1", "call SocialUIConnector.onClickOnline", "wait 1", "call SocialScreenPlayerUIConnector.OnClickJoinTable", "click Yes", "wait 1", "show");

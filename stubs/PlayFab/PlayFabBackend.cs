@@ -97,7 +97,7 @@ namespace PlayFab
 			}
 		}
 
-		/// <summary>Makes the account of one of the game server's own players (a stand-in opponent) under its id, with public
+		/// <summary>Makes the account of one of the game server's own players (a stand-in opponent) under its id, as a first login would, with public
 		/// user data and read-only data, when there is none.</summary>
 		public static void AddAccount(string a_playFabId, string a_displayName, IDictionary<string, string> a_data, IDictionary<string, string> a_readOnlyData)
 		{
@@ -105,7 +105,8 @@ namespace PlayFab
 			{
 				if (Load().Accounts.Exists(a => a.PlayFabId == a_playFabId))
 					return;
-				Account account = new Account() { PlayFabId = a_playFabId, DisplayName = a_displayName, Created = DateTime.UtcNow };
+				Account account = new Account() { PlayFabId = a_playFabId, DisplayName = a_displayName, Created = DateTime.UtcNow, VirtualCurrency = StartingCurrency() };
+				account.LastLogin = account.Created;
 				Write(account.Data, a_data, UserDataPermission.Public);
 				Write(account.ReadOnlyData, a_readOnlyData, UserDataPermission.Public);
 				Load().Accounts.Add(account);
@@ -427,6 +428,13 @@ namespace PlayFab
 		#endregion
 
 		#region state
+		/// <summary>The virtual currency a new account starts with.</summary>
+		private static Dictionary<string, int> StartingCurrency()
+		{
+			string file = Path.Combine(DataDirectory, "playfab", "virtual_currency.json");
+			return File.Exists(file) ? JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(file)) : new Dictionary<string, int>();
+		}
+
 		private static LoginResult Login(Func<Account, bool> a_match, Action<Account> a_link, bool a_create)
 		{
 			lock (s_lock)
@@ -440,9 +448,7 @@ namespace PlayFab
 						throw new Refusal(PlayFabErrorCode.AccountNotFound, "User not found");
 					account = new Account() { PlayFabId = NewPlayFabId(state), Created = DateTime.UtcNow };
 					a_link(account);
-					string file = Path.Combine(DataDirectory, "playfab", "virtual_currency.json");
-					if (File.Exists(file))
-						account.VirtualCurrency = JsonConvert.DeserializeObject<Dictionary<string, int>>(File.ReadAllText(file));
+					account.VirtualCurrency = StartingCurrency();
 					state.Accounts.Add(account);
 				}
 				account.LastLogin = DateTime.UtcNow;

@@ -39,7 +39,7 @@ namespace GameServerStandIn
 		bool CheckSessionTicket(string a_userId, string a_sessionTicket);
 		/// <summary>Null when the profile cannot be read.</summary>
 		PokerProfile LoadProfile(string a_userId);
-		/// <summary>A stand-in opponent's profile; its account is made (its name and level) when it has none.</summary>
+		/// <summary>A stand-in opponent's profile; its account is made (its name, level and last login) when it has none.</summary>
 		PokerProfile LoadBot(string a_userId, string a_name, int a_level);
 		void ReportHand(string a_userId, PokerHandReport a_report);
 		/// <summary>The player sits down in the room (its other humans become recent opponents), or leaves it (null).</summary>

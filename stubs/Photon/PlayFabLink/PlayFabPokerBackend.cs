@@ -42,7 +42,7 @@ namespace GameServerStandIn
 
 		public PokerProfile LoadBot(string a_userId, string a_name, int a_level)
 		{
-			PlayFabBackend.AddAccount(a_userId, a_name, new Dictionary<string, string> { { "nickname", a_name } },
+			PlayFabBackend.AddAccount(a_userId, a_name, new Dictionary<string, string> { { "nickname", a_name }, { "last_login", DateTime.UtcNow.ToString() } },
 				new Dictionary<string, string> { { "level", a_level.ToString(CultureInfo.InvariantCulture) } });
 			return LoadProfile(a_userId);
 		}
