@@ -81,6 +81,7 @@ namespace GaltaRio.Tests
 			WaitFor(v => room.Humans.Single().Pocket != null, 60f);
 			// In a new session, Play with the saved options (buy-in at max off, no amount chosen yet) seats the player.
 			s.Run("call InGameUIConnector.OnBackButtonPreseed", "wait 3");
+			Assert.True(UnityEngine.EngineLoop.Errors.Count == 0, string.Join("\n", UnityEngine.EngineLoop.Errors));
 			Login();
 			s.Run("call MainMenuUIConnector.OnPlayGameButtonClicked QuickPlay");
 			WaitFor(v => v.Contains("slot0/player/nameLabel: \"Player\""));

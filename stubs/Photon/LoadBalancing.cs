@@ -462,7 +462,6 @@ namespace ExitGames.Client.Photon.LoadBalancing
 					break;
 				case OperationCode.Leave:
 					CurrentRoom = null;
-					LocalPlayer = null;
 					Disconnect();
 					break;
 			}
