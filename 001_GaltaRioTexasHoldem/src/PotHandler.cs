@@ -58,6 +58,7 @@ namespace GaltaRio.TexasHoldem
             // Reset on every pot, so the new player always goes at index 0 of the new pot's fresh
             // list.
             int  iIndex = 0;
+            int  iPotIndex = CurrentPots.Count;
 
             for( int i = 0; i < CurrentPots.Count; ++i )
             {
@@ -97,6 +98,7 @@ namespace GaltaRio.TexasHoldem
                         // becomes the new pot below.
                         l_pot.PotAmount -= lRemainingMoney;
                         CurrentPots[i] = l_pot; //Since we can't change struct value within structs
+                        iPotIndex = i;
                     }
 
                     break;
@@ -105,7 +107,7 @@ namespace GaltaRio.TexasHoldem
 
             //
             // NOTE:
-            // This is a new pot, so add this player and append the pot values to the list
+            // This is a new pot, so add this player and insert the pot values into the list
             //
 
             var l_lastPot = new Pot();
@@ -113,7 +115,7 @@ namespace GaltaRio.TexasHoldem
             l_lastPot.PlayersAllInForThisPot = new List<Slot>();
             l_lastPot.PlayersAllInForThisPot.Insert( iIndex, a_allInPlayer );
 
-            CurrentPots.Add( l_lastPot );
+            CurrentPots.Insert( iPotIndex, l_lastPot );
         }
 
         //
