@@ -29,6 +29,8 @@ public class ChipStacker : MonoBehaviour
 
     int currentChipCount;
 
+    bool m_sliderValueReceived;
+
     // in percentage
     // 0 means nothing, 1 means all are visibile
     [SerializeField]
@@ -132,7 +134,7 @@ public class ChipStacker : MonoBehaviour
             UpdateEditor();
         }
 
-        if (ChipsFraction != ChipsFractionValueToSet)
+        if (m_sliderValueReceived && ChipsFraction != ChipsFractionValueToSet)
         {
             ChipsFraction = ChipsFractionValueToSet;
         }
@@ -163,6 +165,7 @@ public class ChipStacker : MonoBehaviour
     {
         // we are converting slider ranges to 0 to 1
         ChipsFractionValueToSet = (a_slider.value - a_slider.minValue)/(a_slider.maxValue - a_slider.minValue);
+        m_sliderValueReceived = true;
     }
 
 }
