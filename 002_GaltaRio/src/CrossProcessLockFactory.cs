@@ -43,9 +43,14 @@ public class ProcessLock : IDisposable
                 
                 try
                 {
-                    // On timeout WaitOne returns false. The constructor still returns, and Dispose
-                    // then releases nothing.
+                    // On timeout WaitOne returns false, and the constructor throws rather than
+                    // return a lock it does not own.
                     _owned = _globalMutex.WaitOne(timeToWait);
+                    if (!_owned)
+                    {
+                        _globalMutex.Close();
+                        throw new TimeoutException("Timed out waiting for the cross-process lock.");
+                    }
                 }
                 catch (AbandonedMutexException ex)
                 {
