@@ -34,8 +34,12 @@ using UnityEngine;
         {
             switch (m_action)
             {
-                // No destruction takes place for this value.
+                // Destroyed only when running outside the editor.
                 case Action.DestroyIfNotEditor:
+                    if (!Application.isEditor)
+                    {
+                        Destroy(gameObject);
+                    }
                     break;
         
                 case Action.DestroyIfDebug:

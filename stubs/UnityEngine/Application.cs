@@ -20,6 +20,7 @@ namespace UnityEngine
 
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static bool isPlaying => true;
+		public static bool isEditor => false;
 		/// <summary>The player settings' bundle id and version: settable, first read from GALTARIO_BUNDLE_ID / GALTARIO_APP_VERSION.</summary>
 		public static string bundleIdentifier { get; set; } = Environment.GetEnvironmentVariable("GALTARIO_BUNDLE_ID") ?? "com.galtario.texasholdem";
 		public static string version { get; set; } = Environment.GetEnvironmentVariable("GALTARIO_APP_VERSION") ?? "1.0";
