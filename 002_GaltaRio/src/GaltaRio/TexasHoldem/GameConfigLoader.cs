@@ -63,7 +63,16 @@ namespace GaltaRio.TexasHoldem
         private static void OnDownloadCompleted(string a_strData)
         {
             // Empty or failed text leaves GameConfig null, which counts as a failed load below.
-            THGame.Instance.GameConfig = string.IsNullOrEmpty(a_strData) ? null : JsonUtility.FromJson<GameConfig>(a_strData);
+            GameConfig parsedConfig = null;
+            try
+            {
+                parsedConfig = string.IsNullOrEmpty(a_strData) ? null : JsonUtility.FromJson<GameConfig>(a_strData);
+            }
+            catch (ArgumentException)
+            {
+                parsedConfig = null;
+            }
+            THGame.Instance.GameConfig = parsedConfig;
 
             var gameConfig = THGame.Instance.GameConfig;
 			if (gameConfig != null)
