@@ -30,7 +30,7 @@ namespace GaltaRio.TexasHoldem
 		/// An unparseable or empty color string leaves the result as the default Color, all
 		/// channels zero; setting stores it back as RRGGBBAA hex.
 		/// </summary>
-		public Color Color { get { Color temp; ColorUtility.TryParseHtmlString(uiColor, out temp); return temp; } set { uiColor = ColorUtility.ToHtmlStringRGBA(value); } }
+		public Color Color { get { Color temp; if (!ColorUtility.TryParseHtmlString(uiColor, out temp)) ColorUtility.TryParseHtmlString("#" + uiColor, out temp); return temp; } set { uiColor = ColorUtility.ToHtmlStringRGBA(value); } }
 		public int ID { get { return id; } set { id = value; } }
 		public string ImageURL { get { return uiBackground; } set { uiBackground = value; } }
 		public int UnlockLevel { get { return unlockLevel; } set { unlockLevel = value; } }
