@@ -395,7 +395,7 @@ namespace GaltaRio.TexasHoldem
                                                                             aPayload.ContainsKey("senderid") ? aPayload["senderid"].ToString() : string.Empty,
                                                                             aPayload.ContainsKey("senderavurl") ? aPayload["senderavurl"].ToString() : string.Empty,
                                                                             aPayload.ContainsKey("recieverid") ? aPayload["recieverid"].ToString() : string.Empty,
-                                                                            aPayload.ContainsKey("coins") ? (int)(aPayload["coins"]) : 0
+                                                                            aPayload.ContainsKey("coins") ? int.Parse(aPayload["coins"].ToString()) : 0
                                                                             );
 
                         CheckReadyAndNotify(entry, aPayload);
@@ -717,8 +717,8 @@ namespace GaltaRio.TexasHoldem
 
             }
 
-            public string SenderName { get; set; }
-            public int Coins { get { return GetCustomData<int>(NotificationDataKeys.COINS); } set { SetCustomData(NotificationDataKeys.COINS, value); } }
+            public string SenderName { get { return RawData.ContainsKey(NotificationDataKeys.SENDERNAME) ? GetCustomData<string>(NotificationDataKeys.SENDERNAME) : SenderID; } set { SetCustomData(NotificationDataKeys.SENDERNAME, value); } }
+            public int Coins { get { return GetCustomData(NotificationDataKeys.COINS); } set { SetCustomData(NotificationDataKeys.COINS, value); } }
 
 
             public override string getMessage()
