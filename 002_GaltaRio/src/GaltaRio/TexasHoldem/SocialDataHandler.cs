@@ -252,7 +252,8 @@ namespace GaltaRio.TexasHoldem
 
             /// <summary>
             /// Before the first full fetch, this falls back to the full fetch, which also fills
-            /// notif_id. If the response lacks notif_id, a_callback is never invoked.
+            /// notif_id. If the response lacks notif_id, the stored ID is cleared and a_callback still
+            /// reports success.
             /// </summary>
             public void UpdateOneSignalID(System.Action<bool> a_callback)
             {
@@ -267,6 +268,11 @@ namespace GaltaRio.TexasHoldem
                         if(arg1.Data.TryGetValue("notif_id", out notifID) == true)
                         {
                             this.titleData.notifID = notifID.Value;
+                            a_callback(true);
+                        }
+                        else
+                        {
+                            this.titleData.notifID = string.Empty;
                             a_callback(true);
                         }
                     }else{
