@@ -333,12 +333,11 @@ namespace GaltaRio.TexasHoldem
                 Game.OnPlayTounamentGame();
           			break;
             case "Holdem":
-                // The Holdem case needs at least one city in HoldemData, because both branches
-                // read Cities[0].
+                // An empty city list counts as locked and shows "-" as the unlock level.
                 if (IsHoldemModeUnloked()) {
                     ShowHoldemUI();
                 } else {
-                    MessageBox.ShowOK(LocalizationBase<string, TextData>.Get("gamemode_holdem", string.Empty), string.Format(LocalizationBase<string, TextData>.Get("mode_is_locked", string.Empty), Game.HoldemData.Cities[0].UnlockLevel), "OK", null, false);
+                    MessageBox.ShowOK(LocalizationBase<string, TextData>.Get("gamemode_holdem", string.Empty), string.Format(LocalizationBase<string, TextData>.Get("mode_is_locked", string.Empty), Game.HoldemData.Cities.Length > 0 ? (object)Game.HoldemData.Cities[0].UnlockLevel : "-"), "OK", null, false);
                 }
           			break;
             default:
@@ -1138,10 +1137,8 @@ namespace GaltaRio.TexasHoldem
 
         private static bool IsHoldemModeUnloked()
         {
-            // Uses Cities[0] as the unlock gate, so HoldemData must have at least one city.
-            // UIUpdateForHoldem checks Length before calling this; the "Holdem" branch of
-            // OnClickPlayGame does not.
-            return (THGame.Instance.HoldemData.Cities[0].UnlockLevel <= SingletonBehaviour<AccountManager>.Instance.PlayerLevel);
+            // Uses Cities[0] as the unlock gate; an empty city list counts as locked.
+            return (THGame.Instance.HoldemData.Cities.Length > 0 && THGame.Instance.HoldemData.Cities[0].UnlockLevel <= SingletonBehaviour<AccountManager>.Instance.PlayerLevel);
         }
 
         private int CurrentCityID = -1;
