@@ -1476,7 +1476,7 @@ namespace GaltaRio.TexasHoldem
             // Makes sure the largest allowed raise is always the last entry, even when the step
             // does not land on it exactly. For example min 300, max 1000, step 200 gives 300, 500,
             // 700, 900, and then 1000 is added.
-            if (m_lstRaiseValues[l_iMaxIndex] != l_lMax)
+            if (l_iMaxIndex < 0 || m_lstRaiseValues[l_iMaxIndex] != l_lMax)
             {
                 m_lstRaiseValues.Add(l_lMax);
             }
