@@ -358,7 +358,7 @@ namespace GaltaRio.TexasHoldem
 
 			// Scripted actions are consumed in order, one per turn across all players; once the
 			// list is empty turns wait for the buttons or the table's timer.
-			if (m_bUseSimulation && SimulationData.ExecutionList.Count > 0)
+			if (m_bUseSimulation && SimulationData != null && SimulationData.ExecutionList.Count > 0)
 			{
 				var action = SimulationData.ExecutionList[0];
 				SimulationData.ExecutionList.RemoveAt(0);
