@@ -203,9 +203,8 @@ namespace GaltaRio.TexasHoldem.UI {
                         string tempAvatarUrl = this.AvatarURL;
                         try {
                             Uri avatarUri = new Uri(this.AvatarURL);
-                            // The callback reads the current AvatarURL, not the requested one, so
-                            // a late reply for an old URL is looked up under whichever URL is set
-                            // now.
+                            // A late reply for a URL that is no longer current is cached but
+                            // otherwise ignored.
                             DownloadManager.DownloadTexture(avatarUri, (Texture2D srcTexture) => {
                                 Sprite downloadedSprite = null;
 
@@ -216,6 +215,9 @@ namespace GaltaRio.TexasHoldem.UI {
                                     // memory cache
                                     s_dictSpriteCache[tempAvatarUrl] = downloadedSprite;
                                 }
+
+                                if(tempAvatarUrl != this.AvatarURL)
+                                    return;
 
                                 OnAvatarRetrieved();
                             }, DownloadManager.CachingFlag.Both);
