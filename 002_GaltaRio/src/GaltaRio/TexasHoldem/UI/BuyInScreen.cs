@@ -296,21 +296,21 @@ namespace GaltaRio.TexasHoldem.UI
 					// candidates are checked directly from highest to lowest.
 					if (middle == lowerBound || middle == upperBound)
 					{
-						// These checks use a strict comparison, so an exact match at this point is
-						// not taken; if nothing is below the chips the top step stays selected.
-						if (currentAcctChipAmmount > GetSelectedValue(upperBound))
+						// These checks accept an exact match; if nothing is at or below the chips
+						// the top step stays selected.
+						if (currentAcctChipAmmount >= GetSelectedValue(upperBound))
 						{
 							bestMatch = upperBound;
 							break;
 						}
 
-						if (currentAcctChipAmmount > GetSelectedValue(middle))
+						if (currentAcctChipAmmount >= GetSelectedValue(middle))
 						{
 							bestMatch = middle;
 							break;
 						}
 
-						if (currentAcctChipAmmount > GetSelectedValue(lowerBound))
+						if (currentAcctChipAmmount >= GetSelectedValue(lowerBound))
 						{
 							bestMatch = lowerBound;
 							break;
