@@ -175,6 +175,11 @@ namespace GaltaRio.TexasHoldem.UI
 
         public void OnShowChat()
         {
+            if (!IsInited)
+            {
+                Init();
+            }
+
             CurrentCatagory = GAME_CHAT; 
             UpdateLogItemEntryList(GAME_CHAT,_dictLogItems[GAME_CHAT]);
         }
@@ -344,6 +349,10 @@ namespace GaltaRio.TexasHoldem.UI
         /// </summary>
         public override void Hide()
             {
+            if (!IsInited)
+            {
+                Init();
+            }
             StartFadingOut();
             }
 
