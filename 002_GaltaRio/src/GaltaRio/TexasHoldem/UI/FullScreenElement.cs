@@ -10,7 +10,7 @@ namespace GaltaRio.TexasHoldem.UI
 
         public override void Show()
         {
-            // The overridden Show uses the full-screen context, while SlideIn and SlideOut call
+            // The overridden Show uses the full-screen context, while SlideIn calls
             // the base Show.
             ShowExclusive(FULLSCREENCONTEXT);
         }
@@ -41,8 +41,8 @@ namespace GaltaRio.TexasHoldem.UI
         {
             Effect.SetVisible(false, delegate
             {
-                // The base Show runs only once the exit effect has finished.
-                base.Show();
+                // The base Hide runs only once the exit effect has finished.
+                base.Hide();
             });
         }
     }
