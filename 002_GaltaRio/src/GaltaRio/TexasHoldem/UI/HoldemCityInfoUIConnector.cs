@@ -68,7 +68,7 @@ namespace GaltaRio.TexasHoldem.UI
 
 		/// <summary>
 		/// A null table hides the whole info panel and leaves the play button untouched. With a
-		/// table, CityInfo is passed to SetUpPlayButton, which reads it without a null check.
+		/// table, a non-null CityInfo is passed to SetUpPlayButton; a null one leaves the button as is.
 		/// </summary>
 		public void Read(IHoldemTableInfo a_tableInfo, IHoldemCityInfo CityInfo = null)
 		{
@@ -108,7 +108,10 @@ namespace GaltaRio.TexasHoldem.UI
 				}
 			}
 
-			SetUpPlayButton(CityInfo);
+			if (CityInfo != null)
+			{
+				SetUpPlayButton(CityInfo);
+			}
 
 
 		}
