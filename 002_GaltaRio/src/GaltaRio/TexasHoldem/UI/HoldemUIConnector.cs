@@ -288,8 +288,9 @@ namespace GaltaRio.TexasHoldem.UI
                 }
             }
 
-            // Refreshes the view even if the ID was not found, as long as it is the current city.
-            if (a_iCityID == CurrentCityID)
+            // Refreshes the view even if the ID was not found, as long as it is the current city
+            // and the game list is not still loading.
+            if (a_iCityID == CurrentCityID && !IsRetrivingGameList)
             {
                 UpdateTablesForCurrentCity();
             }
@@ -310,6 +311,8 @@ namespace GaltaRio.TexasHoldem.UI
 
             if (_tables.Length > 0)
             {
+                CurrentTableInfo = null;
+                _holdemCityInfoUIConnector.IsPlayButtonDisabled = true;
                 for (int i = 0; i < _tables.Length; i++)
                 {
 
