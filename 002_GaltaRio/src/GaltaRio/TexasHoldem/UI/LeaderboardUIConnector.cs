@@ -137,8 +137,11 @@ namespace GaltaRio.TexasHoldem.UI
             if (m_dictEntries.ContainsKey(a_strCriteriaID))
             {
                 List<ILeaderboardEntryUIData> lstExistingEntries = m_dictEntries[a_strCriteriaID];
-                lstExistingEntries.Clear();
-                lstExistingEntries.AddRange(a_lstEntries);
+                if (!ReferenceEquals(lstExistingEntries, a_lstEntries))
+                {
+                    lstExistingEntries.Clear();
+                    lstExistingEntries.AddRange(a_lstEntries);
+                }
             }
             else
             {
