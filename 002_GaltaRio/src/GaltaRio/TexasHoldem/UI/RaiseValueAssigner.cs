@@ -170,9 +170,11 @@ namespace GaltaRio.TexasHoldem.UI {
 		/// Resetting to zero snaps the panel to the out position and runs the cancel action.
 		/// </summary>
 		void OnDisable() {
-			m_fElapsedTime = 0f;
 			m_bEasingIn = false;
-			ProcessElapsedTime();
+			if (m_fElapsedTime > 0f) {
+				m_fElapsedTime = 0f;
+				ProcessElapsedTime();
+			}
 		}
 
 		private void Update() {
