@@ -74,6 +74,7 @@ namespace GaltaRio.TexasHoldem.UI{
         
             public override long Lerp( float a_t ){
                 long range = end - start;
+                if( a_t >= 1.0f ) return end;
                 float addition = range * a_t ;
                 return start + (long)addition;
             }
