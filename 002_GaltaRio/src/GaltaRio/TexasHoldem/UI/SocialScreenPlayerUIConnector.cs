@@ -335,9 +335,9 @@ namespace GaltaRio.TexasHoldem.UI
     private void onLastOnlineUTCFetched(bool sucess, string playFabID, SocialUIConnector.TableDetails TableDetails, DateTime? date)
     {
       //Check details for offline
-      if (TableDetails.IsOffline(CurrentSocialType)) {
+      if (sucess && IsForThisPlayFabID(playFabID) && TableDetails != null && date.HasValue && TableDetails.IsOffline(CurrentSocialType)) {
         //Fetch the text for the time
-        string timeDifference = TimeDecipherUtil.GetTextCorrespondingToDiffInTime((DateTime)date);
+        string timeDifference = TimeDecipherUtil.GetTextCorrespondingToDiffInTime(date.Value);
         //Set status
         StatusLine1.text = timeDifference;
       }
@@ -442,8 +442,7 @@ namespace GaltaRio.TexasHoldem.UI
         }
 
         //Check to disable gameobject for online/offline 
-        if ((OnlineOfflineFilter == SocialUIConnector.EOnlineOfflineFilter.All && TableDetails.IsOffline(CurrentSocialType) == false) ||
-            (OnlineOfflineFilter == SocialUIConnector.EOnlineOfflineFilter.Online && TableDetails.IsOffline(CurrentSocialType) == true) ||
+        if ((OnlineOfflineFilter == SocialUIConnector.EOnlineOfflineFilter.Online && TableDetails.IsOffline(CurrentSocialType) == true) ||
             (OnlineOfflineFilter == SocialUIConnector.EOnlineOfflineFilter.Active && TableDetails.IsOffline(CurrentSocialType) == false)) {
           //Disable appropriate gameobjects in the final scene for supporting pool
           gameObject.SetActive(false);
@@ -519,6 +518,15 @@ namespace GaltaRio.TexasHoldem.UI
                                                                       , (success, id, avatar) => {
                                     }
                                                                       , (success, id, table) => {
+                                      //Check that the entry still belongs to this player
+                                      if (!IsForThisPlayFabID(id)) {
+                                        return;
+                                      }
+                                      //Check that the table details could be fetched
+                                      if (!success || table == null) {
+                                        MessageBoxPresets.ShowNetworkError();
+                                        return;
+                                      }
                                       //Check if the table is offline
                                       if (table.IsOffline(CurrentSocialType)) {
                                         //Notify that a refresh is needed
