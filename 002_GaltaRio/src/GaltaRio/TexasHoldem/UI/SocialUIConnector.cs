@@ -296,7 +296,7 @@ namespace GaltaRio.TexasHoldem.UI
                     break;
                 case EScocialType.Leaders:
                     // Leaders ignores online status, so the filter is forced to All; on this tab
-                    // ProcessFriends later resets it to Active.
+                    // ProcessFriends keeps it at All.
                     CurrentOnlineOfflineFilter = EOnlineOfflineFilter.All;
                     SocialTypeTitle = EScocialType.Leaders.ToString();
                     Title.text = SocialTypeTitle;
@@ -504,8 +504,11 @@ namespace GaltaRio.TexasHoldem.UI
             {
                 CreateFriendList(friendList);
                 // After every successful fetch the filter is set back to Active, which matches the
-                // toggle that SetUpFriends already switched on.
-                onClickActive();
+                // toggle that SetUpFriends already switched on; Leaders keeps All.
+                if (CurrentSocialType == EScocialType.Leaders)
+                    onClickAll();
+                else
+                    onClickActive();
             }
             else
             {
@@ -566,7 +569,7 @@ namespace GaltaRio.TexasHoldem.UI
 
                 ProcessFriends(sucess, friendList);
                 // The leaders title is set again after ProcessFriends, because ProcessFriends goes
-                // through onClickActive, whose ApplyFilter writes the filter name into the title.
+                // through ApplyFilter, which writes the filter name into the title.
                 Title.text = string.Format("{0} {1} ({2})", SocialTypeTitle, SubCategory, FriendListCurrentView.Count);
             }
             else
