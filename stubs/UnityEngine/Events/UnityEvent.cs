@@ -16,6 +16,7 @@ namespace UnityEngine.Events
 		protected void Remove(Delegate d) { m_listeners?.Remove(d); }
 		protected Delegate[] Snapshot() { return m_listeners == null ? new Delegate[0] : m_listeners.ToArray(); }
 		public int ListenerCount => m_listeners == null ? 0 : m_listeners.Count;
+		public void RemoveAllListeners() { m_listeners?.Clear(); }
 	}
 
 	[Serializable]

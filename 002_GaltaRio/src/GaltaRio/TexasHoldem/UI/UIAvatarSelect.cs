@@ -32,8 +32,8 @@ namespace GaltaRio.TexasHoldem.UI {
 				lAvatarLabel.transform.parent.parent.gameObject.SetActive(false);
 				lAvatarLabel.transform.parent.parent.SetParent(null);
 			}
-			// Listeners added in AddAvatarEntry stay on pooled objects, so a reused entry may
-			// raise more than one callback per click.
+			// Listeners added in AddAvatarEntry stay on pooled objects; AddAvatarEntry removes
+			// them when an entry is reused.
 			m_lstAvatars.Clear();
 		}
 		public void ResetAvatarEntriesSelection() {
@@ -81,6 +81,7 @@ namespace GaltaRio.TexasHoldem.UI {
 				// get selection toggle
 				Toggle lSelector = lAvatar.GetComponentInChildren<Toggle>(true);
 				if (lSelector != null) {
+					lSelector.onValueChanged.RemoveAllListeners();
 					// Setting isOn before adding the listener keeps a preselected entry from
 					// raising a request while it is built.
 					lSelector.isOn = a_bShowSelected;
@@ -92,6 +93,7 @@ namespace GaltaRio.TexasHoldem.UI {
 				}
 				Button lButton = lAvatar.GetComponentInChildren<Button>(true);
 				if(lButton != null) {
+					lButton.onClick.RemoveAllListeners();
 					lButton.onClick.AddListener(() => {
 						OnEditedPlayerAvatarRequest(lAvatarLabel);
 					});
