@@ -49,7 +49,7 @@ namespace GaltaRio.TexasHoldem.UI
             {
                 // The animator is re-enabled before showing because RaiseUp and Darken switch it
                 // off.
-                if (value == true)
+                if (value == true && UnityAnimator != null)
                 {
                     UnityAnimator.enabled = true;
                 }
@@ -246,7 +246,10 @@ namespace GaltaRio.TexasHoldem.UI
             }
             // The animator is turned off so it does not override the raiser's movement; setting
             // IsVisible to true turns it back on.
-            UnityAnimator.enabled = false;
+            if (UnityAnimator != null)
+            {
+                UnityAnimator.enabled = false;
+            }
             if (a_bShow)
             {
                 CardRaiser.RiseUp();
@@ -263,7 +266,10 @@ namespace GaltaRio.TexasHoldem.UI
             {
                 return;
             }
-            UnityAnimator.enabled = false;
+            if (UnityAnimator != null)
+            {
+                UnityAnimator.enabled = false;
+            }
             if (a_bShow)
             {
                 CardDropper.RiseUp();
