@@ -1,5 +1,5 @@
 // Stands in for DG.Tweening (DOTween): linear tweens of a float getter/setter and of Transform position/local
-// position/scale, with SetDelay, OnStart, OnComplete and Kill. They advance with the
+// position/scale, with SetDelay, OnStart, OnComplete and Kill (also of a Transform's tweens, DOKill). They advance with the
 // engine's game time: EngineLoop.Step calls DOTween.Tick each frame.
 using System;
 using System.Collections.Generic;
@@ -56,7 +56,7 @@ namespace DG.Tweening
 
 	internal sealed class VectorTweener : Tweener
 	{
-		private readonly Func<Vector3> m_getter; private readonly Action<Vector3> m_setter; private readonly Vector3 m_end; private Vector3 m_start; private readonly UnityEngine.Object m_target;
+		private readonly Func<Vector3> m_getter; private readonly Action<Vector3> m_setter; private readonly Vector3 m_end; private Vector3 m_start; internal readonly UnityEngine.Object m_target;
 		public VectorTweener(UnityEngine.Object target, Func<Vector3> getter, Action<Vector3> setter, Vector3 end, float duration) { m_target = target; m_getter = getter; m_setter = setter; m_end = end; m_duration = duration; }
 		internal override void Begin() { m_start = m_getter(); }
 		internal override void Apply(float t)
@@ -71,6 +71,12 @@ namespace DG.Tweening
 		private static readonly List<Tween> s_tweens = new List<Tween>();
 		internal static T Add<T>(T t) where T : Tween { s_tweens.Add(t); return t; }
 		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) { return Add(new FloatTweener(getter, setter, endValue, duration)); }
+		internal static int Kill(UnityEngine.Object target, bool complete)
+		{
+			var n = 0;
+			foreach (var t in s_tweens.ToArray()) if (t is VectorTweener v && v.m_target == target && v.IsActive()) { v.Kill(complete); n++; }
+			return n;
+		}
 		public static int KillAll(bool complete = false) { var n = s_tweens.Count; foreach (var t in s_tweens.ToArray()) t.Kill(complete); s_tweens.Clear(); return n; }
 		/// <summary>Advances every tween by the frame's time (called by the engine's frame loop).</summary>
 		public static void Tick(float deltaTime)
@@ -82,6 +88,7 @@ namespace DG.Tweening
 
 	public static class ShortcutExtensions
 	{
+		public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
 		public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
 		{
 			return DOTween.Add(new VectorTweener(target, () => target.position, v => target.position = v, endValue, duration));

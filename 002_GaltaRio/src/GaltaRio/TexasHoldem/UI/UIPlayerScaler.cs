@@ -18,7 +18,7 @@ namespace GaltaRio.TexasHoldem.UI
 
         private void Awake()
         {
-            SaveOrignalColor();
+            if (_OrignalColor.Count == 0) SaveOrignalColor();
         }
 
         private void SaveOrignalColor()
@@ -76,7 +76,8 @@ namespace GaltaRio.TexasHoldem.UI
 
         public void setScaleNormal()
         {
-            // Only tweens the scale; a tween already running is not killed here.
+            // Kills any running scale tween first, then tweens the scale back to 1.
+            transform.DOKill();
             transform.DOScale(new Vector3(1f, 1f, 1f), 0.25f);
         }
 
