@@ -237,8 +237,8 @@ namespace GaltaRio.TexasHoldem.UI
 		}
 
         /// <summary>
-        /// Both layouts share one slot list: Table9 enables indices 0 to 9 and Table5 enables 9 and
-        /// up, so index 9 is active in both.
+        /// Both layouts share one slot list: Table9 enables indices 0 to 8 and Table5 enables 9 and
+        /// up, so no index is active in both.
         /// </summary>
         public TableSlots TableSlotCount
         {
@@ -250,9 +250,9 @@ namespace GaltaRio.TexasHoldem.UI
                     m_tableSlotCount = value;
                     for (int i = 0; i < SlotData.Count; i++)
                     {
-                        // The test is i <= 9 and i >= 9, so slot 9 is never switched off by a
-                        // layout change.
-                        bool enableFlag = (m_tableSlotCount == TableSlots.Table9) ? (i <= 9) : (i >= 9);
+                        // The test is i < 9 and i >= 9, so each slot belongs to exactly one
+                        // layout.
+                        bool enableFlag = (m_tableSlotCount == TableSlots.Table9) ? (i < 9) : (i >= 9);
                         SlotData[i].m_slot.gameObject.SetActive(enableFlag);
                     }
                     // Resets the first slot of each layout to its list position, so that
