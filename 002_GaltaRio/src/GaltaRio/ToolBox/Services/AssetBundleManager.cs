@@ -131,7 +131,7 @@ namespace GaltaRio.ToolBox.Services
 		public static void StartDownloadRequiredAsssetBundles()
 		{
 			//raw asset
-			foreach ( KeyValuePair<string,float> val in s_dictRawAssets )
+			foreach ( KeyValuePair<string,float> val in s_dictRawAssets.ToList() )
 			{
 				// Only entries still at exactly zero start a download; entries partly done from a
 				// previous run are skipped.
@@ -172,7 +172,7 @@ namespace GaltaRio.ToolBox.Services
 			CalculateRawAssetDownloadFraction();
 
 			//prefab asset
-			foreach ( KeyValuePair<string,float> prefab in s_dictPrefabAssets )
+			foreach ( KeyValuePair<string,float> prefab in s_dictPrefabAssets.ToList() )
 			{
 				// A URL present in both raw and prefab lists is requested twice; the second
 				// request may hit the bundle cache.
@@ -224,8 +224,8 @@ namespace GaltaRio.ToolBox.Services
 			//prefab asset
 			foreach ( KeyValuePair<string,float> prefab in s_dictPrefabAssets )
 			{
-				// Throws ArgumentException if the same URL was registered as both raw and prefab.
-				dictAllAssets.Add ( prefab.Key, prefab.Value );
+				// A URL registered as both raw and prefab keeps its raw position with the prefab progress.
+				dictAllAssets [ prefab.Key ] = prefab.Value;
 			}
 
 			// Order follows dictionary enumeration order, which for insertion-only dictionaries
