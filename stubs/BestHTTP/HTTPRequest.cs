@@ -58,7 +58,7 @@ namespace BestHTTP
 		{
 			if (Uri.Host == "graph.facebook.com" && Uri.AbsolutePath.EndsWith("/picture"))
 			{
-				Response = new HTTPResponse(ContentServer.BlankImage.Png(200, 200));
+				Response = new HTTPResponse(200, ContentServer.BlankImage.Png(200, 200));
 				HTTPUpdateDelegator.RunWhenDone(Task.CompletedTask, Finish);
 				return this;
 			}
@@ -72,7 +72,7 @@ namespace BestHTTP
 				{
 					using (var answer = await s_client.SendAsync(message))
 					{
-						Response = new HTTPResponse(await answer.Content.ReadAsByteArrayAsync());
+						Response = new HTTPResponse((int)answer.StatusCode, await answer.Content.ReadAsByteArrayAsync());
 					}
 				}
 				catch (Exception e)

@@ -50,7 +50,7 @@ namespace GaltaRio.ToolBox.Services
 		                                  	
 		                                  // A null response (for example a connection failure)
 		                                  // still invokes the callback, with a null texture.
-		                                  if ( null != a_resp )
+		                                  if ( null != a_resp && a_resp.IsSuccess )
 		                                  {
 			                                  tex = a_resp.DataAsTexture2D;
 
