@@ -23,6 +23,7 @@ namespace  GaltaRio.ToolBox.Services
             // scalar makes the cast throw, and a null CatalogItem throws before parsing.
             CustomData = (Dictionary<string, object>)Json.Deserialize(CatalogItem.CustomData);
 
+             if (CustomData != null)
              foreach (var kv in CustomData)
              {
              }
