@@ -219,9 +219,9 @@ namespace GaltaRio.ToolBox.Services
             }
             if (aDelayInSeconds > 0)
             {
-                // The delay is measured from the device clock in UTC and formatted with the "U"
-                // universal full date/time pattern.
-                dict["send_after"] = System.DateTime.Now.ToUniversalTime().AddSeconds(aDelayInSeconds).ToString("U");
+                // The delay is measured from the device clock in UTC and formatted as invariant
+                // date/time text with an explicit GMT offset.
+                dict["send_after"] = System.DateTime.Now.ToUniversalTime().AddSeconds(aDelayInSeconds).ToString("yyyy-MM-dd HH:mm:ss 'GMT+0000'", System.Globalization.CultureInfo.InvariantCulture);
             }
 
             OneSignal.PostNotification(dict, (Dictionary<string, object> responseSuccess) => {
