@@ -325,10 +325,11 @@ namespace GaltaRio.ToolBox.Services
                 RetrieveCatalogue();
             }
 
-            // After the third retry is issued the counter drops back to 0, so if that retry also
-            // fails, a new round of 3 retries starts.
-            if (IAPListingRetryCurrentCount == IAPListingRetryMaxCount)
+            // When the third retry also fails, the error is logged and the counter drops back to
+            // 0, so a later explicit retrieval starts a new round of 3 retries.
+            else
             {
+                DumpError(error, "catalogue");
                 IAPListingRetryCurrentCount = 0;
             }
         }
