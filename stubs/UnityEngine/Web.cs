@@ -12,7 +12,7 @@ namespace UnityEngine
 	internal static class WebFetch
 	{
 		internal static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
-		internal sealed class Result { public byte[] Bytes = new byte[0]; }
+		internal sealed class Result { public byte[] Bytes = new byte[0]; public string Error; }
 
 		internal static async Task<Result> Send(string method, string url, byte[] body, string contentType, Dictionary<string, string> headers)
 		{
@@ -36,8 +36,9 @@ namespace UnityEngine
 						if (!req.Headers.TryAddWithoutValidation(kv.Key, kv.Value) && req.Content != null) { req.Content.Headers.Remove(kv.Key); req.Content.Headers.TryAddWithoutValidation(kv.Key, kv.Value); }
 				using var resp = await Client.SendAsync(req);
 				r.Bytes = await resp.Content.ReadAsByteArrayAsync();
+				if (!resp.IsSuccessStatusCode) r.Error = (int)resp.StatusCode + " " + resp.ReasonPhrase;
 			}
-			catch (Exception) { }
+			catch (Exception e) { r.Error = e.Message; }
 			return r;
 		}
 	}
@@ -57,6 +58,7 @@ namespace UnityEngine
 		private WebFetch.Result Result { get { m_task.Wait(); return m_task.Result; } }
 		public override bool keepWaiting => !m_task.IsCompleted;
 		public byte[] bytes => Result.Bytes;
+		public string error => Result.Error;
 		public void Dispose() { }
 	}
 }

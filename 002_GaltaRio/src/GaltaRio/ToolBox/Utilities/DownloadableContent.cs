@@ -124,8 +124,9 @@ namespace GaltaRio.ToolBox.Utilities
 
                     // Callbacks run after OnDataDownloaded, and they are cleared so the next
                     // StartDownload begins with an empty list.
-                    m_callbacks(Data);
+                    Action<T> callbacks = m_callbacks;
                     m_callbacks = null;
+                    callbacks(Data);
 
                 });
             }
@@ -152,7 +153,7 @@ namespace GaltaRio.ToolBox.Utilities
             WWW www = new WWW(URL);
             StartCoroutine(GetItDownloaded(www, () =>
             {
-                a_callback.Invoke(URL, www.bytes);
+                a_callback.Invoke(URL, string.IsNullOrEmpty(www.error) ? www.bytes : null);
             }));
         }
 
