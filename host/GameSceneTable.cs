@@ -1,5 +1,6 @@
 // What the saved table prefab holds besides what its scripts' fields give (GameScene, part): the table's seat list
-// (indices 0-9 for the 9-seat layout, 9-13 for the 5-seat one; the local player's seat is the first of each layout),
+// (indices 0-8 for the 9-seat layout, the one it is saved with, and 9-13, held inactive, for the 5-seat one; the local
+// player's seat is the first of each layout),
 // its five table cards, the own objects its scripts' Transform fields point at, the dealt-card template and its
 // parent, the action badge looks (LerpAnimatorHandler), the cards' value texts, the raise slider's values (laid out,
 // and shown as it moves) and the raise button opening it, the raise/all-in button's own object hidden, the invite
@@ -26,6 +27,7 @@ namespace GaltaRio.Host
 			{
 				var slotGo = new GameObject("slot" + i);
 				slotGo.transform.SetParent(table.transform, false);
+				slotGo.SetActive(i < 9);
 				var slot = slotGo.AddComponent(HostRunner.FindType("GaltaRio.TexasHoldem.UI.UISlot"));
 				// The seat's player as the prefab holds it (built on its own, so its cards get all their parts).
 				var auto = (Component)slot.GetType().GetField("m_player", kField).GetValue(slot);
