@@ -300,7 +300,9 @@ namespace GaltaRio.Tests
 			Assert.Contains("StatusLine1: \"$1,000/$10,000\"", shown);
 			Assert.DoesNotContain("Carla", shown);
 			Assert.Contains("Title: \"Friends Offline (1)\"", m_s.Run("call SocialUIConnector.onClickOffline", "wait 1", "show"));
-			Assert.Contains("Title: \"Friends All (2)\"", m_s.Run("call SocialUIConnector.onClickAll", "wait 1", "show"));
+			shown = m_s.Run("call SocialUIConnector.onClickAll", "wait 1", "show");
+			Assert.Contains("Title: \"Friends All (2)\"", shown);
+			Assert.Contains("TextDisplayName: \"Bruno\"", shown);
 			Assert.Contains("Carla", m_s.Run("type SearchInputField car", "wait 1", "show"));
 			Assert.DoesNotContain("Carla", m_s.Run("type SearchInputField bru", "wait 1", "show"));
 

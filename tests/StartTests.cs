@@ -60,7 +60,7 @@ namespace GaltaRio.Tests
 		}
 
 		[Fact]
-		public void ContentServerDown_ShowsTheNetworkErrorWithRetryAndQuit_RetrySucceedsOnceItIsBack()
+		public void ContentServerDownOrItsConfigUnreadable_ShowsTheNetworkErrorWithRetryAndQuit_RetrySucceedsOnceItIsBack()
 		{
 			var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
 			probe.Start();
@@ -71,7 +71,11 @@ namespace GaltaRio.Tests
 			Assert.Contains("/Retry: [button]", shown);
 			Assert.Contains("/Quit: [button]", shown);
 
-			ServeContent(port);
+			// Back, but answering with a gameconfig.json that is not JSON: the same error, and Retry reads it again.
+			ServeContent(port, "{", "<html>");
+			shown = Execute("click Retry", "wait 4", "show");
+			Assert.Contains("\"Could not reach the server. Please check your connection.\"", shown);
+			File.Copy(Path.Combine(EngineLoop.RepositoryRoot, "002_GaltaRio", "data", "content", "gameconfig.json"), Path.Combine(m_s.Folder, "content", "gameconfig.json"), true);
 			shown = Execute("click Retry", "wait 4", "show");
 			Assert.Contains("LoginScreen/LoginUIConnector", shown);
 			Assert.DoesNotContain("Could not reach", shown);

@@ -61,7 +61,9 @@ namespace GaltaRio.Tests
 		[Fact]
 		public void QuickPlay_TableOptionsLeadToTheBuyInScreenAndTheTable_WithTheStandInOpponents()
 		{
-			Login();
+			// From a five-seat table back to the menu first, so the nine-seat table below switches the layout.
+			SitAtQuickPlay();
+			s.Run("call InGameUIConnector.OnBackButtonPreseed", "wait 1");
 			string shown = s.Run("call MainMenuUIConnector.ShowTableOptionsScreen QuickPlay", "show");
 			Has(shown, "TableOptionsStakeTextBox: \"$250 / $500\"");
 			Has(shown, "TableOptionsTableSlider: slider 1 (0..2)");
@@ -72,6 +74,8 @@ namespace GaltaRio.Tests
 			s.Run("call BuyInScreen.OnBuyInSliderChangeRequest 10", "call BuyInScreen.OnBuyInConfirmRequest");
 			shown = WaitFor(v => v.Contains("slot0/player/nameLabel: \"Player\"") && v.Contains("POKER-BOT"));
 			Has(shown, kTable + "table/name: \"Quick Play\"");
+			// The nine-seat layout shows slots 0 to 8; slot 9 opens the five-seat layout.
+			Assert.DoesNotContain(kTable + "table/slot9:", shown);
 			PokerRoom room = Server.Rooms.Values.Single(r => r.Humans.Any(h => h.UserId == PlayFabId(shown)));
 			Assert.Equal("QUICK_PLAY", room.Lobby);
 			Assert.Equal(9, room.MaxPlayers);
@@ -99,6 +103,11 @@ namespace GaltaRio.Tests
 			shown = s.Run("call MainMenuUIConnector.OnTableOptionsConfirmRequest", "wait 1", "show");
 			Has(shown, "IAPScreen");
 			Assert.DoesNotContain("InGameScreen", shown);
+			// With exactly the minimum, the buy-in screen preselects the minimum, which the player can pay.
+			PlayFabBackend.AddChips(id, 1000 - PlayFabBackend.GetVirtualCurrency(id, PlayFabBackend.CHIPS));
+			Login();
+			shown = s.Run("call MainMenuUIConnector.ShowTableOptionsScreen QuickPlay", "click TableOptionsBuyInAtMaxToggle", "call MainMenuUIConnector.OnTableOptionsConfirmRequest", "wait 1", "show");
+			Has(shown, "Game/BuyInScreen/BuyInSelectedValueTextBox: \"$1,000\"");
 		}
 
 		[Fact]
