@@ -13,7 +13,7 @@ namespace GaltaRio.TexasHoldem
         private struct PotAmount
         {
             public long   Amount;
-            public Slot   SlotID;
+            public Slot   Slot;
             public bool   IsFolded;
         }
 
@@ -134,7 +134,7 @@ namespace GaltaRio.TexasHoldem
 
                 aSortedPotAmounts[i] = new PotAmount
                 {
-                    SlotID   = slot,
+                    Slot     = slot,
                     Amount   = slot.AmountSpentOnGame,
                     IsFolded = slot.IsFolded
                 };
@@ -182,7 +182,7 @@ namespace GaltaRio.TexasHoldem
                         // recorded against the pot.
                         if( lDifference == 0L && aSortedPotAmounts[j].IsFolded == false )
                         {
-                            players.Add( aSortedPotAmounts[j].SlotID );
+                            players.Add( aSortedPotAmounts[j].Slot );
                         }
                     }
                     else lValue += aSortedPotAmounts[j].Amount;

@@ -63,9 +63,7 @@ namespace GaltaRio.TexasHoldem
             ElapsedCardDistributionTime = 0f;
             IsWaitingForPlayerAction    = false;
 
-            List<Slot> occupiedSlots    = Table.OccupiedSlots;
-
-            foreach( var slot in occupiedSlots )
+            foreach( var slot in Table.OccupiedSlots )
             {
                 slot.HasActed           = false;
                 slot.AmountSpentOnRound = 0L;
@@ -443,9 +441,7 @@ namespace GaltaRio.TexasHoldem
         /// </summary>
         private bool AllPlayersInvestedEqually()
         {
-            List<Slot> occupiedSlots = OccupiedSlots;
-
-            foreach(var slot in occupiedSlots )
+            foreach(var slot in OccupiedSlots )
             {
                     //
                     // For disconnections and folds it dont matter 

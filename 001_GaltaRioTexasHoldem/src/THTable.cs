@@ -169,7 +169,7 @@ namespace GaltaRio.TexasHoldem
 #region Slot Setup
             // Clamp seat count to 2..MAX_PLAYERS_ON_TABLE so a table can always seat the minimum
             // players.
-            a_iMaxPlayerCount = (a_iMaxPlayerCount < 2) ? 2 : (a_iMaxPlayerCount > MAX_PLAYERS_ON_TABLE) ? MAX_PLAYERS_ON_TABLE : a_iMaxPlayerCount;
+            a_iMaxPlayerCount = (a_iMaxPlayerCount < MIN_PLAYERS_ON_TABLE) ? MIN_PLAYERS_ON_TABLE : (a_iMaxPlayerCount > MAX_PLAYERS_ON_TABLE) ? MAX_PLAYERS_ON_TABLE : a_iMaxPlayerCount;
             CreateSlots(a_iMaxPlayerCount);
 #endregion
 
@@ -660,11 +660,9 @@ namespace GaltaRio.TexasHoldem
         }
         void ITHTable.CollectBlinds()
         {
-            Slot sbSlot = GetSmallBlindSlot();
-            DeductAmountFromSlot(sbSlot, SmallBlindValue);
+            DeductAmountFromSlot(GetSmallBlindSlot(), SmallBlindValue);
 
-            Slot bbSlot = GetBigBlindSlot();
-            DeductAmountFromSlot(bbSlot, BigBlindValue);
+            DeductAmountFromSlot(GetBigBlindSlot(), BigBlindValue);
         }
         long ITHTable.BigBlindValue
         {
@@ -793,8 +791,7 @@ namespace GaltaRio.TexasHoldem
         }
         bool ITHTable.AllPlayersActed()
         {
-            var occupiedSlots = OccupiedSlots;
-            foreach (var slot in occupiedSlots)
+            foreach (var slot in OccupiedSlots)
             {
                 if ( slot.IsActiveInGame && slot.IsAllIn == false)
                 {
@@ -1048,10 +1045,10 @@ namespace GaltaRio.TexasHoldem
                         result.AmountWon = finalPrizeToTakeHome;
                         result.Winners = new PLAYER[participants.Count];
                         THDebug.Log( "Final PotAmount To distribute: " + finalPotAmount + ", per player amount: " + finalPrizeToTakeHome );
-                        for (int potIndexGetter = 0; potIndexGetter < participants.Count; potIndexGetter++)
+                        for (int winnerIndex = 0; winnerIndex < participants.Count; winnerIndex++)
                         {
-                            Slot slot = participants[potIndexGetter];
-                            result.Winners[potIndexGetter] = ((THPlayer)slot.Player).Player;
+                            Slot slot = participants[winnerIndex];
+                            result.Winners[winnerIndex] = ((THPlayer)slot.Player).Player;
                             // Every winner in a group has equal strength, so the hand type of any
                             // of them describes the result.
                             result.HandType = slot.Hand.HandType;
@@ -1166,7 +1163,7 @@ namespace GaltaRio.TexasHoldem
     private List<Slot> m_lstSlots = new List<Slot>(10);    
     private Dictionary<PLAYER, THPlayer> m_lstTablePlayers = new Dictionary<PLAYER, THPlayer>();
     private ITHDeckHandler<PLAYER> m_deckHandler = null;
-    List<PLAYER> m_players = new List<PLAYER>(23);
+    List<PLAYER> m_players = new List<PLAYER>(MAX_PLAYERS_ON_TABLE);
     List<Slot> m_vacantSlots = null;
     List<Slot> m_occupiedSlots = null;
     }
