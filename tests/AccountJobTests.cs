@@ -1,4 +1,4 @@
-// The account and menu jobs (issue 8) driven through the host's game scene and loop, with the checks they rest on.
+// The account and menu jobs driven through the host's game scene and loop, with the checks they rest on.
 using System.Collections.Generic;
 using Facebook.Unity;
 using GaltaRio.TexasHoldem;

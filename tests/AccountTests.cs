@@ -66,7 +66,7 @@ namespace GaltaRio.Tests
 			Assert.NotNull(THGame.Instance.GameConfig);
 		}
 
-		private string Do(params string[] a_commands)
+		private string OutputOf(params string[] a_commands)
 		{
 			m_s.Output.GetStringBuilder().Clear();
 			foreach (string command in a_commands) m_s.Runner.Execute(command);
@@ -78,19 +78,19 @@ namespace GaltaRio.Tests
 		{
 			StartScene();
 			new GameObject("LoginTest").AddComponent<LoginTest>();
-			Assert.Contains("Label: \"STATUS: Loged Off\"", Do("wait 0.1", "show"));
+			Assert.Contains("Label: \"STATUS: Loged Off\"", OutputOf("wait 0.1", "show"));
 
-			Assert.Contains("Label: \"STATUS: Loged In as GUEST\"", Do("call LoginTest.TestGuestLogin", "wait 0.5", "show"));
+			Assert.Contains("Label: \"STATUS: Loged In as GUEST\"", OutputOf("call LoginTest.TestGuestLogin", "wait 0.5", "show"));
 			string guest = AccountManager.Instance.PlayfabID;
 			Assert.Equal(guest, PlayFabBackend.PlayFabIdOfTicket(AccountManager.Instance.Sessionticket));
 
-			Assert.Contains("Label: \"STATUS: Loged In as FACEBOOK\"", Do("call LoginTest.TestLogout", "call LoginTest.TestFBLogin", "wait 0.5", "show"));
+			Assert.Contains("Label: \"STATUS: Loged In as FACEBOOK\"", OutputOf("call LoginTest.TestLogout", "call LoginTest.TestFBLogin", "wait 0.5", "show"));
 			Assert.Equal("Ana", AccountManager.Instance.PlayerDisplayName);
 			Assert.NotEqual(guest, AccountManager.Instance.PlayfabID);
 			Assert.Equal("Ana", PlayFabBackend.GetUserData(AccountManager.Instance.PlayfabID, AccountManager.PlayerDataKeys.NICKNAME));
 
 			FacebookUsers.SignInUserId = "no-such-user";
-			string shown = Do("call LoginTest.TestLogout", "call LoginTest.TestFBLogin", "wait 0.5", "show");
+			string shown = OutputOf("call LoginTest.TestLogout", "call LoginTest.TestFBLogin", "wait 0.5", "show");
 			Assert.Contains("FBAPI: Login: Error: No Facebook user no-such-user", EngineLoop.Errors);
 			Assert.Contains("Label: \"STATUS: Loged Off\"", shown);
 			Assert.Contains("Logout: [button] (off)", shown);

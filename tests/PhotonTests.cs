@@ -178,8 +178,8 @@ namespace GaltaRio.Tests
 			}
 			if (a_case == "version") l_client.AppVersion = "0.1";
 			if (a_case == "appid") l_client.AppId = "com.example.other";
-			string l_user3 = a_case == "second" ? "U1" : "U3";
-			l_client.connectToNamedTable(m_address, l_user3, a_case == "ticket" ? "stolen" : "T" + l_user3.Substring(1), 1000, false, a_case == "missing" ? "no-such-table" : l_table, null);
+			string l_joiner = a_case == "second" ? "U1" : "U3";
+			l_client.connectToNamedTable(m_address, l_joiner, a_case == "ticket" ? "stolen" : "T" + l_joiner.Substring(1), 1000, false, a_case == "missing" ? "no-such-table" : l_table, null);
 			RunUntil(() => l_me.Connects.Count > 0);
 			Assert.Equal(new[] { a_expected }, l_me.Connects);
 		}

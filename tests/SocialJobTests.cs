@@ -1,4 +1,4 @@
-// The social, shop and reward jobs (issue 10) driven through the host's game scene and loop, as a player's taps would.
+// The social, shop and reward jobs driven through the host's game scene and loop, as a player's taps would.
 // A second player is made through the stand-ins' own paths: another Facebook user signing in to the same game.
 using System;
 using System.IO;

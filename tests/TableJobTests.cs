@@ -1,4 +1,4 @@
-// The table jobs (issue 9) through the host's game scene and loop: quick play, tournament, VIP, playing a hand,
+// The table jobs through the host's game scene and loop: quick play, tournament, VIP, playing a hand,
 // pre-selected actions, chat, table info and profiles, leaving and being kicked.
 using System;
 using System.Linq;
