@@ -126,22 +126,22 @@ public class PandoraLoginRequest
 
         if (!string.IsNullOrEmpty(a_data))
         {
-            var j = (IDictionary<string, object>)GaltaRio.ToolBox.Utilities.Json.Deserialize(a_data);
-            if (j != null)
+            var reply = (IDictionary<string, object>)GaltaRio.ToolBox.Utilities.Json.Deserialize(a_data);
+            if (reply != null)
             {
                 // From here the result stays error unless the "status" value is exactly the string
                 // "ok".
                 result.Status = PandoraResult.ResultStatus.error;
-                if (j.ContainsKey("status") && string.Equals("ok", j["status"].ToString()))
+                if (reply.ContainsKey("status") && string.Equals("ok", reply["status"].ToString()))
                 {
                     result.Status = PandoraResult.ResultStatus.ok;
                     // On an ok reply, status_desc and player_id are read with the indexer, so both
                     // keys must be present or an exception is thrown before the callback.
-                    result.ResultDescription = j["status_desc"].ToString();
-                    result.PlayerID = j["player_id"].ToString();
+                    result.ResultDescription = reply["status_desc"].ToString();
+                    result.PlayerID = reply["player_id"].ToString();
 
                     // Any missing bonus section leaves its amount at 0.
-                    var bonusesInfo = j.ContainsKey("bonus") ? (IDictionary<string, object>)j["bonus"] : null;
+                    var bonusesInfo = reply.ContainsKey("bonus") ? (IDictionary<string, object>)reply["bonus"] : null;
                     if (bonusesInfo != null)
                     {
                         if (bonusesInfo.ContainsKey("fb_login"))

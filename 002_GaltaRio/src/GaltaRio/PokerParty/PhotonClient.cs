@@ -1016,7 +1016,7 @@ namespace GaltaRio.PokerParty
 				case ExitGames.Client.Photon.LoadBalancing.EventCode.Join:
 					{
 						// The actor number is read before the base class handles the join.
-						var _actorNr = (int)photonEvent.Parameters[(byte)ExitGames.Client.Photon.LoadBalancing.ParameterCode.Actor];
+						var _actorNr = (int)photonEvent.Parameters[ExitGames.Client.Photon.LoadBalancing.ParameterCode.Actor];
 						base.OnEvent(photonEvent);
 
 						// In case we just got in we want to tell the server our wishes for buy-in mode
@@ -1028,7 +1028,7 @@ namespace GaltaRio.PokerParty
 					break;
 				case ExitGames.Client.Photon.LoadBalancing.EventCode.Leave:
 					{
-						var _actorNr = (int)photonEvent.Parameters[(byte)ExitGames.Client.Photon.LoadBalancing.ParameterCode.Actor];
+						var _actorNr = (int)photonEvent.Parameters[ExitGames.Client.Photon.LoadBalancing.ParameterCode.Actor];
 						base.OnEvent(photonEvent);
 					}
 					break;
@@ -1243,8 +1243,7 @@ namespace GaltaRio.PokerParty
                         {
 							break;
 						}
-						var _reason = _tableEvent.KickReason;
-						this.m_listener.onPlayerKicked(_designatedPlayer, _reason);
+						this.m_listener.onPlayerKicked(_designatedPlayer, _tableEvent.KickReason);
                     }
 					break;
 				case 191: // Player buy-in
@@ -1257,8 +1256,7 @@ namespace GaltaRio.PokerParty
                         {
                             break;
                         }
-                        var _amount = (long)_tableEvent.ChipsUsed;
-						this.m_listener.onPlayerBuyIn(_designatedPlayer, _amount);
+						this.m_listener.onPlayerBuyIn(_designatedPlayer, _tableEvent.ChipsUsed);
 					}
 					break;
 				case 198: // Player turn

@@ -28,16 +28,16 @@ namespace GaltaRio.PokerParty
 
         public override string ToString()
         {
-            string pls = string.Empty;
-            foreach (string pl in m_players)
+            string playerNames = string.Empty;
+            foreach (string playerName in m_players)
             {
-                pls += pl + ",";
+                playerNames += playerName + ",";
             }
 
             // activePlayers is taken from the m_players count, not a stored field. Every name gets
             // a trailing comma, so ["a","b"] prints "a,b," and an empty list prints nothing after
             // players=.
-            return string.Format("id={0} city={1} bankMin={2} bankMax={3} blindSmall={4} blindBig={5} maxPlayers={6} activePlayers={7} players={8}", m_id, m_city, m_bankRollMin, m_bankRollMax, m_blindSmall, m_blindBig, m_maxPlayers, m_players.Count, pls);
+            return string.Format("id={0} city={1} bankMin={2} bankMax={3} blindSmall={4} blindBig={5} maxPlayers={6} activePlayers={7} players={8}", m_id, m_city, m_bankRollMin, m_bankRollMax, m_blindSmall, m_blindBig, m_maxPlayers, m_players.Count, playerNames);
         }
     }
 

@@ -21,13 +21,13 @@ namespace GaltaRio.TexasHoldem.Test
 
             if (GUILayout.Button("Assign"))
             {
-                // Do reports values through AssignBValue, so the label shows each value it passes.
+                // Do reports values through AssignCurrentValue, so the label shows each value it passes.
                 // A new press starts from whatever value is current.
-                SmoothIncrementer.Do(AssignBValue, m_currentValue, m_valueToBeAssigned, m_fDuration);
+                SmoothIncrementer.Do(AssignCurrentValue, m_currentValue, m_valueToBeAssigned, m_fDuration);
             }
         }
 
-        private void AssignBValue(long a_lValue)
+        private void AssignCurrentValue(long a_lValue)
         {
             m_currentValue = a_lValue;
         }

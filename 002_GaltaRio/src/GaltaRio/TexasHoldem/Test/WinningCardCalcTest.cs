@@ -148,16 +148,15 @@ namespace GaltaRio.TexasHoldem.Test
             m_pokerHand2 = PokerHand.Create(hand2);
         }
 
-        private void RandomizeCards(ref PokerHand a_cards)
+        private void RandomizeCards(ref PokerHand a_hand)
         {
             // The seed is the current millisecond plus a random amount below it. For example, 400
             // gives a seed from 400 to 799; at 0 the seed is 0.
-            var hour = DateTime.Now.Millisecond;
-            hour += UnityEngine.Random.Range(0, hour);
-            var deck = new CardDeck(hour, true);
-            var cards = deck.Draw(5);
-            a_cards.Cards = cards;
-            a_cards.CalculateHandType();
+            var seed = DateTime.Now.Millisecond;
+            seed += UnityEngine.Random.Range(0, seed);
+            var deck = new CardDeck(seed, true);
+            a_hand.Cards = deck.Draw(5);
+            a_hand.CalculateHandType();
             // Tells OnGUI to mirror the new cards into m_hand1 and m_hand2.
             CardsChanged = true;
         }

@@ -424,9 +424,9 @@ namespace GaltaRio.ToolBox.Services
         /// Throws if called before the catalogue arrives, because IAPs is still null. Returns null
         /// when no item has an exact, case-sensitive ID match.
         /// </summary>
-        internal IAPItem GetIAPItemByID(string p)
+        internal IAPItem GetIAPItemByID(string a_strItemID)
         {
-            return IAPs.Find(a_item => string.Equals(a_item.CatalogItem.ItemId, p));
+            return IAPs.Find(a_item => string.Equals(a_item.CatalogItem.ItemId, a_strItemID));
         }
     }
 }
