@@ -262,12 +262,12 @@ namespace GaltaRio.TexasHoldem
                 {
                     get
                     {
-                        string chipsValue = string.Empty;
-                        if (_data.TryGetValue(PlayerDataKeys.XP_CURRENT, out chipsValue))
+                        string xpValue = string.Empty;
+                        if (_data.TryGetValue(PlayerDataKeys.XP_CURRENT, out xpValue))
                         {
-                            long chipsInt;
-                            if (Int64.TryParse(chipsValue, out chipsInt))
-                                return chipsInt;
+                            long xpInt;
+                            if (Int64.TryParse(xpValue, out xpInt))
+                                return xpInt;
                         }
                         return 0;
                     }
@@ -277,12 +277,12 @@ namespace GaltaRio.TexasHoldem
                 {
                     get
                     {
-                        string chipsValue = string.Empty;
-                        if (_data.TryGetValue(PlayerDataKeys.XP_NEXT_LEVEL, out chipsValue))
+                        string xpValue = string.Empty;
+                        if (_data.TryGetValue(PlayerDataKeys.XP_NEXT_LEVEL, out xpValue))
                         {
-                            long chipsInt;
-                            if (Int64.TryParse(chipsValue, out chipsInt))
-                                return chipsInt;
+                            long xpInt;
+                            if (Int64.TryParse(xpValue, out xpInt))
+                                return xpInt;
                         }
                         return 0;
                     }
@@ -324,7 +324,7 @@ namespace GaltaRio.TexasHoldem
                         // directly.
                         if (_playerInfo.AccountInfo.TitleInfo.LastLogin != null)
                         {
-                            return (DateTime?)_playerInfo.AccountInfo.TitleInfo.LastLogin;
+                            return _playerInfo.AccountInfo.TitleInfo.LastLogin;
                         }
                         return null;
                     }
@@ -1433,11 +1433,11 @@ namespace GaltaRio.TexasHoldem
             _PlayerInfo.LocalPlayer.updateUserData(aDataList, aPublic);
         }
 
-        internal void updateUserData(string p1, string p2, bool aPublic = false)
+        internal void updateUserData(string a_Key, string a_Value, bool aPublic = false)
         {
             _PlayerInfo.LocalPlayer.updateUserData(new Dictionary<string,string>()
             {
-                {p1, p2}
+                {a_Key, a_Value}
             }, aPublic);
         }
 

@@ -232,12 +232,12 @@ namespace GaltaRio.TexasHoldem
 
             private string GetValueforData(System.Collections.Generic.Dictionary<string, UserDataRecord> rawData, string strKey)
             {
-                UserDataRecord nickNameData;
+                UserDataRecord record;
                 // Missing keys yield an empty string. That keeps the parsers on their failure path
                 // and leaves text fields empty rather than null.
-                if (rawData.TryGetValue(strKey, out nickNameData) == true)
+                if (rawData.TryGetValue(strKey, out record) == true)
                 {
-                    return nickNameData.Value;
+                    return record.Value;
                 }
                 return string.Empty;
             }

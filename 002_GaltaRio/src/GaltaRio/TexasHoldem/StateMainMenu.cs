@@ -519,7 +519,7 @@ namespace GaltaRio.TexasHoldem
             // The coroutine runs on the game's behaviour because this static method has no
             // instance of its own to host it.
             _IAPUI.PlayerCoinsText = LocalizationBase<string, TextData>.Get("$", string.Empty) + Misc.ConvertToCurrencyString(SingletonBehaviour<AccountManager>.Instance.PlayerChips);
-            ((MonoBehaviour)THGame.Instance.THBehaviour).StartCoroutine(WaitForCatalogRetrievalAndSpawnIAPItems());
+            THGame.Instance.THBehaviour.StartCoroutine(WaitForCatalogRetrievalAndSpawnIAPItems());
         }
 
         private static IEnumerator WaitForCatalogRetrievalAndSpawnIAPItems()
@@ -1125,9 +1125,9 @@ namespace GaltaRio.TexasHoldem
 
                 // The last unlocked city's image is only downloaded here, with caching. The result
                 // is not used in this method; the download warms the cache for later display.
-                string imageJSONURL = THGame.Instance.GetLastUnlockedCityImageURL();
-                if (!string.IsNullOrEmpty(imageJSONURL)) {
-                    DownloadManager.DownloadTexture(new System.Uri(imageJSONURL), null, DownloadManager.CachingFlag.Both);
+                string imageURL = THGame.Instance.GetLastUnlockedCityImageURL();
+                if (!string.IsNullOrEmpty(imageURL)) {
+                    DownloadManager.DownloadTexture(new System.Uri(imageURL), null, DownloadManager.CachingFlag.Both);
                 }
             } else {
                 _MainMenuUI.HoldemUnlocked = false;
@@ -1259,7 +1259,7 @@ namespace GaltaRio.TexasHoldem
 
             // Status code 0 is treated as success. Any other code shows the "no tables" message
             // and closes the Holdem screen when OK is pressed.
-            if ((short)aCode == 0)
+            if (aCode == GaltaRio.PokerParty.PhotonClientStatusCode.OK)
             {
                 if (ReadGameList())
                 {
@@ -1417,17 +1417,17 @@ namespace GaltaRio.TexasHoldem
             {
                 // The stat key is tried as a localization key first. When no text is found (empty
                 // result), the raw key is shown as the title.
-                string statKey = LocalizationBase<string, TextData>.Get(GameStatEnumere.Key.ToString(), string.Empty);
-                if (string.IsNullOrEmpty(statKey))
+                string statTitle = LocalizationBase<string, TextData>.Get(GameStatEnumere.Key.ToString(), string.Empty);
+                if (string.IsNullOrEmpty(statTitle))
                 {
-                    string statText = GameStatEnumere.Key.ToString();
-                    _MainMenuUI.GameStatTitleText = statText;
-                    _HoldemUI.GameStatTitleText = statText;
+                    string statKey = GameStatEnumere.Key.ToString();
+                    _MainMenuUI.GameStatTitleText = statKey;
+                    _HoldemUI.GameStatTitleText = statKey;
                 }
                 else
                 {
-                    _MainMenuUI.GameStatTitleText = statKey;
-                    _HoldemUI.GameStatTitleText = statKey;
+                    _MainMenuUI.GameStatTitleText = statTitle;
+                    _HoldemUI.GameStatTitleText = statTitle;
                 }
 
                 decimal a_Value;

@@ -192,7 +192,7 @@ namespace GaltaRio.TexasHoldem
                         // Saves the tournament speed and player count chosen on the buy-in screen
                         // as the stored table options for this mode.
                         Game.TableData[l_eGameMode].eGameSpeed = m_BuyInScreen.TableOptionsGameSpeed;
-                        Game.TableData[l_eGameMode].PlayerCount = (byte)l_iPlayerCount;
+                        Game.TableData[l_eGameMode].PlayerCount = l_iPlayerCount;
                         Game.SaveTableOptionsData(l_eGameMode);
 
                         l_lBuyInAmount = m_BuyInScreen.BuyInSelectedValue;
@@ -281,8 +281,8 @@ namespace GaltaRio.TexasHoldem
                             l_eGameSpeed,
                             l_iPlayerCount,
                             0,/* not used */
-                            (long)l_Entry.MinBuyIn,
-                            (long)l_Entry.MaxBuyIn,
+                            l_Entry.MinBuyIn,
+                            l_Entry.MaxBuyIn,
                             l_lBuyInAmount,
                             l_bAutoBuyBuyIn,
                             (int)l_Entry.SmallBlind, (int)l_Entry.BigBlind);
@@ -627,8 +627,8 @@ namespace GaltaRio.TexasHoldem
 
         void ExecuteInviteButtonPressed()
         {
-            List<PushNotificationManager.InviteList> l_lstlist = _InGameUI.InvitePanel.getSelectedFriend();
-            PushNotificationManager.Instance.SendJoinTableInvite(l_lstlist.ToArray());
+            List<PushNotificationManager.InviteList> l_lstSelectedFriends = _InGameUI.InvitePanel.getSelectedFriend();
+            PushNotificationManager.Instance.SendJoinTableInvite(l_lstSelectedFriends.ToArray());
         }
 
         void ShowInviteScreen()
@@ -1109,11 +1109,11 @@ namespace GaltaRio.TexasHoldem
                         , l_strPlayFabID
                         , l_strSessionTicket
                         , m_SelectedGameSpeedToReconnect
-                        , (byte)m_iPlayerCountToReconnect,
+                        , m_iPlayerCountToReconnect,
 
                         0,
-                        (long)m_MinBuyInToReconnect,
-                        (long)m_MaxBuyInToReconnect,
+                        m_MinBuyInToReconnect,
+                        m_MaxBuyInToReconnect,
                         m_BuyInAmountToReconnect, m_AutoBuyInToReconnect, m_SmallBlindToReconnect, m_BigBlindToReconnect);
             }
             else
@@ -1720,16 +1720,16 @@ namespace GaltaRio.TexasHoldem
                             l_Player.UIPlayer.SetCards(_client.LocalPhotonPlayer.PocketCards[0], _client.LocalPhotonPlayer.PocketCards[1]);
                         }
 
-                        IUIPlayer[] l_CardsToor = new IUIPlayer[m_gamePlayers.Count];
+                        IUIPlayer[] l_CardReceivers = new IUIPlayer[m_gamePlayers.Count];
 
                         int l_iIndex = 0;
-                        foreach (var cardToor in m_gamePlayers)
+                        foreach (var gamePlayer in m_gamePlayers)
                         {
-                            l_CardsToor[l_iIndex] = cardToor.Value.UIPlayer;
+                            l_CardReceivers[l_iIndex] = gamePlayer.Value.UIPlayer;
                             l_iIndex++;
                         }
 
-                        _InGameUI.Table.ShowCardDistribution(_client.m_gameRoundDelay, l_CardsToor);
+                        _InGameUI.Table.ShowCardDistribution(_client.m_gameRoundDelay, l_CardReceivers);
 
                         StartCoroutine(WaitAndCall(_client.m_gameRoundDelay, delegate ()
                        {
@@ -1847,10 +1847,10 @@ namespace GaltaRio.TexasHoldem
             
         }
 
-        IEnumerator SetTableMessageAndClearLater(string p1, float p2)
+        IEnumerator SetTableMessageAndClearLater(string a_strMessage, float a_fDelay)
         {
-            _InGameUI.Table.TableMessageText = p1;
-            yield return new WaitForSeconds(p2);
+            _InGameUI.Table.TableMessageText = a_strMessage;
+            yield return new WaitForSeconds(a_fDelay);
             _InGameUI.Table.TableMessageText = string.Empty;
         }
 
@@ -2296,10 +2296,10 @@ namespace GaltaRio.TexasHoldem
                 _InGameUI.PlayerLevelText = string.Format(LocalizationBase<string, TextData>.Get("ingamelevelformat"), aNewLevel);
             }
         }
-        protected override void onPlayerTitleChanged(PhotonPlayer aPlayer, string aNewLevel)
+        protected override void onPlayerTitleChanged(PhotonPlayer aPlayer, string aNewTitle)
         {
             PokerPlayer l_TablePlayer = GetPokerPlayerByPhotonPlayer(aPlayer);
-            l_TablePlayer.UIPlayer.showXP("" + aNewLevel);
+            l_TablePlayer.UIPlayer.showXP("" + aNewTitle);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace GaltaRio.TexasHoldem
         bool _DownloadCompleted;
         bool _Autologin;
 
-        //!< Interface - (US-21740)
+        //!< Interface
         GaltaRio.TexasHoldem.UI.ILoadingUI _LoadingUI;
 
         protected override void Init()
@@ -39,7 +39,7 @@ namespace GaltaRio.TexasHoldem
 
             base.Init();
 
-            //!< Register interfaces - (US-21740)
+            //!< Register interfaces
             _LoadingUI = GaltaRio.TexasHoldem.UI.UIManager.GetImplementor<GaltaRio.TexasHoldem.UI.ILoadingUI>();
         }
 

@@ -441,7 +441,7 @@ namespace GaltaRio.TexasHoldem
             if (SingletonBehaviour<AccountManager>.Instance.AccountType != PlayFabManager.AccountType.FACEBOOK)
             {
                 Instance.TransitionTo<StateLogin>();
-                StateLogin loginState = (StateLogin)(Instance.GetRegisteredState<StateLogin>());
+                StateLogin loginState = Instance.GetRegisteredState<StateLogin>();
                 loginState.SettingScreenFacebookLogin();
 
         }

@@ -25,9 +25,9 @@ namespace GaltaRio.TexasHoldem
 		/// </summary>
 		private int ComparePlayerData(PlayerSocialData p1, PlayerSocialData p2, ESortOrder criteria)
 		{
-			int Paredsult;
-			Paredsult = Misc.NullCompare(p1, p2);
-			if (Paredsult != 0) return -Paredsult;
+			int nullCompareResult;
+			nullCompareResult = Misc.NullCompare(p1, p2);
+			if (nullCompareResult != 0) return -nullCompareResult;
 			if (p1 == null) return 0;
 			switch (criteria)
 			{
@@ -46,8 +46,8 @@ namespace GaltaRio.TexasHoldem
 				case ESortOrder.RecentlyLogedIn:
 					// Unlike the player-level null check, this result is not negated, so the order
 					// of a missing LastOnlineUTC depends on Misc.NullCompare alone.
-					Paredsult = Misc.NullCompare(p1.LastOnlineUTC, p2.LastOnlineUTC);
-					if (Paredsult != 0) return Paredsult;
+					nullCompareResult = Misc.NullCompare(p1.LastOnlineUTC, p2.LastOnlineUTC);
+					if (nullCompareResult != 0) return nullCompareResult;
 					if (!p1.LastOnlineUTC.HasValue) return 0;
 					// Ascending: with two timestamps, the earlier login sorts first.
 					return p1.LastOnlineUTC.Value.CompareTo(p2.LastOnlineUTC.Value);
@@ -334,9 +334,9 @@ namespace GaltaRio.TexasHoldem
 		/// </summary>
 		void SocialUIConnector.ITableRequestFetcher.FetchTableRequest(Action<bool, List<TableRequestDetails>> onTableRequestFetched)
 		{
-			var rivals = RetrieveTableInviters();
+			var inviters = RetrieveTableInviters();
 			List<TableRequestDetails> tableRequestDetails = new List<TableRequestDetails>();
-			foreach (var item in rivals)
+			foreach (var item in inviters)
 			{
 				TableRequestDetails details = new TableRequestDetails();
 				details.RequesterPlayerID = item.PlayfabID;

@@ -16,10 +16,10 @@ namespace GaltaRio.TexasHoldem
 		//Sample Properties.. as required by the game.
 		[Tooltip("Number of players that can play on this table")]
 		public int m_maxPlayers = 5;
-		public int m_smallBlind = (int)1;
-		public int m_bigBlind = (int)2;
+		public int m_smallBlind = 1;
+		public int m_bigBlind = 2;
 		[Tooltip("Player Turn time in seconds")]
-		public float m_turnTime = (float)10;
+		public float m_turnTime = 10f;
 		[Tooltip("time break seconds before new game starts")]
 		public float m_newGameWait;
 		[Tooltip("time it takes to show card distributing animation")]
