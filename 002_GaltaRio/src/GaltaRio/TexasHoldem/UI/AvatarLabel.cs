@@ -114,7 +114,7 @@ namespace GaltaRio.TexasHoldem.UI {
             Graphic graphic = this.getGrapichEntity();
             if(graphic != null) {
                 if(m_IsRawImage){
-                    ((RawImage)graphic).texture = (UnityEngine.Texture)a_sprite.texture;
+                    ((RawImage)graphic).texture = a_sprite.texture;
                 }
                 else {
                     ((Image)graphic).overrideSprite = a_sprite;
@@ -210,7 +210,7 @@ namespace GaltaRio.TexasHoldem.UI {
 
                                 if(srcTexture != null) {
                                     Rect rectRaws = new Rect(0, 0, srcTexture.width, srcTexture.height);
-                                    downloadedSprite = Sprite.Create( (Texture2D)srcTexture, rectRaws, new Vector2(0.5f, 0.5f), 100.0f, 0, SpriteMeshType.FullRect );
+                                    downloadedSprite = Sprite.Create( srcTexture, rectRaws, new Vector2(0.5f, 0.5f), 100.0f, 0, SpriteMeshType.FullRect );
 
                                     // memory cache
                                     s_dictSpriteCache[tempAvatarUrl] = downloadedSprite;
@@ -254,7 +254,7 @@ namespace GaltaRio.TexasHoldem.UI {
             Graphic graphic = this.getGrapichEntity();
             if(graphic != null && m_AvatarSprite != null) {
                 if(m_IsRawImage){
-                    ((RawImage)graphic).texture = (UnityEngine.Texture)m_AvatarSprite.texture;
+                    ((RawImage)graphic).texture = m_AvatarSprite.texture;
                 }
                 else {
                     ((Image)graphic).overrideSprite = m_AvatarSprite;

@@ -44,7 +44,6 @@ namespace GaltaRio.TexasHoldem.UI
 			entry.text1 = a_text1;
 			entry.text2 = a_text2;
 			entry.callback = a_callback;
-			entry.callback = a_callback;
 			m_lstQueuedBonuses.Add(entry);
 
 			// Only the first queued entry is shown directly; later ones wait for

@@ -26,8 +26,7 @@ using UnityEngine;
 			get { return m_connector; }
 			set
 			{
-				// Cast through object because the interface hands back the generic base type.
-				m_connector = (HoldemUIConnector)(object)value;
+				m_connector = (HoldemUIConnector)value;
 
                 if (m_tempCallbackOnCitySelected != null)
                 {

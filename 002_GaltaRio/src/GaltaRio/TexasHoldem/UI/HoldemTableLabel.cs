@@ -45,7 +45,7 @@ namespace GaltaRio.TexasHoldem.UI
                     HoldemAvatarLabel l_AvatarLabel = m_slotLabels[i].GetComponentInChildren<HoldemAvatarLabel>(true);
                     if (l_AvatarLabel == null)
                     {
-                        l_AvatarLabel = GameObject.Instantiate(a_PlayerAvatarPrefab) as HoldemAvatarLabel;
+                        l_AvatarLabel = GameObject.Instantiate(a_PlayerAvatarPrefab);
                         l_AvatarLabel.transform.SetParent(m_slotLabels[i].transform, false);
                     }
                     if (i < a_tableInfo.Players.Length)
@@ -54,8 +54,7 @@ namespace GaltaRio.TexasHoldem.UI
                         // Resets any avatar load still in progress before the new player's avatar
                         // is requested.
                         l_AvatarLabel.AbortLoadingAndRest(true);
-						IHoldemUIPlayer p = a_tableInfo.Players[i];
-						PlayfabAvatarCacher.GetAvatarForPlayfabID(p.ID, l_AvatarLabel);
+						PlayfabAvatarCacher.GetAvatarForPlayfabID(a_tableInfo.Players[i].ID, l_AvatarLabel);
 					}
                     else
                     {
@@ -147,8 +146,8 @@ namespace GaltaRio.TexasHoldem.UI
             // The SlotSize is cast directly to TableSlots, which assumes the enum values equal the
             // seat counts.
             CurrentTableSlotType = (TableSlots)holdemTableInfo.SlotSize;
-            TableSlotSet l_numberOfSlotSet = GetByTableSlotType(holdemTableInfo.SlotSize);
-            l_numberOfSlotSet.SetUpPlayers(holdemTableInfo, PlayerAvatarPrefab);
+            TableSlotSet l_slotSet = GetByTableSlotType(holdemTableInfo.SlotSize);
+            l_slotSet.SetUpPlayers(holdemTableInfo, PlayerAvatarPrefab);
 
 			// If this label is the selected one, its new data is pushed straight to the connector
 			// so the info panel stays current.

@@ -423,8 +423,7 @@ namespace GaltaRio.TexasHoldem.UI
 
                 // The format string comes from localization under this key and receives (position,
                 // total).
-                string _index = string.Format(LocalizationBase<string, TextData>.Get("holdem_scr_tableno_value_format"), _iTableNo, _tablesLength);
-                _holdemCityInfoUIConnector.IndexText = _index;
+                _holdemCityInfoUIConnector.IndexText = string.Format(LocalizationBase<string, TextData>.Get("holdem_scr_tableno_value_format"), _iTableNo, _tablesLength);
 
                 if (!IsRetrivingGameList)
                 {

@@ -17,6 +17,6 @@ namespace GaltaRio.TexasHoldem.UI
         bool IsVisible { get; set; }
         //Animation
         void RaiseUp(bool a_bRaiseUp);
-        void Darken(bool p);
+        void Darken(bool a_bShow);
     }
 }

@@ -36,7 +36,7 @@ namespace GaltaRio.TexasHoldem.UI
 		/// These are the data entries. The row objects below are reused, and more are added only
 		/// when there are more entries than rows.
 		/// </summary>
-		private List<IInviteScreenEntryUIData> m_dictEntries = null;
+		private List<IInviteScreenEntryUIData> m_lstEntries = null;
 		private List<InviteScreenEntry> m_lstRenderingEntries = new List<InviteScreenEntry>();
 
 		/// <summary>
@@ -150,7 +150,7 @@ namespace GaltaRio.TexasHoldem.UI
 		internal void setEntrySelected(string a_ID, bool a_bSelected)
 		{
 			// Updates every entry with a matching ID, not just the first one.
-			foreach (IInviteScreenEntryUIData entryData in m_dictEntries)
+			foreach (IInviteScreenEntryUIData entryData in m_lstEntries)
 			{
 				if (string.Compare(entryData.ID, a_ID) == 0)
 				{
@@ -177,11 +177,11 @@ namespace GaltaRio.TexasHoldem.UI
 
 			// Counts only visible, selected rows but shows the total of all entries, so with a
 			// filter active the two can never match.
-			m_totalSelectedFriendCountText.Text = string.Format(LocalizationBase<string, TextData>.Get("invite_scr_fr_countformat", string.Empty), count, m_dictEntries.Count);
+			m_totalSelectedFriendCountText.Text = string.Format(LocalizationBase<string, TextData>.Get("invite_scr_fr_countformat", string.Empty), count, m_lstEntries.Count);
 			string strDeselectAllText = LocalizationBase<string, TextData>.Get("invite_scr_selectnone", string.Empty);
 			string strSelectAllText = LocalizationBase<string, TextData>.Get("invite_scr_selectall", string.Empty);
 			// With no entries both checks pass, and the label ends up as select-all.
-			if (count == m_dictEntries.Count)
+			if (count == m_lstEntries.Count)
 			{
 				m_autoselectButtonText.Text = strDeselectAllText;
 			}
@@ -199,7 +199,7 @@ namespace GaltaRio.TexasHoldem.UI
 		{
 			// Keeps a reference to the caller's list instead of a copy; RemoveEntry later removes
 			// items from that same list.
-			m_dictEntries = a_lstEntries;
+			m_lstEntries = a_lstEntries;
 
 			UpdateEntryList();
 		}
@@ -217,13 +217,13 @@ namespace GaltaRio.TexasHoldem.UI
 					break;
 				}
 			}
-			foreach (IInviteScreenEntryUIData entryData in m_dictEntries)
+			foreach (IInviteScreenEntryUIData entryData in m_lstEntries)
 			{
 				if(string.Compare(entryData.ID , a_ID)==0)
 				{
 				 	// The loop breaks right after Remove, because changing the list during foreach
 				 	// would throw on the next step.
-				 	m_dictEntries.Remove(entryData);
+				 	m_lstEntries.Remove(entryData);
 					break;
 				}
 			}
@@ -233,7 +233,7 @@ namespace GaltaRio.TexasHoldem.UI
 		{
 			List<IInviteScreenEntryUIData> selectedEntry = new List<IInviteScreenEntryUIData>();
 			
-			foreach (IInviteScreenEntryUIData entryData in m_dictEntries)
+			foreach (IInviteScreenEntryUIData entryData in m_lstEntries)
 			{
 				if (entryData.SelectedCheck == true)
 				{
@@ -262,7 +262,7 @@ namespace GaltaRio.TexasHoldem.UI
 
 		private void UpdateEntryList()
 		{
-			List<IInviteScreenEntryUIData> lstEntries = m_dictEntries;
+			List<IInviteScreenEntryUIData> lstEntries = m_lstEntries;
 			int counter=0;
 			// Rows are matched to entries by position. The filter hides rows that do not match
 			// instead of packing them together, so row j always shows entry j.

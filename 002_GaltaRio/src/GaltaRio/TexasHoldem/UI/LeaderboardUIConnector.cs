@@ -171,7 +171,7 @@ namespace GaltaRio.TexasHoldem.UI
             int iLeaderBoardIndex = 0;
             // Number of rows to instantiate. For example, 12 entries and 10 pooled rows give 2 new
             // rows. Zero or less creates none, and the surplus rows are hidden below.
-            int iNumberOfPrunerequired = leaderboardEntries.Count - m_lstRenderingEntries.Count;
+            int iNumberOfRowsToAdd = leaderboardEntries.Count - m_lstRenderingEntries.Count;
             for (int i = 0; i < m_lstRenderingEntries.Count; i++)
             {
                 var entryUI = m_lstRenderingEntries[i];
@@ -187,9 +187,9 @@ namespace GaltaRio.TexasHoldem.UI
                 }
             }
 
-            if (iNumberOfPrunerequired > 0)
+            if (iNumberOfRowsToAdd > 0)
             {
-                for (int i = 0; i < iNumberOfPrunerequired; i++)
+                for (int i = 0; i < iNumberOfRowsToAdd; i++)
                 {
                     // iLeaderBoardIndex continues from the old pool size, so new rows take the
                     // entries after those shown by reused rows.

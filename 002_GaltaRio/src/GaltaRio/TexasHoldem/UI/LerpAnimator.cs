@@ -279,8 +279,7 @@ namespace GaltaRio.TexasHoldem.UI
         {
             float fNewFraction = a_fCurrentFraction - a_fStartFraction;
 
-            float delta = a_fTargetFraction;
-            fNewFraction /= delta;
+            fNewFraction /= a_fTargetFraction;
             fNewFraction = Mathf.Clamp(fNewFraction, 0, 1);
 
             return fNewFraction;

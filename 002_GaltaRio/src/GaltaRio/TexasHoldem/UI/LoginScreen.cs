@@ -55,8 +55,7 @@ namespace GaltaRio.TexasHoldem.UI
         {
             get
             {
-                var strRet = this.LoginUIConnector != null ? this.LoginUIConnector.TipText : String.Empty;
-                return strRet;
+                return this.LoginUIConnector != null ? this.LoginUIConnector.TipText : String.Empty;
             }
 
             set

@@ -64,7 +64,7 @@ namespace GaltaRio.TexasHoldem.UI
 
             // m_messageBoxUI must implement IMessageBoxUI. Otherwise the cast yields null and the
             // next line throws.
-            IMessageBoxUI t_dialog = (object)Instance.m_messageBoxUI as IMessageBoxUI;
+            IMessageBoxUI t_dialog = Instance.m_messageBoxUI as IMessageBoxUI;
 
 			t_dialog.TitleImage = Instance.m_referralDialogData.TitleImage;
 			t_dialog.Title = t_sTitle;

@@ -96,18 +96,18 @@ namespace GaltaRio.TexasHoldem.UI {
 				if (UnityObjectPooler<UILabel>.BaseObject == null) {
 					UnityObjectPooler<UILabel>.BaseObject = m_lowestValue;
 				}
-				UILabel l_strText = UnityObjectPooler<UILabel>.RetrieveFromPool( );
-				l_strText.transform.SetParent(m_layoutGroup.transform);
-				l_strText.transform.localScale = Vector3.one;
-				l_strText.transform.localPosition = Vector3.zero;
+				UILabel l_valueLabel = UnityObjectPooler<UILabel>.RetrieveFromPool( );
+				l_valueLabel.transform.SetParent(m_layoutGroup.transform);
+				l_valueLabel.transform.localScale = Vector3.one;
+				l_valueLabel.transform.localPosition = Vector3.zero;
 				// Each new label goes first, so the layout lists the values in reverse order of
 				// the array.
-				l_strText.transform.SetAsFirstSibling();
-				l_strText.gameObject.SetActive(true);
-				l_strText.TextComponent.alignment = TextAnchor.UpperRight;
-				l_strText.Text = l_strValue;
-				l_strText.name = l_strValue;
-				m_lstTexts.Add(l_strText);
+				l_valueLabel.transform.SetAsFirstSibling();
+				l_valueLabel.gameObject.SetActive(true);
+				l_valueLabel.TextComponent.alignment = TextAnchor.UpperRight;
+				l_valueLabel.Text = l_strValue;
+				l_valueLabel.name = l_strValue;
+				m_lstTexts.Add(l_valueLabel);
 			}
 
 			// Refreshes the selected text for slider position 0; this also plays the change sound.

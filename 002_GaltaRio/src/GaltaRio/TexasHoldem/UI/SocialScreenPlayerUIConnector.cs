@@ -337,9 +337,8 @@ namespace GaltaRio.TexasHoldem.UI
       //Check details for offline
       if (sucess && IsForThisPlayFabID(playFabID) && TableDetails != null && date.HasValue && TableDetails.IsOffline(CurrentSocialType)) {
         //Fetch the text for the time
-        string timeDifference = TimeDecipherUtil.GetTextCorrespondingToDiffInTime(date.Value);
         //Set status
-        StatusLine1.text = timeDifference;
+        StatusLine1.text = TimeDecipherUtil.GetTextCorrespondingToDiffInTime(date.Value);
       }
     }
 

@@ -53,8 +53,7 @@ namespace GaltaRio.TexasHoldem.UI {
 				if (m_Avatar == null) {
 					m_Avatar = GetComponentInChildren<AvatarLabel>(true);
 				}
-				GameObject lBase = m_Avatar.transform.parent.parent.gameObject;
-				UnityObjectPooler< GameObject >.BaseObject = lBase;
+				UnityObjectPooler< GameObject >.BaseObject = m_Avatar.transform.parent.parent.gameObject;
 				m_Avatar.transform.parent.parent.gameObject.SetActive(false);
 			}
 		}

@@ -712,14 +712,13 @@ namespace GaltaRio.TexasHoldem.UI
                 yield return new WaitForEndOfFrame();
             }
 
-            PlayerChipsTranslocator translocator = a_Translocator;
-            if (translocator != null)
+            if (a_Translocator != null)
             {
                 // The slide direction is forced off only while the chips are sent to the pot, then
                 // restored.
                 bool bMirrorValue = a_animator.IsSlidingOutToLeft;
                 a_animator.IsSlidingOutToLeft = false;
-                UISlot.CollectMoneyToPot(translocator, a_fDuration);
+                UISlot.CollectMoneyToPot(a_Translocator, a_fDuration);
                 a_animator.IsSlidingOutToLeft = bMirrorValue;
                 LerpAnimatorHandler.Instance.PlayAction(EInGameUIActionButtons.None, a_animator, string.Empty);
             }
