@@ -62,7 +62,8 @@ namespace GaltaRio.TexasHoldem
 
         private static void OnDownloadCompleted(string a_strData)
         {
-            // Empty or failed text leaves GameConfig null, which counts as a failed load below.
+            // Empty, failed or unparsable text leaves GameConfig null, which counts as a failed
+            // load below.
             GameConfig parsedConfig = null;
             try
             {
@@ -70,7 +71,6 @@ namespace GaltaRio.TexasHoldem
             }
             catch (ArgumentException)
             {
-                parsedConfig = null;
             }
             THGame.Instance.GameConfig = parsedConfig;
 
