@@ -3,6 +3,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using ExitGames.Client.Photon;
+using FlatBuffers;
 using GaltaRio.Host;
 using GaltaRio.PokerParty;
 using GameServerStandIn;
@@ -182,6 +184,40 @@ namespace GaltaRio.Tests
 			l_client.connectToNamedTable(m_address, l_joiner, a_case == "ticket" ? "stolen" : "T" + l_joiner.Substring(1), 1000, false, a_case == "missing" ? "no-such-table" : l_table, null);
 			RunUntil(() => l_me.Connects.Count > 0);
 			Assert.Equal(new[] { a_expected }, l_me.Connects);
+		}
+
+		[Fact]
+		public void ADropWhileStillConnectingToTheMasterReachesTheListenerAsAFailedAttempt()
+		{
+			var l_me = new PhotonRecorder();
+			PhotonClient l_client = NewClient(l_me);
+			QuickPlay(l_client, "U1");
+			// What the library hands on when the connection times out before it is up: the reason, then Disconnect.
+			l_client.OnStatusChanged(StatusCode.TimeoutDisconnect);
+			l_client.OnStatusChanged(StatusCode.Disconnect);
+			Assert.Equal(new[] { PhotonClientStatusCode.CONNECTION_ERROR }, l_me.Connects);
+		}
+
+		[Fact]
+		public void ATableStatusEntryForAPlayerNotKnownHereSkipsOnlyThatEntry()
+		{
+			var l_me = new PhotonRecorder();
+			PhotonClient l_client = NewClient(l_me);
+			QuickPlay(l_client, "U1");
+			RunUntil(() => l_me.LocalTurns.Count > 0);
+			var l_builder = new FlatBuffers.FlatBufferBuilder(64);
+			Func<int, int, Offset<PlayerInfo>> l_entry = (a_actor, a_slot) =>
+			{
+				PlayerInfo.StartPlayerInfo(l_builder);
+				PlayerInfo.AddActor(l_builder, a_actor);
+				PlayerInfo.AddSlot(l_builder, a_slot);
+				PlayerInfo.AddChips(l_builder, 1234);
+				return PlayerInfo.EndPlayerInfo(l_builder);
+			};
+			var l_players = TableStatusData.CreatePlayersVector(l_builder, new[] { l_entry(999, 99), l_entry(l_client.LocalPhotonPlayer.ID, l_client.LocalPhotonPlayer.Slot) });
+			l_builder.Finish(TableStatusData.CreateTableStatusData(l_builder, state: TableState.WaitingForPlayers, playersOffset: l_players).Value);
+			l_client.OnEvent(new EventData { Code = 195, Parameters = { { 2, l_builder.SizedByteArray() } } });
+			Assert.Equal(1234, l_client.LocalPhotonPlayer.Chips);
 		}
 
 		[Fact]

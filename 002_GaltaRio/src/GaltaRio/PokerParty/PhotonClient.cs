@@ -1085,9 +1085,9 @@ namespace GaltaRio.PokerParty
 								if (_designatedPlayer.IsDummy)
                                 {
                                     // A player entry that matches neither a slot nor an actor
-                                    // number stops the loop, so no later entries in this packet
-                                    // are applied.
-                                    break;
+                                    // number is skipped; the later entries in this packet are
+                                    // still applied.
+                                    continue;
                                 }
                             }
 							// A player counts as known only when an earlier packet already gave
@@ -1421,10 +1421,11 @@ namespace GaltaRio.PokerParty
 							if (this.DisconnectedCause != ExitGames.Client.Photon.LoadBalancing.DisconnectCause.None)
 							{
 								// An unexpected master-server drop is only reported while the
-								// client is still connecting, since that is the only time a
+								// client was still connecting, since that is the only time a
 								// connection attempt is pending.
-								if (this.State == ExitGames.Client.Photon.LoadBalancing.ClientState.ConnectingToMasterserver)
+								if (_previousState == ExitGames.Client.Photon.LoadBalancing.ClientState.ConnectingToMasterserver)
 								{
+									this._gameType = Photon.PokerParty.Data.GameType.Unknown;
 									this.m_listener.onGameConnectionAttempt(GaltaRio.PokerParty.PhotonClientStatusCode.CONNECTION_ERROR);
 								}
 							}
