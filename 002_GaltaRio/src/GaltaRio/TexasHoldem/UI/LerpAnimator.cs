@@ -172,9 +172,8 @@ namespace GaltaRio.TexasHoldem.UI
         {
             get
             {
-                // Reports true when m_fProgress equals 1. Nothing shown here writes to
-                // m_fProgress.
-                return m_fProgress == 1;
+                // True while the fader is moving the badge toward either end.
+                return m_fader.FadeDirection != Fader.Direction.None;
             }
         }
 
