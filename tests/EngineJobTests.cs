@@ -106,5 +106,20 @@ namespace GaltaRio.Tests
 			Assert.Contains("Ver: " + Application.version + " FPS: 30.0, Debug", shown);
 			Assert.Single(shown.Split('\n'), l => l.Contains("Bundle ID: " + Application.bundleIdentifier));
 		}
+
+		[Fact]
+		public void WebBuildComponent_AnObjectFlaggedForTheWebBuildIsHiddenElsewhere_AndStaysInAWebBuild()
+		{
+			const string kFlag = "set WebBuildComponent {\"m_bShowInWebBuild\":true}";
+			Run("WebBuildComponent", kFlag, "wait 0.1");
+			Assert.Null(GameObject.Find("WebBuildComponent"));
+			Application.platform = RuntimePlatform.WebGLPlayer;
+			try
+			{
+				Run("WebBuildComponent", kFlag, "wait 0.1");
+				Assert.NotNull(GameObject.Find("WebBuildComponent"));
+			}
+			finally { Application.platform = RuntimePlatform.LinuxPlayer; }
+		}
 	}
 }
