@@ -6,7 +6,7 @@ namespace GaltaRio.PokerParty
     /// One player action as handed to onPlayerAction. Amount and WinAmount are long, like the other
     /// chip amounts in these contracts.
     /// </summary>
-    public class PlayerActionInfo
+    public partial class PlayerActionInfo
     {
         public PlayerActionType ActionType;
         public long Amount;

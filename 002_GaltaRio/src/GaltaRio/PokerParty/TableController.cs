@@ -41,7 +41,7 @@ namespace GaltaRio.PokerParty
         }
     }
 
-    public class PlayerActionInfo
+    public partial class PlayerActionInfo
     {
         public PlayerActionType m_type;
         public long m_chips;
