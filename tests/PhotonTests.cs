@@ -205,7 +205,7 @@ namespace GaltaRio.Tests
 			PhotonClient l_client = NewClient(l_me);
 			QuickPlay(l_client, "U1");
 			RunUntil(() => l_me.LocalTurns.Count > 0);
-			var l_builder = new FlatBuffers.FlatBufferBuilder(64);
+			var l_builder = new FlatBufferBuilder(64);
 			Func<int, int, Offset<PlayerInfo>> l_entry = (a_actor, a_slot) =>
 			{
 				PlayerInfo.StartPlayerInfo(l_builder);
